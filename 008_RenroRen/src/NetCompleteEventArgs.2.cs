@@ -1,0 +1,7 @@
+namespace RenroRen
+{
+    /// <summary>
+    /// Event Net Complete.
+    /// </summary>
+    public delegate void NetCompleteCallBack(object sender, NetCompleteEventArgs e);
+}
