@@ -20,6 +20,14 @@ namespace RenroRen
         /// <summary>
         /// 未知幀
         /// </summary>
-        Unknow
+        Unknow,
+        /// <summary>
+        /// Names the callers use: a header (VOL) packet with its I-frame, a bare I-frame, a P|B frame
+        /// </summary>
+        GOP_Header = VOL,
+        MPEG4_I = VOL,
+        I_Frame = IFrame,
+        MPEG4_I_NoHeader = IFrame,
+        MPEG4_P = PBFrame
     }
 }

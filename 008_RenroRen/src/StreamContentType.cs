@@ -21,5 +21,11 @@ namespace RenroRen
         /// Audio內容類型
         /// </summary>
         Audio = 3,
+        /// <summary>
+        /// Names the callers use for the same members
+        /// </summary>
+        JPEG = MJPEG,
+        MPEGAudio = Audio,
+        MULaw = Audio,
     }
 }
