@@ -8,7 +8,12 @@ namespace PtzPluginInterface
 		/// <summary>
 		/// RS485 is 0 and RS232 is 1; reordering changes any stored numeric values.
 		/// </summary>
-		RS485, RS232
+		RS485, RS232,
+		PTZRS485 = RS485,
+		/// <summary>
+		/// Приёмник DV840: команды идут через dv840output, не через RS485/RS232
+		/// </summary>
+		Receiver
 	}
 
 	/// <summary>
@@ -59,26 +64,22 @@ namespace PtzPluginInterface
 		/// Get the cmd to tilt up
 		/// далее все строковые переменные - hex-строки
 		/// </summary>
-		string cmdTiltUp
-		{ get; }
+		string cmdTiltUp(int speed);
 
 		/// <summary>
 		/// Get the cmd to tilt down
 		/// </summary>
-		string cmdTiltDown
-		{ get; }
+		string cmdTiltDown(int speed);
 
 		/// <summary>
 		/// Get the cmd to pan left
 		/// </summary>
-		string cmdPanLeft
-		{ get; }
+		string cmdPanLeft(int speed);
 
 		/// <summary>
 		/// Get the cmd to pan right
 		/// </summary>
-		string cmdPanRight
-		{ get; }
+		string cmdPanRight(int speed);
 
 		/// <summary>
 		/// Get the cmd to step up
@@ -142,29 +143,84 @@ namespace PtzPluginInterface
 		{ get; }
 
 		/// <summary>
-		/// Get the cmd to auto-pan
+		/// Get the cmd to auto-scan
 		/// </summary>
-		string cmdAutoPan
+		string cmdAutoScan
+		{ get; }
+
+		/// <summary>
+		/// Get the cmd to stop auto-scan
+		/// </summary>
+		string cmdAutoScanStop
 		{ get; }
 
 		/// <summary>
 		/// Каманда перехода к указанной точке
 		/// </summary>
 		/// <param name="number">Номер точки</param>
-		string cmdGotoLocaion(ushort number);
+		string cmdGotoLocaion(int number);
 
 		/// <summary>
 		/// Каманда сохранения точки
 		/// </summary>
 		/// <param name="number">Номер точки</param>
-		string cmdSetLocation(ushort number);
+		string cmdSetLocation(int number);
+
+		/// <summary>
+		/// Каманда удаления точки
+		/// </summary>
+		/// <param name="number">Номер точки</param>
+		string cmdLocationDelete(int number);
 
 		/// <summary>
 		/// Закончить движение здесь, например остановить линию переходов
 		/// в случае Pelco команды не существует
 		/// </summary>
-		string cmdEndOper
+		/// <param name="number">Группа действий: 0 движение, 1 фокус, 2 зум</param>
+		string cmdEndOper(int number);
+
+		/// <summary>
+		/// Меню камеры
+		/// </summary>
+		string cmdMenu
 		{ get; }
+
+		/// <summary>
+		/// Запись, остановка и запуск маршрута
+		/// </summary>
+		string cmdPatternStart
+		{ get; }
+
+		string cmdPatternStop
+		{ get; }
+
+		string cmdPatternRun
+		{ get; }
+
+		/// <summary>
+		/// Поворот на 180 градусов
+		/// </summary>
+		string cmdFlip
+		{ get; }
+
+		/// <summary>
+		/// Возврат в нулевую точку
+		/// </summary>
+		string cmdZero
+		{ get; }
+
+		/// <summary>
+		/// Движение по диагонали
+		/// </summary>
+		/// <param name="panspd">Скорость по горизонтали</param>
+		/// <param name="tiltspd">Скорость по вертикали</param>
+		string cmdTopLeft(int panspd, int tiltspd);
+
+		string cmdTopRight(int panspd, int tiltspd);
+
+		string cmdBottomLeft(int panspd, int tiltspd);
+
+		string cmdBottomRight(int panspd, int tiltspd);
 	}
 
 }
