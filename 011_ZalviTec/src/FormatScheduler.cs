@@ -594,7 +594,7 @@ namespace ZalviTec {
 					currentDayOfWeek, dailySet.EndHour, dailySet.EndMinute);
 				weeklyScheduler1.SelectWeeklySet(weeklySet);
 				// SelectType decides whether the clicked range is added or erased.
-				if (e.SelectType == DailySelectType.Schedule) {
+				if (e.SelectType == MouseSelectType.Add) {
 					weeklyScheduler1.AddSelectWeeklySet();
 				}
 				else {
@@ -611,7 +611,7 @@ namespace ZalviTec {
 				// The click is mirrored to all seven days. The day combos are disabled in this
 				// mode and are left as they are.
 				WeeklySet weeklySet;
-				if (e.SelectType == DailySelectType.Schedule) {
+				if (e.SelectType == MouseSelectType.Add) {
 					foreach (DayOfWeek dayOfWeek in Enum.GetValues(typeof(DayOfWeek))) {
 						weeklySet = new WeeklySet(
 							dayOfWeek, dailySet.BeginHour, dailySet.BeginMinute,

@@ -693,7 +693,7 @@ namespace ZalviTec
 			// Inverse of ConvertTimeToValue: 1591 gives Monday, 150 into the day, 02:30, and 1440
 			// into any day gives 24:00 of that day.
 			dayOfWeek = (DayOfWeek)((intValue ) / 1441);
-			h24 = ((intValue % 1441 ) + 1) / 60;
+			h24 = (intValue % 1441 ) / 60;
 			m60 = (intValue % 1441) % 60;
 		}
 		//用pnlSet的X座標來轉換為Time
