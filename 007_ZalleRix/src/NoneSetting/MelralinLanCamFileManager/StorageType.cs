@@ -1,0 +1,21 @@
+namespace ZalleRix.NoneSetting.MelralinLanCamFileManager
+{
+	/// <summary>
+	/// The camera's storage card: CF or SD.
+	/// </summary>
+	public enum StorageType
+	{
+		Cf,
+		Sd,
+		SDCARD = Sd
+	}
+
+	/// <summary>
+	/// Used and left space of a storage card, in bytes.
+	/// </summary>
+	public class StorageCapacity
+	{
+		public long used;
+		public long left;
+	}
+}
