@@ -35,6 +35,17 @@ namespace DorlaVo
         /// </summary>
         public const int XVID_CSP_VFLIP = ((int)1 << 31); /* vertical flip mask */
         public const int XVID_CSP_NULL = 1 << 14; /* decoder only : nop */
+        /// <summary>
+        /// xvidcore 1.x has no such flag: it always writes into the caller's planes, top row first.
+        /// The frame goes on to DrawDibDraw as a DIB of positive height (bottom row first), so the
+        /// external layout is the flipped one.
+        /// </summary>
+        public const int XVID_CSP_EXTERN = XVID_CSP_VFLIP;
+
+        /// <summary>
+        /// xvidcore 1.x returns 0 or more on success, XVID_ERR_FAIL (-1) and below on error.
+        /// </summary>
+        public const int XVID_ERR_OK = 0;
 
         public const int XVID_LOWDELAY = 1;
 
@@ -186,9 +197,13 @@ namespace DorlaVo
 
     #region mediadrawer.cs
 
-    public enum SizeMode { Stretch, LimitProportion,UnlimitProportion }
+    public enum SizeMode { Stretch, LimitProportion,UnlimitProportion,
+        // Names the callers use for the same modes
+        FullSize = Stretch, FullOfParent = Stretch, FitMode = Stretch, Normal = Stretch, KeepRatio = LimitProportion, Proportion = LimitProportion }
     public enum RecordStatus { None,AlarmRecord,FullTimeRecord}
-    public enum StateMark { None,Mark,MarkAndFlash}
+    public enum StateMark { None,Mark,MarkAndFlash,
+        // Names the callers use for no mark
+        DecodeOnly = None, NoMark = None, Nothing = None }
 
     #endregion
 }

@@ -214,7 +214,7 @@ namespace DorlaVo
 				{
 					Marshal.FreeCoTaskMem(poBuffer);
 					poBuffer = Marshal.AllocCoTaskMem(m_RGBFrameSize);
-					IntPtr pt = new IntPtr(piBuffer.ToInt32() + ret * Marshal.SizeOf(typeof(byte)));
+					IntPtr pt = new IntPtr(piBuffer.ToInt64() + ret * Marshal.SizeOf(typeof(byte)));
 					ret = DecodeProc(pt, istream.Length - ret, poBuffer, false);
 					if (ret < 0)
 					{
@@ -432,7 +432,7 @@ namespace DorlaVo
 				{
 					Marshal.FreeCoTaskMem(poBuffer);
 					poBuffer = Marshal.AllocCoTaskMem(m_RGBFrameSize);
-					IntPtr pt = new IntPtr(piBuffer.ToInt32() + ret * Marshal.SizeOf(typeof(byte)));
+					IntPtr pt = new IntPtr(piBuffer.ToInt64() + ret * Marshal.SizeOf(typeof(byte)));
 					ret = DecodeProc(pt, istream.Length - ret, poBuffer, false);
 					if (ret < 0)
 					{
@@ -620,7 +620,7 @@ namespace DorlaVo
 				{
 					Marshal.FreeCoTaskMem(poBuffer);
 					poBuffer = Marshal.AllocCoTaskMem(m_RGBFrameSize);
-					IntPtr pt = new IntPtr(piBuffer.ToInt32() + ret * Marshal.SizeOf(typeof(byte)));
+					IntPtr pt = new IntPtr(piBuffer.ToInt64() + ret * Marshal.SizeOf(typeof(byte)));
 					ret = DecodeProc(pt, istream.Length - ret, poBuffer, false);
 					if (ret < 0)
 					{
@@ -802,7 +802,7 @@ namespace DorlaVo
 				{
 					Marshal.FreeCoTaskMem(poBuffer);
 					poBuffer = Marshal.AllocCoTaskMem(m_RGBFrameSize);
-					IntPtr pt = new IntPtr(piBuffer.ToInt32() + ret * Marshal.SizeOf(typeof(byte)));
+					IntPtr pt = new IntPtr(piBuffer.ToInt64() + ret * Marshal.SizeOf(typeof(byte)));
 					ret = DecodeProc(pt, istream.Length - ret, poBuffer, false);
 					if (ret < 0)
 					{
@@ -989,7 +989,7 @@ namespace DorlaVo
 				{
 					Marshal.FreeCoTaskMem(poBuffer);
 					poBuffer = Marshal.AllocCoTaskMem(m_RGBFrameSize);
-					IntPtr pt = new IntPtr(piBuffer.ToInt32() + ret * Marshal.SizeOf(typeof(byte)));
+					IntPtr pt = new IntPtr(piBuffer.ToInt64() + ret * Marshal.SizeOf(typeof(byte)));
 					ret = DecodeProc(pt, istream.Length - ret, poBuffer, false);
 					if (ret < 0)
 					{
@@ -1180,7 +1180,7 @@ namespace DorlaVo
 				// You konw this may cost some time.
 				if (m_StaParam.type == XvidNative.XVID_TYPE_VOL) 
 				{
-					IntPtr pt = new IntPtr(piBuffer.ToInt32() + ret * Marshal.SizeOf(typeof(byte)));
+					IntPtr pt = new IntPtr(piBuffer.ToInt64() + ret * Marshal.SizeOf(typeof(byte)));
 					ret = DecodeProc(pt, istream.Length - ret, IntPtr.Zero, true);
 					if (ret < 0)
 					{
