@@ -1,13 +1,14 @@
 // Stands in for Win32Support, the wrapper of Windows GDI (gdi32) and Video for Windows DrawDib
 // (msvfw32) that DorlaVo draws with: the same drawing done with System.Drawing. A device context
 // is the handle Graphics.GetHdc gives (Mono's Graphics.FromHdc accepts it); a memory DC is such a
-// handle over a bitmap as large as the DC it is made compatible with.
+// handle over a bitmap as large as the screen.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Drawing.Imaging;
 using System.Runtime.InteropServices;
+using System.Windows.Forms;
 
 namespace DorlaVo
 {
@@ -42,9 +43,11 @@ namespace DorlaVo
 
 		private class MemoryDC
 		{
+			public IntPtr Memory;
 			public Bitmap Surface;
 			public Graphics Graphics;
 			public IntPtr Selected;
+			public Rectangle Clip;
 		}
 
 		private static Dictionary<IntPtr, MemoryDC> memoryDCs = new Dictionary<IntPtr, MemoryDC>();
@@ -103,7 +106,7 @@ namespace DorlaVo
 				MemoryDC mdc;
 				int mode;
 				if (memoryDCs.TryGetValue(hdc, out mdc))
-					g.Clip = mdc.Graphics.Clip;
+					g.SetClip(mdc.Clip);
 				stretchModes.TryGetValue(hdc, out mode);
 				g.InterpolationMode = mode == 4 ? InterpolationMode.HighQualityBilinear : InterpolationMode.NearestNeighbor;
 			}
@@ -128,14 +131,14 @@ namespace DorlaVo
 			return GCHandle.ToIntPtr(GCHandle.Alloc(new Bitmap(nWidth, nHeight)));
 		}
 
+		// A memory DC spans the screen; its memory is taken from the system only where it is drawn.
 		public static IntPtr CreateCompatibleDC(IntPtr hdc)
 		{
 			MemoryDC mdc = new MemoryDC();
-			using (Graphics g = Graphics.FromHdc(hdc))
-			{
-				Rectangle bounds = Rectangle.Ceiling(g.VisibleClipBounds);
-				mdc.Surface = new Bitmap(Math.Max(1, bounds.Right), Math.Max(1, bounds.Bottom));
-			}
+			Size size = SystemInformation.VirtualScreen.Size;
+			mdc.Memory = Marshal.AllocHGlobal(new IntPtr((long)size.Width * size.Height * 4));
+			mdc.Surface = new Bitmap(size.Width, size.Height, size.Width * 4, PixelFormat.Format32bppPArgb, mdc.Memory);
+			mdc.Clip = new Rectangle(Point.Empty, size);
 			mdc.Graphics = Graphics.FromImage(mdc.Surface);
 			IntPtr handle = mdc.Graphics.GetHdc();
 			lock (memoryDCs)
@@ -154,7 +157,7 @@ namespace DorlaVo
 				IntPtr previous = mdc.Selected;
 				Bitmap bitmap = (Bitmap)GCHandle.FromIntPtr(hgdiobj).Target;
 				mdc.Selected = hgdiobj;
-				mdc.Graphics.SetClip(new Rectangle(Point.Empty, bitmap.Size));
+				mdc.Clip = new Rectangle(Point.Empty, bitmap.Size);
 				return previous;
 			}
 		}
@@ -194,6 +197,7 @@ namespace DorlaVo
 			mdc.Graphics.ReleaseHdc(hdc);
 			mdc.Graphics.Dispose();
 			mdc.Surface.Dispose();
+			Marshal.FreeHGlobal(mdc.Memory);
 			return true;
 		}
 	}

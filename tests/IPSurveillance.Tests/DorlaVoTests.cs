@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
+using System.Windows.Forms;
 using DorlaVo;
 using Xunit;
 
@@ -44,6 +45,24 @@ namespace IPSurveillance.Tests
 			AssertNear(Color.Red, plain.GetPixel(40, 8));
 			drawer.SetRecordState(true);
 			AssertNear(Color.White, drawer.DecodeToImage(CameraJpeg(), StateMark.Mark).GetPixel(40, 8));
+		}
+
+		[Fact]
+		public void LiveViewDrawsTheFrameOntoTheControl()
+		{
+			using (Form form = new Form())
+			{
+				form.ClientSize = new Size(128, 96);
+				form.Show();
+				Application.DoEvents();
+				JpegDrawer drawer = new JpegDrawer();
+				drawer.DecodeToControl(CameraJpeg(), form, SizeMode.FitMode);
+				Bitmap shot = new Bitmap(128, 96);
+				using (Graphics g = Graphics.FromImage(shot))
+					g.CopyFromScreen(form.PointToScreen(Point.Empty), Point.Empty, shot.Size);
+				AssertNear(Color.Red, shot.GetPixel(10, 10));
+				AssertNear(Color.Blue, shot.GetPixel(10, 90));
+			}
 		}
 
 		[Fact]
