@@ -3,7 +3,7 @@ namespace DorlaVo
 	public class Common
 	{
 		//
-		// 半D1图像: the same field sizes as IPSurveillance.Utils.CheckFunction.IsHalfSize
+		// 半D1图像 (field-sized frames): the same sizes as IPSurveillance.Utils.CheckFunction.IsHalfSize
 		//
 		public static bool IsHalfSize(int width, int height)
 		{
