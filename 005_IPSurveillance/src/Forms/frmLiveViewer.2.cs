@@ -1065,7 +1065,7 @@ namespace IPSurveillance.Forms
 			{
 				if(this.actMonitor.SelectedChannel != null)
 				{
-					TellalixScreenBox abxScreen = this.actMonitor.SelectedChannel.ScreenBox;
+					ApoScreenBox abxScreen = this.actMonitor.SelectedChannel.ScreenBox;
 					if(abxScreen != null)
 					{
 						int screenID = abxScreen.ScreenID;

@@ -40,7 +40,7 @@ namespace IPSurveillance.Forms
 				if (((DeviceNode)this.tvChannels.SelectedNode).ChannelID == e.ChannelID)
 				{
 					DeviceNode dn = FindDeviceNodeByChannelID(e.ChannelID);
-					TellalixScreenBox sb = null;
+					ApoScreenBox sb = null;
 					if (actMonitor.SelectedChannel != null)
 						sb = actMonitor.SelectedChannel.ScreenBox;
 
@@ -413,7 +413,7 @@ namespace IPSurveillance.Forms
 			this.Cursor = Cursors.WaitCursor;
 			if (actMonitor.SelectedChannel != null)
 			{
-				TellalixScreenBox sb = actMonitor.SelectedChannel.ScreenBox;
+				ApoScreenBox sb = actMonitor.SelectedChannel.ScreenBox;
 				if (sb != null)
 				{
 					// ImageIndex 0 is taken to mean audio is off, so the button toggles between
@@ -455,7 +455,7 @@ namespace IPSurveillance.Forms
 			if (!sv1.Visible) return;
 
 			// 沒有Sequence可播放，不予以動作
-			TellalixScreenBox scrBox = (TellalixScreenBox)sender;
+			ApoScreenBox scrBox = (ApoScreenBox)sender;
 			if (FindSeqPlayerByScreenBox(scrBox) == null) return;
 
 			int screenID = scrBox.ScreenID;
@@ -479,7 +479,7 @@ namespace IPSurveillance.Forms
 			this.mDvsPlaySpeed = 9;
 
 			// 產生Viewer中播放影像項次與時間
-			TellalixScreenBox scrBoxViewer = sv2.Channels[1].ScreenBox;
+			ApoScreenBox scrBoxViewer = sv2.Channels[1].ScreenBox;
 			// The enlarged view always plays in pane 1 of the single-pane monitor.
 			sv2.SelectedChannelNO = 1;
 
@@ -540,7 +540,7 @@ namespace IPSurveillance.Forms
 		/// <param name="e"></param>
 		private void sv1_ScreenBox_MouseDown(object sender, System.Windows.Forms.MouseEventArgs e)
 		{
-			TellalixScreenBox scrBox = (TellalixScreenBox)sender;
+			ApoScreenBox scrBox = (ApoScreenBox)sender;
 			this.sv1.SelectedChannelNO = scrBox.ScreenID;
 		}
 
@@ -551,7 +551,7 @@ namespace IPSurveillance.Forms
 		/// <param name="e"></param>
 		private void sv1_ScreenBox_MouseEnter(object sender, System.EventArgs e)
 		{
-			TellalixScreenBox scrBox = sender as TellalixScreenBox;
+			ApoScreenBox scrBox = sender as ApoScreenBox;
 			if (scrBox != null)
 			{
 				// is Viewable?
@@ -575,7 +575,7 @@ namespace IPSurveillance.Forms
 		/// <param name="e"></param>
 		private void sv1_ScreenBox_MouseLeave(object sender, System.EventArgs e)
 		{
-			TellalixScreenBox scrBox = sender as TellalixScreenBox;
+			ApoScreenBox scrBox = sender as ApoScreenBox;
 			scrBox.ToolTip = "";
 		}
 
@@ -584,7 +584,7 @@ namespace IPSurveillance.Forms
 		/// </summary>
 		/// <param name="screenBox"></param>
 		/// <returns></returns>
-		private SeqPlayer FindSeqPlayerByScreenBox(TellalixScreenBox screenBox)
+		private SeqPlayer FindSeqPlayerByScreenBox(ApoScreenBox screenBox)
 		{
 			SeqPlayer retseqPlayer = null;
 
@@ -648,7 +648,7 @@ namespace IPSurveillance.Forms
 		/// <param name="e"></param>
 		private void sv2_ScreenBox_MouseDown(object sender, System.Windows.Forms.MouseEventArgs e)
 		{
-			TellalixScreenBox scrBox = (TellalixScreenBox)sender;
+			ApoScreenBox scrBox = (ApoScreenBox)sender;
 			this.sv2.SelectedChannelNO = scrBox.ScreenID;
 		}
 
@@ -659,7 +659,7 @@ namespace IPSurveillance.Forms
 		/// <param name="e"></param>
 		private void sv2_ScreenBox_MouseEnter(object sender, System.EventArgs e)
 		{
-			TellalixScreenBox scrBox = sender as TellalixScreenBox;
+			ApoScreenBox scrBox = sender as ApoScreenBox;
 			if (scrBox != null)
 			{
 				scrBox.ToolTip = ISResource.frmLiveViewerU5;
@@ -673,7 +673,7 @@ namespace IPSurveillance.Forms
 		/// <param name="e"></param>
 		private void sv2_ScreenBox_MouseLeave(object sender, System.EventArgs e)
 		{
-			TellalixScreenBox scrBox = sender as TellalixScreenBox;
+			ApoScreenBox scrBox = sender as ApoScreenBox;
 			scrBox.ToolTip = "";
 		}
 
@@ -691,7 +691,7 @@ namespace IPSurveillance.Forms
 			// 非分割狀態
 			if (!this.dm1.Visible) return;
 
-			TellalixScreenBox scrBox = (TellalixScreenBox)sender;
+			ApoScreenBox scrBox = (ApoScreenBox)sender;
 			int screenID = scrBox.ScreenID;
 
 			// 沒有device可撥放，不予以動作
@@ -716,7 +716,7 @@ namespace IPSurveillance.Forms
 			this.mDvsPlaySpeed = 9;
 
 			// 準備開始撥放影像
-			TellalixScreenBox newScrBox = dm2.Channels[1].ScreenBox;
+			ApoScreenBox newScrBox = dm2.Channels[1].ScreenBox;
 			// Carry the clicked pane's focus setting over into the enlarged pane.
 			newScrBox.ScreenFocus = scrBox.ScreenFocus;
 			dm2.SelectedChannelNO = 1;
@@ -737,7 +737,7 @@ namespace IPSurveillance.Forms
 		/// <param name="e"></param>
 		private void dm1_ScreenBox_MouseDown(object sender, System.Windows.Forms.MouseEventArgs e)
 		{
-			TellalixScreenBox scrBox = (TellalixScreenBox)sender;
+			ApoScreenBox scrBox = (ApoScreenBox)sender;
 			int screenID = scrBox.ScreenID;
 			DeviceNode dn = FindDeviceNodeByScreenID(screenID);
 
@@ -756,7 +756,7 @@ namespace IPSurveillance.Forms
 		/// <param name="e"></param>
 		private void dm1_ScreenBox_MouseEnter(object sender, System.EventArgs e)
 		{
-			TellalixScreenBox scrBox = sender as TellalixScreenBox;
+			ApoScreenBox scrBox = sender as ApoScreenBox;
 			if (scrBox != null)
 			{
 				int screenID = scrBox.ScreenID;
@@ -783,7 +783,7 @@ namespace IPSurveillance.Forms
 		/// <param name="e"></param>
 		private void dm1_ScreenBox_MouseLeave(object sender, System.EventArgs e)
 		{
-			TellalixScreenBox scrBox = sender as TellalixScreenBox;
+			ApoScreenBox scrBox = sender as ApoScreenBox;
 			if (scrBox != null)
 			{
 				int screenID = scrBox.ScreenID;
@@ -838,7 +838,7 @@ namespace IPSurveillance.Forms
 		/// <param name="e"></param>
 		private void dm2_ScreenBox_MouseDown(object sender, System.Windows.Forms.MouseEventArgs e)
 		{
-			TellalixScreenBox scrBox = (TellalixScreenBox)sender;
+			ApoScreenBox scrBox = (ApoScreenBox)sender;
 			int screenID = scrBox.ScreenID;
 			DeviceNode dn = FindDeviceNodeByScreenID(screenID);
 
@@ -852,7 +852,7 @@ namespace IPSurveillance.Forms
 
 		private void dm2_ScreenBox_MouseEnter(object sender, System.EventArgs e)
 		{
-			TellalixScreenBox scrBox = sender as TellalixScreenBox;
+			ApoScreenBox scrBox = sender as ApoScreenBox;
 			if (scrBox != null)
 			{
 				int screenID = scrBox.ScreenID;
@@ -871,7 +871,7 @@ namespace IPSurveillance.Forms
 		/// <param name="e"></param>
 		private void dm2_ScreenBox_MouseLeave(object sender, System.EventArgs e)
 		{
-			TellalixScreenBox scrBox = sender as TellalixScreenBox;
+			ApoScreenBox scrBox = sender as ApoScreenBox;
 			if (scrBox != null)
 			{
 				int screenID = scrBox.ScreenID;
