@@ -1,3 +1,4 @@
+// Stand-in for the outside PrintableListView control library, written from its caller (frmAlarmList).
 using System;
 using System.Drawing;
 using System.Drawing.Printing;

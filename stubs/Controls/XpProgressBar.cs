@@ -1,3 +1,4 @@
+// Stand-in for the outside XpProgressBar control library (Framework.Controls), written from its callers.
 using System;
 using System.Drawing;
 using System.Drawing.Drawing2D;
