@@ -1013,12 +1013,15 @@ namespace IPSurveillance.Disk
                     startStateEventHandle.Set();
                     //wait checking result supported image format
                     CamImageSupportFormat useDecoderType = CamImageSupportFormat.UNKNOW;
-                    // Nothing is opened until the device reports a known image format. A stop
-                    // request during this wait returns without setting endThreadEvent.
+                    // Nothing is opened until the device reports a known image format.
                     while (true)
                     {
                         if (stopEvent.WaitOne(0, false))
+                        {
+                            endThreadEvent.Set();
+                            stopStateEventHandle.Set();
                             return;
+                        }
 
                         useDecoderType = dvs.GetCheckResult().supImageFormat;
                         if (useDecoderType != CamImageSupportFormat.UNKNOW)
@@ -1627,7 +1630,11 @@ namespace IPSurveillance.Disk
                 while (true)
                 {
                     if (stopEvent.WaitOne(0, false))
+                    {
+                        endThreadEvent.Set();
+                        stopStateEventHandle.Set();
                         return;
+                    }
 
                     useDecoderType = dvs.GetCheckResult().supImageFormat;
                     if (useDecoderType != CamImageSupportFormat.UNKNOW)

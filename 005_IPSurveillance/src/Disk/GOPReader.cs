@@ -263,12 +263,12 @@ namespace IPSurveillance.Disk
 					}
 
 					Mpeg4FrameType frameType = (Mpeg4FrameType)inxParser.GetInxRecMpeg4FrameType();
-					if ( frameType == Mpeg4FrameType.I || frameType == Mpeg4FrameType.P )
+					if ( frameType == Mpeg4FrameType.Mpeg4GovIFrame || frameType == Mpeg4FrameType.P )
 					{
 						gopStartRecID = indexfileRecordId;
 						break;
 					}
-					if ( frameType == Mpeg4FrameType.Motion )
+					if ( frameType == Mpeg4FrameType.None )
 					{
 						if ( sessionFirstDate == DateTime.MaxValue )
 						{

@@ -4,9 +4,7 @@ using System.Data.SqlClient;
 using System.Net.Sockets;
 using System.Text;
 using IPSurveillance.Disk;
-using IPSurveillance.Config;
 using IPSurveillance.Utils;
-using IPConfig.Management;
 
 namespace IPSurveillance.Disk
 {

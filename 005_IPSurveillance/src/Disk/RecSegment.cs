@@ -2,7 +2,6 @@ using System;
 using System.Data.SqlClient;
 using System.Net.Sockets;
 using IPSurveillance.Disk;
-using IPSurveillance.Config;
 
 namespace IPSurveillance.Disk
 {
