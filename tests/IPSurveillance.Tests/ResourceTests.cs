@@ -47,5 +47,14 @@ namespace IPSurveillance.Tests
 				}
 			}
 		}
+
+		[Fact]
+		public void CursorsBesideTheProgramLoad()
+		{
+			string dir = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Cursors");
+			foreach (string name in new string[] { "H_NW.CUR", "PALETTE.CUR" })
+				using (Cursor c = new Cursor(System.IO.Path.Combine(dir, name)))
+					Assert.Equal(new Size(32, 32), c.Size);
+		}
 	}
 }
