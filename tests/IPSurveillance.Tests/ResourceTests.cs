@@ -10,14 +10,14 @@ namespace IPSurveillance.Tests
 {
 	public class ResourceTests
 	{
-		static readonly Assembly Main = Assembly.Load("IPSurveillance");
-
 		[Theory]
-		[InlineData("IPSurveillance.ISResource")]
-		[InlineData("IPSurveillance.CameraSetting.CamSettingsResource")]
-		public void EveryDeclaredStringHasAText(string typeName)
+		[InlineData("IPSurveillance", "IPSurveillance.ISResource")]
+		[InlineData("IPSurveillance", "IPSurveillance.CameraSetting.CamSettingsResource")]
+		[InlineData("ZalleRix", "ZalleRix.CamSettingLibResource")]
+		[InlineData("ZalviTec", "ZalviTec.SchedulerSetResource")]
+		public void EveryDeclaredStringHasAText(string assembly, string typeName)
 		{
-			Type t = Main.GetType(typeName, true);
+			Type t = Assembly.Load(assembly).GetType(typeName, true);
 			int n = 0;
 			foreach (PropertyInfo p in t.GetProperties(BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public))
 			{
@@ -28,14 +28,21 @@ namespace IPSurveillance.Tests
 			Assert.True(n > 0);
 		}
 
-		[Fact]
-		public void ImagesIconsAndImageListsLoad()
+		[Theory]
+		[InlineData("IPSurveillance")]
+		[InlineData("ZalleRix")]
+		[InlineData("ZalviTec")]
+		public void ImagesIconsAndImageListsLoad(string assembly)
 		{
-			foreach (PropertyInfo p in Main.GetType("IPSurveillance.Properties.Resources", true).GetProperties(BindingFlags.Static | BindingFlags.NonPublic))
-				if (p.PropertyType == typeof(Bitmap)) Assert.NotNull(p.GetValue(null));
-			foreach (string res in Main.GetManifestResourceNames())
+			Assembly asm = Assembly.Load(assembly);
+			Type props = asm.GetType(assembly + ".Properties.Resources");
+			if (props != null)
+				foreach (PropertyInfo p in props.GetProperties(BindingFlags.Static | BindingFlags.NonPublic))
+					if (p.PropertyType == typeof(Bitmap)) Assert.NotNull(p.GetValue(null));
+			foreach (string res in asm.GetManifestResourceNames())
 			{
-				ResourceSet set = new ResourceManager(res.Replace(".resources", ""), Main).GetResourceSet(System.Globalization.CultureInfo.InvariantCulture, true, true);
+				if (!res.EndsWith(".resources")) continue;
+				ResourceSet set = new ResourceManager(res.Substring(0, res.Length - 10), asm).GetResourceSet(System.Globalization.CultureInfo.InvariantCulture, true, true);
 				foreach (DictionaryEntry e in set)
 				{
 					Assert.NotNull(e.Value);
@@ -46,6 +53,19 @@ namespace IPSurveillance.Tests
 					Assert.True(il.Images.Count > 0, res + " " + e.Key);
 				}
 			}
+		}
+
+		[Fact]
+		public void FormsAndControlsShowWithTheirResources()
+		{
+			foreach (Control c in new Control[] { new ZalviTec.FormatScheduler(), new ZalleRix.NoneSetting.MelralinLanCamFileManager.CtrlLanCamFileManager() })
+				using (Form f = new Form())
+				{
+					f.Controls.Add(c);
+					f.Show();
+					Application.DoEvents();
+					Assert.True(c.Visible);
+				}
 		}
 
 		[Fact]
