@@ -302,7 +302,7 @@ namespace ZalleRix.NoneSetting.MelralinLanCamFileManager
                             var strInfo = new StringBuilder();
                             strInfo.Append(CamSettingLibResource.CtrlLanCamFileManager_TagStartTime + ":\n" + itemNode.alarm.startTime);
                             strInfo.Append("\n\n");
-                            strInfo.Append(CamSettingLibResource.CtrlLanCamFileManager_TagStartTime + ":\n" + itemNode.alarm.stopTime);
+                            strInfo.Append(CamSettingLibResource.CtrlLanCamFileManager_TagStopTime + ":\n" + itemNode.alarm.stopTime);
                             strInfo.Append("\n\n");
                             strInfo.Append(CamSettingLibResource.CtrlLanCamFileManager_TagCount + " :" + itemNode.alarm.count);
 
