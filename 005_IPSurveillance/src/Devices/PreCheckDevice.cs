@@ -94,8 +94,8 @@ namespace IPSurveillance.Devices
             devst.deviceType = dType;
 
             // NO_SUPPORT and UNKNOW both count as an unsupported device, even when the command
-            // itself returned SUCC.
-            if ((rltGetDeviceType == SendCamCmd.CmdResult.SUCC)
+            // itself returned OK.
+            if ((rltGetDeviceType == SendCamCmd.CmdResult.OK)
                 && (dType != DeviceType.NO_SUPPORT )
                 && (dType != DeviceType.UNKNOW))
             {
@@ -129,7 +129,7 @@ namespace IPSurveillance.Devices
 
             // A successful audio query is what proves the login rights, so authorityResult depends
             // on this result and not on the audio value.
-            if (rltGetAudioEnable == SendCamCmd.CmdResult.SUCC)
+            if (rltGetAudioEnable == SendCamCmd.CmdResult.OK)
             {
                 devst.authorityResult = true;
 

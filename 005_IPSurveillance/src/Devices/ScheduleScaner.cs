@@ -3,7 +3,6 @@ using System.Diagnostics;
 
 using System.Threading;
 
-using IPSurveillance.Sensor;
 
 namespace IPSurveillance.Devices {
 	/// <summary>

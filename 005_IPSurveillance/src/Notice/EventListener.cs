@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
-using IPSurveillance.Devices.DevicesProxy;
-using IPSurveillance.Disk.DevicesRecorder;
+using static IPSurveillance.Devices.DevicesProxy;
+using static IPSurveillance.Disk.DevicesRecorder;
 using IPSurveillance.Utils;
 
 namespace IPSurveillance.Notice

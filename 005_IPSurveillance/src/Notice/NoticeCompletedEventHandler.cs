@@ -1,0 +1,4 @@
+namespace IPSurveillance.Notice
+{
+	public delegate void NoticeCompletedEventHandler(object sender, NoticeCompletedEventArgs e);
+}
