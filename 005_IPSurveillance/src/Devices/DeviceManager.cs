@@ -105,11 +105,11 @@ namespace IPSurveillance.Devices
 					short specifiedCh = (short)sec_row["SPECIFY_CH"]; 
 					//record schedule
 					bool schDisable = (bool)sec_row["SCH_DISABLE"];
-					// The stored value is compared with DeviceInfo.DeviceRecordMode.EventMode. Any
+					// frmScheduler stores 1 for event mode and 0 for continuous mode. Any
 					// other value, including unknown ones, becomes ContinuousMode, so the primary
 					// schedule is never Disable.
 					RecScheduler.ScheduleRecMode priRecMode;
-					if ( (short)sec_row["SCH_PMY_REC_MODE"]==(short)DeviceInfo.DeviceRecordMode.EventMode )
+					if ( (short)sec_row["SCH_PMY_REC_MODE"]==1 )
 						priRecMode = RecScheduler.ScheduleRecMode.EventMode;
 					else
 						priRecMode = RecScheduler.ScheduleRecMode.ContinuousMode;
@@ -376,7 +376,7 @@ namespace IPSurveillance.Devices
 							//record schedule
 							bool schDisable = (bool)sec_row["SCH_DISABLE"];
 							RecScheduler.ScheduleRecMode priRecMode;
-							if ( (short)sec_row["SCH_PMY_REC_MODE"]==(short)DeviceInfo.DeviceRecordMode.EventMode )
+							if ( (short)sec_row["SCH_PMY_REC_MODE"]==1 )
 								priRecMode = RecScheduler.ScheduleRecMode.EventMode;
 							else
 								priRecMode = RecScheduler.ScheduleRecMode.ContinuousMode;

@@ -511,7 +511,7 @@ namespace IPSurveillance.Devices
 
 				if( checkResult.supImageFormat == CamImageSupportFormat.JPEG )
 				{
-					if( di.Connect_Mode == ConnectMode.CAMBIEN )
+					if( di.Connect_Mode == DeviceInfo.ConnectMode.LAN )
 					{
 						// m1025或7301都可以采用集中模式中的视频为集中模式，音频为普通模式实现
 						if( checkResult.deviceType == DeviceType.MPEG4_IPCAM || 
@@ -554,7 +554,7 @@ namespace IPSurveillance.Devices
 				else if(checkResult.supImageFormat == CamImageSupportFormat.MPEG4)
 
 				{
-					if( di.Connect_Mode == ConnectMode.CAMBIEN )
+					if( di.Connect_Mode == DeviceInfo.ConnectMode.LAN )
 					{
 						uri = CommonUri.GetMpeg4StreamCmd(di.IpAddress, di.Port, true);
 					}
@@ -811,7 +811,7 @@ namespace IPSurveillance.Devices
 				{
 					foreach(DeviceDataContainer ddc in dataCollection)
 					{
-						if( ddc.AcceptData == DeviceDataContainer.AcceptDataType.RegularModel )
+						if( ddc.AcceptData == DeviceDataContainer.AcceptDataType.All )
 						{
 							// 呼出
 							DeviceData dd = new DeviceData(nd,StreamContentType.MPEGAudio,
@@ -1051,16 +1051,16 @@ namespace IPSurveillance.Devices
 					SendCamCmd.CmdResult res = sccRsvJpegAudio.GetAudioStream( out mstreamAudio );
 
 					// Success
-					if( res == SendCamCmd.CmdResult.Success )
+					if( res == SendCamCmd.CmdResult.OK )
 					{
 
 						lock( dataCollection.SyncRoot )
 						{
 							foreach(DeviceDataContainer ddc in dataCollection)
 							{
-								// Audio goes only to RegularModel containers, and only when the
+								// Audio goes only to All containers, and only when the
 								// stream holds at least 4 bytes.
-								if( ( ddc.AcceptData == DeviceDataContainer.AcceptDataType.RegularModel ) 
+								if( ( ddc.AcceptData == DeviceDataContainer.AcceptDataType.All ) 
 									&& ( mstreamAudio.Length >= 4L ) 
 									)
 								{
