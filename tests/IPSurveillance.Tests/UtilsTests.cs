@@ -1,6 +1,6 @@
 using System;
 using System.IO;
-using System.Text;
+using System.Diagnostics;
 using IPSurveillance.Utils;
 using Xunit;
 
@@ -11,28 +11,26 @@ namespace IPSurveillance.Tests
 		[Fact]
 		public void ProductDefIniIsReadThroughKernel32AndAbsentKeysGiveDefaults()
 		{
+			// StaticData reads ProductDef.ini beside the running exe: run a small exe from a folder of its own
+			string here = Path.GetDirectoryName(typeof(UtilsTests).Assembly.Location);
 			string dir = Path.Combine(Path.GetTempPath(), "ini" + Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(dir);
+			foreach (string f in new string[] { "IniProbe.exe", "IPSurveillance.dll", "IPSurveillance.dll.config", "SolviRex.dll", "libkernel32.so" })
+				File.Copy(Path.Combine(here, f), Path.Combine(dir, f));
 			File.WriteAllText(Path.Combine(dir, "ProductDef.ini"), "; product\r\n[customdefine]\r\nAppProductLongName = Test Long Name \r\n" +
-				"[DisplaySettings]\r\ndisplayperformance=\"yes\"\r\n");
-			StringBuilder s = new StringBuilder(128);
-			Assert.Equal(14, GetIniInfo.GetPrivateProfileString("CustomDefine", "AppProductLongName", "x", s, s.Capacity, dir + @"\ProductDef.ini"));
-			Assert.Equal("Test Long Name", s.ToString());
-			GetIniInfo.GetPrivateProfileString("DisplaySettings", "DisplayPerformance", "no", s, s.Capacity, dir + @"\ProductDef.ini");
-			Assert.Equal("yes", s.ToString());
-			GetIniInfo.GetPrivateProfileString("DisplaySettings", "AppProductLongName", "absent", s, s.Capacity, dir + @"\ProductDef.ini");
-			Assert.Equal("absent", s.ToString());
+				"AppProductShortName=\"TLN\"\r\n[DisplaySettings]\r\nDisplayPerformance=YES\r\nDisplayMultiLngUI=no\r\n");
+			ProcessStartInfo psi = new ProcessStartInfo("mono", "IniProbe.exe");
+			psi.WorkingDirectory = dir;
+			psi.UseShellExecute = false;
+			psi.RedirectStandardOutput = true;
+			string output;
+			using (Process p = Process.Start(psi))
+			{
+				output = p.StandardOutput.ReadToEnd().Trim();
+				p.WaitForExit();
+			}
 			Directory.Delete(dir, true);
-
-			// no ProductDef.ini beside the test host: every key reads its default
-			StaticData.InitCustomINISettings();
-			CustomINISettings ini = StaticData.INISettings;
-			Assert.Equal("IP Surveillance", ini.AppProductLongName);
-			Assert.Equal("IP-Surveillance", ini.AppProductShortName);
-			Assert.Equal("admin", ini.DefaultDeviceAccount);
-			Assert.Equal("", ini.VersionTailString);
-			Assert.False(ini.DisplayLivePerformance);
-			Assert.True(ini.DisplayMultiLngUI);
+			Assert.Equal("Test Long Name|TLN|admin|admin||True|False|False|False", output);
 		}
 
 		[Fact]
