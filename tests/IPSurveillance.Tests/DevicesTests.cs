@@ -1,8 +1,13 @@
 using System;
 using System.Collections.Generic;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
 using System.Threading;
+using System.Threading.Tasks;
 using IPSurveillance.DeviceNodeClass;
 using IPSurveillance.Devices;
+using IPSurveillance.Utils;
 using Xunit;
 
 namespace IPSurveillance.Tests
@@ -24,6 +29,71 @@ namespace IPSurveillance.Tests
 				Assert.InRange(c.GetFPS(), 25, 30);
 				Assert.InRange(c.Get_bps(), 200000, 240000);
 			}
+		}
+
+		static CheckDeviceResult CheckDevice(Dictionary<string, string> replies)
+		{
+			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+			probe.Start();
+			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+			probe.Stop();
+			HttpListener http = new HttpListener();
+			http.Prefixes.Add("http://127.0.0.1:" + port + "/");
+			http.Start();
+			Task.Run(() =>
+			{
+				try
+				{
+					while (true)
+					{
+						HttpListenerContext ctx = http.GetContext();
+						byte[] data = Encoding.ASCII.GetBytes(replies[ctx.Request.Url.Query]);
+						ctx.Response.ContentType = "text/html";
+						ctx.Response.ContentLength64 = data.Length;
+						ctx.Response.OutputStream.Write(data, 0, data.Length);
+						ctx.Response.Close();
+					}
+				}
+				catch (Exception) { }
+			});
+			try
+			{
+				PreCheckDevice pre = new PreCheckDevice();
+				TaskCompletionSource<CheckDeviceResult> done = new TaskCompletionSource<CheckDeviceResult>();
+				pre.BeginCheckDevice(7, new SendCamCmd("127.0.0.1", port, null, "admin", "pwd"), delegate(IAsyncResult ar)
+				{
+					CheckDeviceResult r;
+					pre.EndCheckDevice(out r, ar);
+					done.SetResult(r);
+				}, null);
+				Assert.True(done.Task.Wait(20000));
+				return done.Task.Result;
+			}
+			finally
+			{
+				http.Close();
+			}
+		}
+
+		[Fact]
+		public void CheckDeviceReadsTypeAudioAndFormatOrStopsAtUnauthorized()
+		{
+			Dictionary<string, string> replies = new Dictionary<string, string>();
+			replies["?getmachinecode"] = "OK getmachinecode=1689\n";
+			replies["?getaudioenable"] = "OK getaudioenable=1\n";
+			replies["?getformat"] = "OK getformat=1\n";
+			CheckDeviceResult r = CheckDevice(replies);
+			Assert.Equal(7, r.intChannelID);
+			Assert.Equal(DeviceType.MPEG4_IPCAM, r.deviceType);
+			Assert.True(r.bSupportDevice && r.bAuthority && r.bAudioEnable);
+			Assert.Equal(CamImageSupportFormat.MPEG4, r.supImageFormat);
+
+			replies["?getaudioenable"] = "UA\n";
+			r = CheckDevice(replies);
+			Assert.True(r.bSupportDevice);
+			Assert.False(r.bAuthority);
+			Assert.Equal("Unauthorized.", r.chkMessage);
+			Assert.Equal(CamImageSupportFormat.UNKNOW, r.supImageFormat);
 		}
 
 		static DevicesProxy.LocalDevice Device(int ch, DateTime begin, DateTime end)
