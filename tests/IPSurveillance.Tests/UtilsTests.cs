@@ -53,5 +53,14 @@ namespace IPSurveillance.Tests
 			Assert.Equal("Front door", p.Title);
 			Assert.Equal(8016, p.Port);
 		}
+
+		[Fact]
+		public void AlarmSoundIsEmbeddedUnderTheNameThePlayerLoads()
+		{
+			byte[] wav = ConvertFunction.TransferRscToArray("IPSurveillance.AudioPlayer.alarmring.wav");
+			Assert.Equal("RIFF", System.Text.Encoding.ASCII.GetString(wav, 0, 4));
+			IPSurveillance.AudioPlayer.AudioPlayerProxy.InitProxy();
+			IPSurveillance.AudioPlayer.AudioPlayerProxy.PlayAlarm();
+		}
 	}
 }
