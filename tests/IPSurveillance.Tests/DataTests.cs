@@ -73,6 +73,13 @@ namespace IPSurveillance.Tests
 			string id = Sql(file, "select CHANNEL_ID from WORK_DEVICE");
 			Assert.Equal(id, w.CHANNEL_ID.ToString());
 			Assert.Equal(id + "|1|8", Sql(file, "select CHANNEL_ID, BEGIN_DAY, BEGIN_HOUR from SCHEDULER"));
+
+			// A screen row the database refuses is passed over (RowUpdated sets Continue) and the save goes on.
+			Sql(file, "insert into DIVISION_SET values ('D4', 1, " + id + ")");
+			ds.DIVISION_SET.AddDIVISION_SETRow("D4", 1, w);
+			ds.SEQ_VIEWS_SET.Rows.Add("S4", 1, w.CHANNEL_ID, 5);
+			dm.SaveDevices(false);
+			Assert.Equal(id + "|5", Sql(file, "select CHANNEL_ID, DWELL_TIME from SEQ_VIEWS_SET"));
 		}
 	}
 }
