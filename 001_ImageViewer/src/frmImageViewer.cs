@@ -418,7 +418,8 @@ namespace ImageViewer
 
 		private void frmImageViewer_Load(object sender, System.EventArgs e)
 		{
-			if( RegionInfo.CurrentRegion.IsMetric )
+			// Mono's page settings throw without a printer; with none there is nothing to convert.
+			if( RegionInfo.CurrentRegion.IsMetric && printDoc.PrinterSettings.IsValid )
 			{
 				// Treats the default margins as tenths of a millimetre and converts them to
 				// hundredths of an inch, so a margin of 100 becomes 39.
