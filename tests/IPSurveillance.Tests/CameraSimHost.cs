@@ -1,0 +1,74 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+
+namespace IPSurveillance.Tests
+{
+	/// <summary>
+	/// Starts stubs/CameraSim (mono, JPEG format) on a free port up to 32767 and stops it at the end.
+	/// </summary>
+	public class CameraSimHost : IDisposable
+	{
+		public const string User = "admin", Password = "secret";
+		public readonly int Port;
+		readonly Process process;
+
+		public CameraSimHost()
+		{
+			Random rnd = new Random();
+			while (true)
+			{
+				Port = rnd.Next(20000, 32768);
+				try
+				{
+					TcpListener probe = new TcpListener(IPAddress.Loopback, Port);
+					probe.Start();
+					probe.Stop();
+					break;
+				}
+				catch (SocketException)
+				{
+				}
+			}
+			string folder = Path.Combine(Path.GetTempPath(), "CameraSimTest" + Port);
+			ProcessStartInfo psi = new ProcessStartInfo("mono", "\"" + typeof(CameraSim.Program).Assembly.Location + "\" " + Port + " " +
+				Password + " 0 " + User + " \"" + folder + "\"");
+			psi.UseShellExecute = false;
+			psi.RedirectStandardInput = true;
+			psi.RedirectStandardOutput = true;
+			ManualResetEvent ready = new ManualResetEvent(false);
+			process = new Process();
+			process.StartInfo = psi;
+			process.OutputDataReceived += delegate(object s, DataReceivedEventArgs e)
+			{
+				if (e.Data != null && e.Data.StartsWith("camera stand-in on"))
+					ready.Set();
+			};
+			process.Start();
+			process.BeginOutputReadLine();
+			if (!ready.WaitOne(30000))
+				throw new TimeoutException("camera stand-in did not start");
+		}
+
+		public Uri Url(string path)
+		{
+			return new Uri("http://127.0.0.1:" + Port + path);
+		}
+
+		public void Input(string line)
+		{
+			process.StandardInput.WriteLine(line);
+			process.StandardInput.Flush();
+		}
+
+		public void Dispose()
+		{
+			if (!process.HasExited)
+				process.Kill();
+			process.Dispose();
+		}
+	}
+}
