@@ -77,10 +77,10 @@ namespace CameraSim
 		}
 
 		/// <summary>
-		/// A key frame comes back as the header packet: 00 00 01 01 and the VOL in 20 bytes, then the I-VOP;
-		/// other frames as the P-VOP alone (00 00 01 B6).
+		/// With header, an I-frame comes back as the header packet: 00 00 01 01 and the VOL in 20 bytes, then the
+		/// I-VOP; otherwise the I- or P-VOP alone (00 00 01 B6).
 		/// </summary>
-		public byte[] Encode(Bitmap bmp, bool key)
+		public byte[] Encode(Bitmap bmp, bool key, bool header)
 		{
 			BitmapData bd = bmp.LockBits(new Rectangle(0, 0, bmp.Width, bmp.Height), ImageLockMode.ReadOnly, PixelFormat.Format24bppRgb);
 			EncFrame f = new EncFrame();
@@ -89,7 +89,7 @@ namespace CameraSim
 			f.csp = CspBgr;
 			f.plane0 = bd.Scan0;
 			f.stride0 = bd.Stride;
-			f.type = key ? TypeI : TypeP;
+			f.type = key || header ? TypeI : TypeP;
 			f.quant = 4;
 			f.bitstream = buffer;
 			f.length = size;
@@ -102,7 +102,7 @@ namespace CameraSim
 			int vop = StartCode(raw, 0, 0xB6, 0xB6);
 			byte[] vopBytes = new byte[n - vop];
 			Array.Copy(raw, vop, vopBytes, 0, vopBytes.Length);
-			if (!key)
+			if (!header)
 				return vopBytes;
 			int vol = StartCode(raw, 0, 0x20, 0x2F);
 			int volEnd = StartCode(raw, vol + 4, 0, 0xFF);
