@@ -44,9 +44,10 @@ namespace CameraSim
 				"encryptionname.all=Disable;64 bit;128 bit", "supportmotion=1", "supporthue=1", "supportbrightness=1",
 				"supportbacklight=1", "supportsaturation=1", "supportsharpness=1", "supportfluorescent=1", "timeformat=0",
 				"brandname=CamSim", "maxessidlen=32", "mpeg4qualityname.all=Low;Normal;High", "mpeg4resname.all=320x240",
-				"mpeg4frameratename.all=" + Fps, "supportcfcard=0", "supportsd=1", "sdcount=0", "sdduration=0", "sdrate=0",
-				"sdrecordtype=0", "motionenable=1", "motionsensitivity=1", "motionblock=0", "alarmduration=10",
-				"motionx1=0", "motiony1=0", "motionx2=" + (Width / 16 - 1), "motiony2=" + (Height / 16 - 1),
+				"mpeg4frameratename.all=" + Fps, "supportcfcard=0", "supportsd=1", "sdinsert=1", "sdcount=0", "sdduration=0", "sdrate=0",
+				"sdrecordtype=0", "motionenable=1", "motionsensitivity=1", "motionblock=000000000000000000000000",
+				"alarmduration=1", "motionx1=000", "motiony1=000", "motionx2=" + (Width / 16 - 1).ToString("000"),
+				"motiony2=" + (Height / 16 - 1).ToString("000"),
 				"regdomain=1", "wladhoc=0", "wlessid=camsim", "wlinsert=0", "wlchannel=1", "wlencryption=0",
 				"wlwepwhich=0", "wlwepkey.0=", "wlwepkey.1=", "wlwepkey.2=", "wlwepkey.3=" })
 			{
@@ -83,11 +84,15 @@ namespace CameraSim
 		}
 
 		#region alarm
+		/// <summary>
+		/// The alarm lasts as the alarmduration index says: 0 s (shown 2 s), 30 s, 1, 5, 10 min, until reset.
+		/// </summary>
 		public static void RaiseAlarm(bool motion, bool sensor)
 		{
-			int seconds;
-			int.TryParse(Get("alarmduration"), out seconds);
-			DateTime until = DateTime.Now.AddSeconds(Math.Max(seconds, 1));
+			int index;
+			int.TryParse(Get("alarmduration"), out index);
+			int[] seconds = { 2, 30, 60, 300, 600 };
+			DateTime until = index >= 0 && index < seconds.Length ? DateTime.Now.AddSeconds(seconds[index]) : DateTime.MaxValue;
 			lock (alarmLock)
 			{
 				if (motion) motionUntil = until;
