@@ -99,6 +99,8 @@ namespace CameraSim
 				if (sensor) sensorUntil = until;
 			}
 			Console.WriteLine("alarm raised: motion={0} sensor={1} until {2:HH:mm:ss}", motion, sensor, until);
+			if (Get("sdinsert") == "1")
+				Start(Storage.RecordAlarm);
 		}
 
 		public static void ResetAlarm()

@@ -15,8 +15,9 @@ namespace CameraSim
 		}
 
 		/// <summary>
-		/// /sdlist.htm and /sdget.htm with a pattern (or none) list the card, one line "name,size,yyyy-MM-dd HH:mm:ss";
-		/// /sdget.htm?FILE=name sends the file; /sddel.htm?FILE=name deletes it ("OK" or "NG"). Same for cf.
+		/// /sdlist.htm?FILE=pattern lists the card as "name;size;yyyy-MM-dd HH:mm:ss" lines, /sdget.htm?FILE=pattern as
+		/// "name size yyyy-MM-dd HH:mm:ss" (size in K bytes, the form LanCamFileListParser reads); /sdget.htm?FILE=name
+		/// sends the file; /sddel.htm?FILE=name deletes it ("OK" or "NG"). Same for cf.
 		/// </summary>
 		public static void Page(Stream ns, string path, string file)
 		{
@@ -32,11 +33,12 @@ namespace CameraSim
 			}
 			else if (op == "list.htm" || file == "" || file.IndexOfAny(new char[] { '*', '?' }) >= 0)
 			{
+				string form = op == "list.htm" ? "{0};{1};{2:yyyy-MM-dd HH:mm:ss}\n" : "{0} {1} {2:yyyy-MM-dd HH:mm:ss}\n";
 				StringBuilder list = new StringBuilder();
 				foreach (string f in Directory.GetFiles(dir, file == "" ? "*" : file))
 				{
 					FileInfo fi = new FileInfo(f);
-					list.AppendFormat("{0},{1},{2:yyyy-MM-dd HH:mm:ss}\n", fi.Name, fi.Length, fi.LastWriteTime);
+					list.AppendFormat(form, fi.Name, (fi.Length + 1023) / 1024, fi.LastWriteTime);
 				}
 				Program.Reply(ns, "200 OK", "text/html", Encoding.ASCII.GetBytes(list.ToString()));
 			}
@@ -44,6 +46,29 @@ namespace CameraSim
 				Program.Reply(ns, "200 OK", name.ToLower().EndsWith(".jpg") ? "image/jpeg" : "application/octet-stream", File.ReadAllBytes(name));
 			else
 				Program.Reply(ns, "200 OK", "text/html", Encoding.ASCII.GetBytes("NG\n"));
+		}
+
+		/// <summary>
+		/// An alarm records three pictures a second apart on the SD card and then their ALMnnnn.TAG:
+		/// "start;stop;count", then a "name;size;time" line per picture.
+		/// </summary>
+		public static void RecordAlarm()
+		{
+			string dir = Folder("sd");
+			int n = Directory.GetFiles(dir, "ALM*.TAG").Length + 1;
+			DateTime start = DateTime.Now;
+			StringBuilder pictures = new StringBuilder();
+			for (int i = 1; i <= 3; i++)
+			{
+				byte[] jpeg = Frames.Jpeg(Program.NextSerial(), Program.AlarmBits());
+				string pic = string.Format("A{0:0000}{1:000}.JPG", n, i);
+				File.WriteAllBytes(Path.Combine(dir, pic), jpeg);
+				pictures.AppendFormat("{0};{1};{2:yyyy-MM-dd HH:mm:ss}\n", pic, (jpeg.Length + 1023) / 1024, DateTime.Now);
+				if (i < 3)
+					System.Threading.Thread.Sleep(1000);
+			}
+			File.WriteAllText(Path.Combine(dir, string.Format("ALM{0:0000}.TAG", n)),
+				string.Format("{0:yyyy-MM-dd HH:mm:ss};{1:yyyy-MM-dd HH:mm:ss};3\n", start, DateTime.Now) + pictures);
 		}
 
 		public static string Capacity(string kind, bool left)
