@@ -69,7 +69,17 @@ namespace CameraSim
 
 		static void Start(ThreadStart work)
 		{
-			Thread t = new Thread(work);
+			Thread t = new Thread(delegate()
+			{
+				try
+				{
+					work();
+				}
+				catch (Exception ex)
+				{
+					Console.WriteLine("error: " + ex.Message);
+				}
+			});
 			t.IsBackground = true;
 			t.Start();
 		}
@@ -224,9 +234,6 @@ namespace CameraSim
 			catch (IOException)
 			{
 				Console.WriteLine("{0:HH:mm:ss} closed {1}", DateTime.Now, target);
-			}
-			catch (SocketException)
-			{
 			}
 		}
 
