@@ -394,6 +394,18 @@ namespace RenroRen
         /// </summary>
         private void RespCallback(IAsyncResult ar)
         {
+            // Mono calls back inside BeginGetResponse when the answer is already there; the read loop
+            // would then keep Connect from returning, so it goes to a pool thread.
+            if (ar.CompletedSynchronously)
+            {
+                ThreadPool.QueueUserWorkItem(delegate { ReadResponse(ar); });
+                return;
+            }
+            ReadResponse(ar);
+        }
+
+        private void ReadResponse(IAsyncResult ar)
+        {
             ConnectFailureStatus bStatus = ConnectFailureStatus.ConnectFailure;
             RequestState oRequestState = (RequestState)ar.AsyncState;
             try
