@@ -15,6 +15,7 @@ namespace IPSurveillance.Tests
 		public const string User = "admin", Password = "secret";
 		public readonly int Port;
 		readonly Process process;
+		readonly string folder;
 
 		public CameraSimHost()
 		{
@@ -33,7 +34,7 @@ namespace IPSurveillance.Tests
 				{
 				}
 			}
-			string folder = Path.Combine(Path.GetTempPath(), "CameraSimTest" + Port);
+			folder = Path.Combine(Path.GetTempPath(), "CameraSimTest" + Port);
 			ProcessStartInfo psi = new ProcessStartInfo("mono", "\"" + typeof(CameraSim.Program).Assembly.Location + "\" " + Port + " " +
 				Password + " 0 " + User + " \"" + folder + "\"");
 			psi.UseShellExecute = false;
@@ -68,7 +69,10 @@ namespace IPSurveillance.Tests
 		{
 			if (!process.HasExited)
 				process.Kill();
+			process.WaitForExit(5000);
 			process.Dispose();
+			if (Directory.Exists(folder))
+				Directory.Delete(folder, true);
 		}
 	}
 }
