@@ -46,8 +46,10 @@ namespace IPSurveillance.Tests
 		static readonly DateTime T0 = new DateTime(2026, 3, 4, 10, 20, 30);
 		readonly string root = Path.Combine(Path.GetTempPath(), "rec" + Guid.NewGuid().ToString("N"));
 
+		// The recorder made the DeviceManager on this test's database: leave none behind for other tests
 		public void Dispose()
 		{
+			typeof(DeviceManager).GetField("mInstance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 			if (Directory.Exists(root))
 				Directory.Delete(root, true);
 			File.Delete(root + ".db");
