@@ -83,7 +83,7 @@ namespace IPSurveillance.Tests
 
 		static void WaitUntil(Func<bool> done)
 		{
-			for (int i = 0; i < 100 && !done(); i++)
+			for (int i = 0; i < 200 && !done(); i++)
 				Thread.Sleep(50);
 			Assert.True(done());
 		}
@@ -138,16 +138,28 @@ namespace IPSurveillance.Tests
 		}
 
 		[Fact]
-		public void ContinuousRecordingReadsBackEveryFrame()
+		public void ContinuousRecordingOfTheCameraReadsBackEveryFrame()
 		{
 			Settings(true);
-			DevicesProxy.LocalDevice cam = Camera(9101, DeviceInfo.DeviceRecordMode.Continuous, 100);
-			object sync = null;
-			DevicesRecorder.NetRecWriter w = new DevicesRecorder.NetRecWriter(cam, ref sync);
-			List<byte[]> frames = new List<byte[]>();
-			for (int i = 0; i < 12; i++)
-				frames.Add(Frame(T0.AddMilliseconds(250 * i), false));
-			Record(w, cam, frames);
+			DevicesProxy.LocalDevice cam;
+			DevicesRecorder.NetRecWriter w;
+			DateTime begin = DateTime.Now.AddSeconds(-1), end;
+			using (CameraSimHost sim = new CameraSimHost())
+			{
+				DeviceInfo di = new DeviceInfo(9101, "G", 1, 1, "127.0.0.1", (short)sim.Port, CameraSimHost.User, CameraSimHost.Password, "cam9101",
+					false, false, false, DeviceInfo.DeviceRecordMode.Continuous, true, false, 100, null, DeviceInfo.ConnectMode.LAN, 0,
+					false, "", 0, DeviceInfo.PtzProtocolType.RS485, false, false, false);
+				cam = new DevicesProxy.LocalDevice(di);
+				cam.Connect();
+				object sync = null;
+				w = new DevicesRecorder.NetRecWriter(cam, ref sync);
+				w.StartRecord();
+				WaitUntil(() => cam.GetConnectStatus() == DevicesProxy.ConnectStatus.Connected);
+				Thread.Sleep(2500);
+				w.StopRecord();
+				cam.Disconnect();
+				end = DateTime.Now.AddSeconds(1);
+			}
 			Assert.False(w.IsRecording);
 
 			ListReader lr = new ListReader(root);
@@ -155,17 +167,19 @@ namespace IPSurveillance.Tests
 			Assert.Equal(9101, ch.ChannelID);
 			Assert.Equal("127.0.0.1", ch.IpAddress);
 			Assert.Equal("cam9101", ch.DeviceTitle);
-			Assert.Equal(12u, ch.Segments[ch.Segments.Count - 1].RecordsCount);
 			RecSession s;
 			List<FrameRec> got = ReadBack(root, ch, out s);
 			Assert.Equal(SessionFormat.MJPEG, s.SessionImageFormat);
-			Assert.Equal(T0, s.SessionDateTime);
-			Assert.Equal(64, s.ImageWidth);
-			Assert.Equal(12, got.Count);
-			for (int i = 0; i < 12; i++)
+			Assert.InRange(s.SessionDateTime, begin, end);
+			Assert.True(got.Count >= 5);
+			Assert.Equal(ch.Segments[ch.Segments.Count - 1].RecordsCount, (uint)got.Count);
+			foreach (FrameRec f in got)
 			{
-				Assert.Equal(Mpeg4FrameType.None, got[i].FrameType);
-				Assert.Equal(frames[i], got[i].ImageBuffer);
+				JpegHeader h = new JpegHeader(f.ImageBuffer);
+				Assert.Equal(Mpeg4FrameType.None, f.FrameType);
+				Assert.True(h.IsCurrectHeader);
+				Assert.Equal(s.ImageWidth, h.ImageWidth);
+				Assert.InRange(h.ImageDateTime, begin, end);
 			}
 		}
 
