@@ -5,12 +5,7 @@ using System.ComponentModel;
 using System.Windows.Forms;
 
 using IPSurveillance.Disk;
-using IPSurveillance.Audio;
-using IPSurveillance.Video;
-using IPSurveillance.Plugin;
-using IPSurveillance.Disk.Generic;
-using IPSurveillance.Disk.DevicesRecorder;
-using IPSurveillance.Monitor;
+using static IPSurveillance.Disk.DevicesRecorder;
 
 
 namespace IPSurveillance.Forms

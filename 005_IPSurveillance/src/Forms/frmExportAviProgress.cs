@@ -6,7 +6,7 @@ using System.Windows.Forms;
 using IPSurveillance.Utils;
 using IPSurveillance.Export;
 using IPSurveillance.Disk;
-using IPSurveillance.Disk.DevicesRecorder;
+using static IPSurveillance.Disk.DevicesRecorder;
 
 namespace IPSurveillance.Forms
 {

@@ -7,7 +7,7 @@ using System.IO;
 using IPSurveillance.Utils;
 using IPSurveillance.Export;
 using IPSurveillance.Disk;
-using IPSurveillance.Disk.DevicesRecorder;
+using static IPSurveillance.Disk.DevicesRecorder;
 
 namespace IPSurveillance.Forms
 {
