@@ -482,7 +482,7 @@ namespace IPSurveillance.LanCamSetting.Controller
                 if (result != null)
                 {
                     
-                    if ((SendCamCmd.CmdResult)result == SendCamCmd.CmdResult.CMD_OK)
+                    if ((SendCamCmd.CmdResult)result == SendCamCmd.CmdResult.OK)
                     {
                         UpdatePDS(XYCOMMAND, CreateCoordinate());
 

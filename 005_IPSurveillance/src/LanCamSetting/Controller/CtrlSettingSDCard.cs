@@ -1,4 +1,3 @@
-using IPSurveillance.My.Resources;
 using ZalleRix.NoneSetting.MelralinLanCamFileManager;
 
 namespace IPSurveillance.LanCamSetting.Controller

@@ -557,14 +557,14 @@ namespace IPSurveillance.LanCamSetting.Controller
 			// channel set is therefore retried on the next Apply.
 			if (!channelID.Equals(comboChannel.Text))
 			{
-				if (IPSurveillance.Utils.SendCamCmd.CmdResult.success != (IPSurveillance.Utils.SendCamCmd.CmdResult)resultDS["setwlchannel"])
+				if (IPSurveillance.Utils.SendCamCmd.CmdResult.OK != (IPSurveillance.Utils.SendCamCmd.CmdResult)resultDS["setwlchannel"])
 					throw new CommandProcessErrorException(IPSurveillance.CameraSetting.CamSettingsResource.WirelessCtrlE8);
 				else
 					channelID = comboChannel.Text;
 			}
 			if (cacheSendKeyList.Count > 0)
 			{
-				if (IPSurveillance.Utils.SendCamCmd.CmdResult.success != (IPSurveillance.Utils.SendCamCmd.CmdResult)resultDS["setwlwepkey"])
+				if (IPSurveillance.Utils.SendCamCmd.CmdResult.OK != (IPSurveillance.Utils.SendCamCmd.CmdResult)resultDS["setwlwepkey"])
 					throw new CommandProcessErrorException(IPSurveillance.CameraSetting.CamSettingsResource.WirelessCtrlE9);
 				// Starts at 1 because entry 0 already went out with the batch as "setwlwepkey".
 				// The error text shows the key as 1-based, so index 2 is reported as key 3.

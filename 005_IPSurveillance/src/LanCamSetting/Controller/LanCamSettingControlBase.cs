@@ -2,7 +2,7 @@ using IPSurveillance.Utils;
 using System;
 using System.Collections;
 using System.Windows.Forms;
-using IPSurveillance.Utils.SendCamCmd;
+using static IPSurveillance.Utils.SendCamCmd;
 
 namespace IPSurveillance.LanCamSetting.Controller
 {
@@ -445,7 +445,7 @@ namespace IPSurveillance.LanCamSetting.Controller
 				if (lanCtrl != null)
 				{
 					CmdResult value = (CmdResult)iter.Value;
-					if (value == CmdResult.SUCCESS)
+					if (value == CmdResult.OK)
 					{
 						this.UpdatePDSByControl(lanCtrl);
 					}
