@@ -170,6 +170,10 @@ namespace RenroRen
 			public IAsyncResult BeginGetResponse(AsyncCallback cb, WaitOrTimerCallback timeoutCb)
 			{
 				IAsyncResult result = null;
+				// Mono's HttpWebRequest finishes on the caller's SynchronizationContext; on a form's
+				// thread, blocked in WaitRequest, that never comes, so the request starts without it.
+				SynchronizationContext callerContext = SynchronizationContext.Current;
+				SynchronizationContext.SetSynchronizationContext(null);
 
 				try
 				{
@@ -196,6 +200,10 @@ namespace RenroRen
 				catch (Exception ex)
 				{
 					throw ex;
+				}
+				finally
+				{
+					SynchronizationContext.SetSynchronizationContext(callerContext);
 				}
 
 				return result;
