@@ -62,7 +62,7 @@ namespace IPSurveillance.Tests
 							if (kv.Length == 2 && kv[0] != "paratest" && !kv[0].StartsWith("get"))
 							{
 								lock (sets) sets.Add(cmd);
-								reply.Append("OK " + kv[0] + "\n");
+								reply.Append((kv[0] == settings["reject"] ? "NG " : "OK ") + kv[0] + "\n");
 							}
 							else
 								reply.Append(settings.ContainsKey(name) ? "OK " + kv[0] + "=" + settings[name] + "\n" : "NS " + kv[0] + "\n");
@@ -79,14 +79,15 @@ namespace IPSurveillance.Tests
 			return http;
 		}
 
-		[Fact]
-		public void MotionPageLoadsTheCamerasValuesAndAppliesAChangedSensitivityAndArea()
+		// Opens the settings dialog on a camera with the motion page's values; the page is loaded.
+		static void OnMotionPage(string reject, Action<Form, CtrlSettingMotion, List<string>> body)
 		{
 			Dictionary<string, string> s = new Dictionary<string, string>();
 			foreach (string kv in new string[] { "machinecode=5678", "supportmotion=1", "motionname.all=Low;Normal;High",
 				"supportwireless=0", "supportsd=1", "maxpwdlen=8", "motionenable=1", "motionsensitivity=1", "alarmduration=2",
 				"motionx1=010", "motiony1=020", "motionx2=300", "motiony2=200", "motionblock=000000000000000000000000" })
 				s[kv.Split('=')[0]] = kv.Split('=')[1];
+			s["reject"] = reject;
 			List<string> sets = new List<string>();
 			int port;
 			using (HttpListener http = Camera(s, sets, out port))
@@ -100,32 +101,63 @@ namespace IPSurveillance.Tests
 				Application.DoEvents();
 				CtrlSettingMotion page = (CtrlSettingMotion)tabs.TabPages[0].Controls[0];
 				page.ControlActive();
+				sets.Clear();
+				body(form, page, sets);
+			}
+		}
+
+		// Clicks Apply; the message box it opens is closed as soon as it shows.
+		static void Apply(Form form, Control page)
+		{
+			Timer close = new Timer();
+			close.Interval = 200;
+			close.Tick += delegate
+			{
+				foreach (Form f in Application.OpenForms)
+					if (f != form) { f.Close(); break; }
+			};
+			close.Start();
+			Field<Button>(page, "button1").PerformClick();
+			close.Stop();
+		}
+
+		[Fact]
+		public void MotionPageLoadsTheCamerasValuesAndAppliesAChangedSensitivityAndArea()
+		{
+			OnMotionPage("", (form, page, sets) =>
+			{
 				Assert.Equal(1, Field<ComboBox>(page, "comboSense").SelectedIndex);
 				Assert.Equal(2, Field<ComboBox>(page, "comboAlarmDuration").SelectedIndex);
 				Assert.Equal("300", Field<TextBox>(page, "textX2").Text);
 				Assert.True(Field<CheckBox>(page, "chkMotionDetect").Checked);
 
-				sets.Clear();
 				Field<ComboBox>(page, "comboSense").SelectedIndex = 2;
 				CtrlVideoStreamBox box = Field<CtrlVideoStreamBox>(page, "boxStream");
 				Call(box, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0));
 				Call(box, "OnMouseMove", new MouseEventArgs(MouseButtons.Left, 0, 174, 120, 0));
 				Call(box, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, 174, 120, 0));
 				Assert.Equal("360", Field<TextBox>(page, "textX2").Text);
-				// The "applied" message box is closed as soon as it opens.
-				Timer close = new Timer();
-				close.Interval = 200;
-				close.Tick += delegate
-				{
-					foreach (Form f in Application.OpenForms)
-						if (f != form) { f.Close(); break; }
-				};
-				close.Start();
-				Field<Button>(page, "button1").PerformClick();
-				close.Stop();
+				Apply(form, page);
 				sets.Sort();
 				Assert.Equal(new string[] { "motionlevel=2", "motionxy=000000360240" }, sets.ToArray());
-			}
+				// Applied values are the new baseline: nothing is sent again.
+				sets.Clear();
+				Apply(form, page);
+				Assert.Empty(sets);
+			});
+		}
+
+		[Fact]
+		public void AValueTheCameraRejectsIsMarkedAndSentAgainOnTheNextApply()
+		{
+			OnMotionPage("motionlevel", (form, page, sets) =>
+			{
+				Field<ComboBox>(page, "comboSense").SelectedIndex = 0;
+				Apply(form, page);
+				Assert.Equal("Execution failed.", Field<ErrorProvider>(page, "errorProvider").GetError(Field<ComboBox>(page, "comboSense")));
+				Apply(form, page);
+				Assert.Equal(new string[] { "motionlevel=0", "motionlevel=0" }, sets.ToArray());
+			});
 		}
 
 		[Fact]

@@ -39,6 +39,7 @@ namespace IPSurveillance.LanCamSetting.Controller
 		{
 			netRequest = new NetRequest(info.IpAddress, info.Port, IPSurveillance.Utils.StaticData.GetWebProxyObject(), info.AdminAccount, info.AdminPassword);
 			netRequest.Timeout = 5000;
+			this.timerPlay.Start();
 		}
 
 		public string ControlValue
@@ -71,18 +72,11 @@ namespace IPSurveillance.LanCamSetting.Controller
 			set { lanCamFormatter = value; }
 		}
 
-		protected override void OnVisibleChanged(EventArgs e)
-		{
-			base.OnVisibleChanged(e);
-			// Pictures are fetched only while the box is shown.
-			this.timerPlay.Enabled = this.Visible && netRequest != null;
-		}
-
 		private void timerPlay_Tick(object sender, EventArgs e)
 		{
 			this.timerPlay.Interval = 1000 / Math.Max(1, Math.Min(9, globalPlayerSpeed));
-			// One request at a time; a tick while one runs is skipped.
-			if (Interlocked.CompareExchange(ref isFetching, 1, 0) == 0)
+			// Only while the box is shown, one request at a time; a tick while one runs is skipped.
+			if (this.Visible && Interlocked.CompareExchange(ref isFetching, 1, 0) == 0)
 			{
 				ThreadPool.QueueUserWorkItem(new WaitCallback(this.FetchPicture));
 			}
