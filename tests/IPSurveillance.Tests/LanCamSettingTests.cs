@@ -114,7 +114,7 @@ namespace IPSurveillance.Tests
 			close.Tick += delegate
 			{
 				foreach (Form f in Application.OpenForms)
-					if (f != form) { f.Close(); break; }
+					if (f.GetType().DeclaringType == typeof(MessageBox)) { f.Close(); break; }
 			};
 			close.Start();
 			Field<Button>(page, "button1").PerformClick();
