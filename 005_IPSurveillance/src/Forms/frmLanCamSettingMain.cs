@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Windows.Forms;
 
 using IPSurveillance.Devices;
@@ -36,8 +37,17 @@ namespace IPSurveillance.Forms
 			this.Text = info.ToString();
 			this.commonInfo = new LanCamCommonInfo(info);
 			this.lanCamComm = new LanCamCommunicate(info, IPSurveillance.Utils.StaticData.GetWebProxyObject(), info.AdminAccount);
-			// The camera's limits and capabilities decide which pages are made.
-			this.lanCamComm.InitLanCamDefault(this.commonInfo);
+			// The camera's limits and capabilities decide which pages are made; without an answer there
+			// is no dialog.
+			try
+			{
+				this.lanCamComm.InitLanCamDefault(this.commonInfo);
+			}
+			catch (NetErrorException)
+			{
+				LanCamSettingUtil.ShowErrorMsg(null, IPSurveillance.CameraSetting.CamSettingsResource.ControlBaseM3);
+				throw;
+			}
 			this.textPassword.LanCamFormatter = new FmtAdminPassword(info.AdminAccount);
 			this.textPassword.MaxLength = this.textConfirm.MaxLength = this.commonInfo.PasswordLenMax;
 
@@ -49,7 +59,15 @@ namespace IPSurveillance.Forms
 			}
 			if (!this.commonInfo.isNoSupportStorage)
 			{
-				AddPage("SD Card", new CtrlSettingSDCard(this.commonInfo, this.lanCamComm), index++);
+				IDictionary storage = this.lanCamComm.GetDataFromLanCam(new ArrayList(new string[] { "supportsd", "supportcfcard" }));
+				if (LanCamSettingUtil.ParseBool((string)storage["supportsd"]))
+				{
+					AddPage("SD Card", new CtrlSettingSDCard(this.commonInfo, this.lanCamComm), index++);
+				}
+				if (LanCamSettingUtil.ParseBool((string)storage["supportcfcard"]))
+				{
+					AddPage("CF Card", new CtrlSettingStorage(this.commonInfo, this.lanCamComm), index++);
+				}
 			}
 		}
 

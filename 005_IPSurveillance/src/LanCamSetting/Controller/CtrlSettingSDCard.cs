@@ -18,7 +18,7 @@ namespace IPSurveillance.LanCamSetting.Controller
             base.FixInitData();
 
             // Set after the base call so these SD card values override its defaults.
-            storageType = StorageType.SDCARD;
+            storageType = StorageType.Sd;
             GET_RECORD_TYPE = "sdrecordtype";
             SET_RECORD_TYPE = "setsdrecordtype";
             GET_FRAME_RATE = "sdrate";

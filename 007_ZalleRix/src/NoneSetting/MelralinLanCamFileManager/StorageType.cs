@@ -6,8 +6,7 @@ namespace ZalleRix.NoneSetting.MelralinLanCamFileManager
 	public enum StorageType
 	{
 		Cf,
-		Sd,
-		SDCARD = Sd
+		Sd
 	}
 
 	/// <summary>
