@@ -61,6 +61,24 @@ namespace CameraSim
 				return true;
 			if (name == "sdformat" || name == "cfformat")
 				return Storage.Format(name.Substring(0, 2));
+			if (name == "motionxy")
+			{
+				// the motion page's rectangle "X1Y1X2Y2", three digits each
+				string[] keys = { "motionx1", "motiony1", "motionx2", "motiony2" };
+				for (int i = 0; i < 4 && value.Length == 12; i++)
+					Set(keys[i], value.Substring(i * 3, 3));
+				return value.Length == 12;
+			}
+			if (name == "user")
+			{
+				// "account:password:0" sets the password of the account the stand-in checks
+				string[] f = value.Split(':');
+				if (f.Length < 2 || f[0] != Program.User)
+					return false;
+				Program.Password = f[1];
+				Console.WriteLine("password of {0} changed", f[0]);
+				return true;
+			}
 			lock (Program.Settings)
 			{
 				if (!Program.Settings.ContainsKey(name))
