@@ -33,8 +33,11 @@ namespace IPSurveillance.Export{
             stream.Write(AVIWritersTool.FourCCToByteArray(this.dwSize),0,4);
             //write chunk body
             stream.Write(writerBuffer,0,writerBuffer.Length);
-            // The chunk size excludes the 8-byte head. No pad byte is added for odd lengths.
+            // The chunk size excludes the 8-byte head and the pad byte that keeps odd lengths
+            // word-aligned.
             this.dwSize+=writerBuffer.Length;
+            if((this.dwSize & 1)!=0)
+                stream.WriteByte(0);
 
             //rewrite chunk size
             stream.Seek(dwSizePos,SeekOrigin.Begin);

@@ -32,7 +32,7 @@ namespace IPSurveillance.Export{
             // "00dc" marks stream 0 video data; only video frames carry the keyframe flag.
             DataChunkWriter chunk = new DataChunkWriter("00dc",isKeyFrame);
             AVIIndexItem indexItem=chunk.WriteToStream(stream,writerBuffer);
-            this.dwSize+=chunk.dwSize+8;//ChunkSize=dwSize+8
+            this.dwSize+=chunk.dwSize+8+(chunk.dwSize&1);//ChunkSize=dwSize+8(+pad)
             return indexItem;
         }
 
@@ -40,7 +40,7 @@ namespace IPSurveillance.Export{
             // "01wb" marks stream 1 audio data, which is never flagged as a keyframe.
             DataChunkWriter chunk=new DataChunkWriter("01wb");
             AVIIndexItem indexItem = chunk.WriteToStream(stream,writerBuffer);
-            this.dwSize+=chunk.dwSize+8;
+            this.dwSize+=chunk.dwSize+8+(chunk.dwSize&1);
             return indexItem;
         }
 

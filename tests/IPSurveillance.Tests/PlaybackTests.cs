@@ -1,0 +1,249 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Reflection;
+using System.Text;
+using System.Threading;
+using IPSurveillance.Devices;
+using IPSurveillance.Disk;
+using IPSurveillance.Export;
+using IPSurveillance.Utils;
+using RenroRen;
+using Xunit;
+
+namespace IPSurveillance.Tests
+{
+	[Collection("Recording")]
+	public class PlaybackTests : IDisposable
+	{
+		const int Ch = 9201;
+		static readonly DateTime T0 = new DateTime(2026, 5, 6, 7, 8, 9);
+		static readonly Color[] Colors = { Color.Red, Color.Lime, Color.Blue };
+		readonly string root = Path.Combine(Path.GetTempPath(), "play" + Guid.NewGuid().ToString("N"));
+		readonly List<byte[]> frames = new List<byte[]>();
+		RecChannel channel;
+		RecSegment segment;
+		RecSession session;
+
+		public void Dispose()
+		{
+			typeof(DeviceManager).GetField("mInstance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+			if (Directory.Exists(root))
+				Directory.Delete(root, true);
+			File.Delete(root + ".db");
+		}
+
+		// A camera frame: the 64-byte header (time, alarm bits, size) in front of a 64x48 JPEG of one colour
+		static byte[] Frame(DateTime t, bool motion, Color c)
+		{
+			MemoryStream jpeg = new MemoryStream();
+			using (Bitmap bm = new Bitmap(64, 48))
+			{
+				using (Graphics g = Graphics.FromImage(bm))
+					g.Clear(c);
+				bm.Save(jpeg, ImageFormat.Jpeg);
+			}
+			byte[] f = new byte[64 + jpeg.Length];
+			new byte[] { 0xFF, 0xD8, 0xFF, 0xE0, 0, 0x3E }.CopyTo(f, 0);
+			f[12] = (byte)t.Year; f[13] = (byte)(t.Year >> 8); f[14] = (byte)t.Day; f[15] = (byte)t.Month;
+			f[16] = (byte)t.Minute; f[17] = (byte)t.Hour; f[18] = (byte)t.Millisecond; f[19] = (byte)t.Second;
+			f[35] = (byte)(motion ? 0x03 : 0);
+			f[36] = 64; f[38] = 48;
+			jpeg.ToArray().CopyTo(f, 64);
+			return f;
+		}
+
+		// Three recorded seconds of three frames each (a motion alarm in the second one), recorded by the
+		// channel's NetRecWriter as the camera's stream hands them over
+		void Record()
+		{
+			string src = AppDomain.CurrentDomain.BaseDirectory;
+			while (!File.Exists(Path.Combine(src, "bin", "IPSurveillance.db")))
+				src = Path.GetDirectoryName(src.TrimEnd('/'));
+			File.Copy(Path.Combine(src, "bin", "IPSurveillance.db"), root + ".db", true);
+			StaticData.InitStaticData("admin", StaticData.AuthorityType.Admin, DateTime.Now, "Data Source=" + root + ".db");
+			StaticData.SaveSystemSetData(root, 0, true, (short)3);
+			DeviceInfo di = new DeviceInfo(Ch, "G", 1, 1, "127.0.0.1", 8080, "admin", "", "cam" + Ch, false, false, false,
+				DeviceInfo.DeviceRecordMode.Continuous, true, false, 100, null, DeviceInfo.ConnectMode.LAN, 0, false, "", 0, DeviceInfo.PtzProtocolType.RS485, false, false, false);
+			DevicesProxy.LocalDevice d = new DevicesProxy.LocalDevice(di);
+			d.GetCheckResult().supImageFormat = CamImageSupportFormat.JPEG;
+			object sync = null;
+			DevicesRecorder.NetRecWriter w = new DevicesRecorder.NetRecWriter(d, ref sync);
+			IEnumerable containers = (IEnumerable)typeof(DevicesProxy.LocalDevice).GetField("dataCollection", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(d);
+			w.StartRecord();
+			WaitUntil(() => containers.GetEnumerator().MoveNext());
+			for (int i = 0; i < 9; i++)
+			{
+				frames.Add(Frame(T0.AddSeconds(i / 3).AddMilliseconds(i % 3 * 300), i / 3 == 1, Colors[i % 3]));
+				MJPEGNetData nd = new MJPEGNetData("Content-Type: image/jpeg\r\nContent-Length: " + frames[i].Length + "\r\n\r\n");
+				nd.SetNetBuffer(frames[i]);
+				LancamStream.ReceiveEventArgs e = new LancamStream.ReceiveEventArgs();
+				typeof(LancamStream.ReceiveEventArgs).GetMethod("SetNetData", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(e, new object[] { nd });
+				typeof(DevicesProxy.LocalDevice).GetMethod("ls_ReceiveData", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(d, new object[] { null, e });
+			}
+			WaitUntil(() => { foreach (DeviceDataContainer c in containers) if (c.BufferCount > 0) return false; return true; });
+			w.StopRecord();
+			channel = new ListReader(root).Channels[Ch.ToString()];
+			segment = channel.Segments[0];
+			session = segment.Sessions[0];
+		}
+
+		static void WaitUntil(Func<bool> done)
+		{
+			for (int i = 0; i < 200 && !done(); i++)
+				Thread.Sleep(50);
+			Assert.True(done());
+		}
+
+		SessionPlayer Player(SolviRex.DivisionMonitor dm)
+		{
+			return new SessionPlayer(dm.Channels[1].ScreenBox, channel.DeviceTitle, root, Ch, segment.SegmentID, session.SessionID,
+				session.SessionImageFormat, session.StartRecordID, session.ImageWidth, session.ImageHeight);
+		}
+
+		static void AssertColor(Color expected, Image img)
+		{
+			Color c = ((Bitmap)img).GetPixel(32, 24);
+			Assert.True(Math.Abs(expected.R - c.R) < 40 && Math.Abs(expected.G - c.G) < 40 && Math.Abs(expected.B - c.B) < 40, expected + " != " + c);
+		}
+
+		[Fact]
+		public void SessionPlayerPlaysTheRecordedFramesInOrderStepsAndShowsAFrame()
+		{
+			Record();
+			uint s = session.StartRecordID;
+			SolviRex.DivisionMonitor dm = new SolviRex.DivisionMonitor();
+			SessionPlayer p = Player(dm);
+			List<uint> ids = new List<uint>();
+			List<PlayRecState> states = new List<PlayRecState>();
+			ManualResetEvent ended = new ManualResetEvent(false);
+			p.AddOnPlayRecordIDChanged(delegate(object o, SessionPlayer.PlayRecordIDChangedEventArgs e) { lock (ids) ids.Add(e.NowRecordID); });
+			p.AddOnPlayStateChanged(delegate(object o, SessionPlayer.PlayStateEventArgs e) { states.Add(e.PlayState); if (e.PlayState == PlayRecState.Stop) ended.Set(); });
+
+			// 16x: the three recorded seconds play in about 0.2 s, every frame once and in order
+			DateTime begin = DateTime.Now;
+			p.PlayRate = 16f;
+			p.Play(s);
+			Assert.True(ended.WaitOne(5000));
+			Assert.True(DateTime.Now - begin < TimeSpan.FromSeconds(1.5));
+			Assert.Equal(new uint[] { s, s + 1, s + 2, s + 3, s + 4, s + 5, s + 6, s + 7, s + 8 }, ids);
+			Assert.Equal(new[] { PlayRecState.Play, PlayRecState.Stop }, states.ToArray());
+			Assert.Equal(T0.AddSeconds(2), p.GetLastCaptureDateTime());
+
+			// 1/16x from record 4: the first frame stays 5 s; pause, step one frame, stop
+			ids.Clear(); states.Clear(); ended.Reset();
+			p.PlayRate = 1f / 16f;
+			p.Play(s + 4);
+			WaitUntil(() => { lock (ids) return ids.Count == 1; });
+			p.Pause();
+			p.ForwardStep();
+			Assert.Equal(new uint[] { s + 4, s + 5 }, ids);
+			DateTime at;
+			AssertColor(Colors[5 % 3], p.GetCaptureImage(out at));
+			Assert.Equal(T0.AddSeconds(1), at);
+			Assert.Equal(3, p.GetGopSizeByRecordID(s + 5));
+			p.Stop();
+			Assert.Equal(new[] { PlayRecState.Play, PlayRecState.Pause, PlayRecState.Stop }, states.ToArray());
+			Assert.Equal(PlayRecState.Stop, p.PlayState);
+
+			p.DisplayImage(s + 7);
+			AssertColor(Colors[7 % 3], p.GetCaptureImage());
+			Assert.Equal(T0.AddSeconds(2), p.GetLastCaptureDateTime());
+			p.Close();
+		}
+
+		// A RIFF reader: the chunks of a list body, each padded to an even length
+		static Dictionary<string, List<KeyValuePair<int, int>>> Chunks(byte[] b, int from, int to)
+		{
+			Dictionary<string, List<KeyValuePair<int, int>>> r = new Dictionary<string, List<KeyValuePair<int, int>>>();
+			for (int i = from; i < to; )
+			{
+				string id = Encoding.ASCII.GetString(b, i, 4);
+				int size = BitConverter.ToInt32(b, i + 4);
+				if (id == "LIST")
+					id = Encoding.ASCII.GetString(b, i + 8, 4);
+				if (!r.ContainsKey(id))
+					r[id] = new List<KeyValuePair<int, int>>();
+				r[id].Add(new KeyValuePair<int, int>(i, size));
+				i += 8 + size + (size & 1);
+				Assert.True(i <= to);
+			}
+			return r;
+		}
+
+		[Fact]
+		public void ExportAviWritesTheFramesAsAnMjpegAviWithItsIndex()
+		{
+			Record();
+			uint s = session.StartRecordID;
+			string avi = Path.Combine(root, "out", "x.avi");
+			List<ExportResultType> results = new List<ExportResultType>();
+			ExportAvi ex = new ExportAvi(root, Ch, segment.SegmentID, s + 1, s + 7, s);
+			ex.AddOnExportAviCompleted(delegate(object o, ExportAviCompletedEventArgs e) { results.Add(e.ExportResult); });
+			ex.Export(avi, 3, false);
+			Assert.Equal(new[] { ExportResultType.OK }, results.ToArray());
+
+			// The export starts at the first frame of the second holding the start record and ends at the end record
+			byte[] b = File.ReadAllBytes(avi);
+			Assert.Equal("RIFF", Encoding.ASCII.GetString(b, 0, 4));
+			Assert.Equal(b.Length - 8, BitConverter.ToInt32(b, 4));
+			Assert.Equal("AVI ", Encoding.ASCII.GetString(b, 8, 4));
+			Dictionary<string, List<KeyValuePair<int, int>>> top = Chunks(b, 12, b.Length);
+			int hdrl = top["hdrl"][0].Key;
+			Assert.Equal("avih", Encoding.ASCII.GetString(b, hdrl + 12, 4));
+			Assert.Equal(8, BitConverter.ToInt32(b, hdrl + 20 + 16));
+			Assert.Equal(64, BitConverter.ToInt32(b, hdrl + 20 + 32));
+			int strl = hdrl + 12 + 64;
+			Assert.Equal("strl", Encoding.ASCII.GetString(b, strl + 8, 4));
+			Assert.Equal("vidsMJPG", Encoding.ASCII.GetString(b, strl + 20, 8));
+			Assert.Equal(8, BitConverter.ToInt32(b, strl + 20 + 32));
+			Assert.Equal("strf", Encoding.ASCII.GetString(b, strl + 12 + 64, 4));
+			Assert.Equal(40, BitConverter.ToInt32(b, strl + 12 + 68));
+			Assert.Equal(new[] { 40, 64, 48 }, new[] { BitConverter.ToInt32(b, strl + 84), BitConverter.ToInt32(b, strl + 88), BitConverter.ToInt32(b, strl + 92) });
+			Assert.Equal("MJPG", Encoding.ASCII.GetString(b, strl + 84 + 16, 4));
+
+			int movi = top["movi"][0].Key;
+			List<KeyValuePair<int, int>> data = Chunks(b, movi + 12, movi + 8 + top["movi"][0].Value)["00dc"];
+			Assert.Equal(8, data.Count);
+			KeyValuePair<int, int> idx1 = top["idx1"][0];
+			Assert.Equal(8 * 16, idx1.Value);
+			for (int i = 0; i < 8; i++)
+			{
+				int e = idx1.Key + 8 + i * 16;
+				Assert.Equal("00dc", Encoding.ASCII.GetString(b, e, 4));
+				Assert.Equal(data[i].Key, BitConverter.ToInt32(b, e + 8));
+				Assert.Equal(frames[i].Length, BitConverter.ToInt32(b, e + 12));
+				byte[] body = new byte[data[i].Value];
+				Array.Copy(b, data[i].Key + 8, body, 0, body.Length);
+				Assert.Equal(frames[i], body);
+			}
+			Assert.False(File.Exists(Path.Combine(root, "out", "x.idx1")));
+		}
+
+		[Fact]
+		public void ExportJpegWritesNumberedPicturesWhoseHeaderImageViewerAccepts()
+		{
+			Record();
+			uint s = session.StartRecordID;
+			string dir = Path.Combine(root, "jpg");
+			new ExportJpeg(root, Ch, segment.SegmentID, s + 2, s + 4, s).Export(dir, false, false, false);
+			Assert.Equal(new[] { "1.jpg", "2.jpg", "3.jpg" }, Array.ConvertAll(Directory.GetFiles(dir), Path.GetFileName));
+
+			ImageViewer.frmImageViewer viewer = new ImageViewer.frmImageViewer();
+			MethodInfo check = typeof(ImageViewer.frmImageViewer).GetMethod("GetImageFromFile", BindingFlags.NonPublic | BindingFlags.Instance);
+			for (int i = 0; i < 3; i++)
+			{
+				object[] args = { Path.Combine(dir, (i + 1) + ".jpg"), false, DateTime.MinValue };
+				Image img = (Image)check.Invoke(viewer, args);
+				Assert.True((bool)args[1]);
+				AssertColor(Colors[(i + 2) % 3], img);
+				// The year field carries the exporter's tag 2002; the rest is the recording time to the second
+				DateTime t = T0.AddSeconds((i + 2) / 3);
+				Assert.Equal(new DateTime(2002, t.Month, t.Day, t.Hour, t.Minute, t.Second), args[2]);
+			}
+		}
+	}
+}
