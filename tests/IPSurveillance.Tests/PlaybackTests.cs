@@ -245,5 +245,34 @@ namespace IPSurveillance.Tests
 				Assert.Equal(new DateTime(2002, t.Month, t.Day, t.Hour, t.Minute, t.Second), args[2]);
 			}
 		}
+			[Fact]
+		public void AlarmListFindsTheMotionRunAndGoesToItsFirstRecord()
+		{
+			Record();
+			uint s = session.StartRecordID;
+			using (IPSurveillance.Forms.frmAlarmList f = new IPSurveillance.Forms.frmAlarmList(new ListReader(root), Ch, segment.SegmentID))
+			{
+				f.Show();
+				Func<string, object> field = n => typeof(IPSurveillance.Forms.frmAlarmList).GetField(n, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f);
+				((System.Windows.Forms.Button)field("btnOptList")).PerformClick();
+				for (int i = 0; i < 200 && (bool)field("bSearching"); i++)
+				{
+					System.Windows.Forms.Application.DoEvents();
+					Thread.Sleep(20);
+				}
+				System.Windows.Forms.ListView list = (System.Windows.Forms.ListView)field("printableListView1");
+				Assert.Single(list.Items);
+				System.Windows.Forms.ListViewItem run = list.Items[0];
+				Assert.Equal(new[] { segment.SegmentID.ToString(), session.SessionID.ToString(), (s + 3).ToString(), "1", "Motion" },
+					new[] { run.SubItems[0].Text, run.SubItems[1].Text, run.SubItems[2].Text, run.SubItems[3].Text, run.SubItems[4].Text });
+				Assert.Equal("3", run.SubItems[8].Text);
+				run.Selected = true;
+				((System.Windows.Forms.Button)field("btnGoTo")).PerformClick();
+				Assert.Equal(Ch, f.GotoChannelID);
+				Assert.Equal(segment.SegmentID, f.GotoSegmentID);
+				Assert.Equal(session.SessionID, f.GotoSessionID);
+				Assert.Equal(s + 3, f.GotoRecordID);
+			}
+		}
 	}
 }

@@ -164,7 +164,7 @@ namespace IPSurveillance.Forms
             if (refSegmentID < 0)
                 this.cboSgList.SelectedIndex = 0;
             else
-                this.cboSgList.SelectedValue = refSegmentID;
+                this.cboSgList.SelectedValue = (ushort)refSegmentID;
         }
 
         private void cboChList_SelectedIndexChanged(object sender, EventArgs e)
@@ -363,7 +363,8 @@ namespace IPSurveillance.Forms
                             // and opens another.
                             int curAlarmType = getAlarmTypeValue(bSensorAlarm, bMotionAlarm);
 
-                            // frame count
+                            // frame count; this record is counted before the checks below, so a
+                            // run closed by it leaves it out (curTotalFrames - 1)
                             if (bOpenFirst)
                             {
                                 try { curTotalFrames++; }
@@ -394,7 +395,7 @@ namespace IPSurveillance.Forms
                                         dr["EndTime"] = dt;
                                         TimeSpan diff = dt.Subtract((DateTime)dr["BeginTime"]);
                                         dr["Duration"] = getConvertTime(diff);
-                                        dr["Frames"] = curTotalFrames;
+                                        dr["Frames"] = curTotalFrames - 1;
                                         dtList.Rows.Add(dr);
                                         dr = null;
                                         bOpenFirst = false;
@@ -426,7 +427,7 @@ namespace IPSurveillance.Forms
                                     dr["EndTime"] = dt;
                                     TimeSpan diff = dt.Subtract((DateTime)dr["BeginTime"]);
                                     dr["Duration"] = getConvertTime(diff);
-                                    dr["Frames"] = curTotalFrames;
+                                    dr["Frames"] = curTotalFrames - 1;
                                     dtList.Rows.Add(dr);
                                     dr = null;
                                     bOpenFirst = false;
