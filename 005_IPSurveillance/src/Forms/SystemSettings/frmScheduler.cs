@@ -2,11 +2,9 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Data;
-using IPSurveillance.Devices.Input;
 using IPSurveillance.Forms;
 using System.Management;
 using IPSurveillance.Utils;
-using IPSurveillance.Audios;
 
 namespace IPSurveillance.Forms.SystemSettings
 {

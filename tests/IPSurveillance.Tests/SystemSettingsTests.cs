@@ -1,0 +1,118 @@
+using System;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using IPSurveillance.Devices;
+using IPSurveillance.Forms.SystemSettings;
+using IPSurveillance.Utils;
+using Xunit;
+
+namespace IPSurveillance.Tests
+{
+	public class SystemSettingsTests
+	{
+		static T Field<T>(object o, string name)
+		{
+			return (T)o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
+		}
+
+		static void Call(object o, string name, params object[] args)
+		{
+			o.GetType().GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(o, args);
+		}
+
+		// DeviceManager is a singleton: dropping it makes the next GetInstance load the database again
+		static DeviceManager NewDeviceManager()
+		{
+			DropDeviceManager();
+			return DeviceManager.GetInstance();
+		}
+
+		static void DropDeviceManager()
+		{
+			typeof(DeviceManager).GetField("mInstance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		}
+
+		// clicks a button whose handler ends in a message box, and closes that box
+		static void ClickThroughMessageBox(Form f, string handler)
+		{
+			System.Windows.Forms.Timer t = new System.Windows.Forms.Timer();
+			t.Interval = 200;
+			t.Tick += delegate
+			{
+				foreach (Form o in Application.OpenForms)
+					if (o != f && o.Modal)
+					{
+						t.Stop();
+						o.Close();
+						break;
+					}
+			};
+			t.Start();
+			Call(f, handler, f, EventArgs.Empty);
+			t.Dispose();
+		}
+
+		[Fact]
+		public void SchedulerSavesASetThatDeviceManagerReloadsAndTheScanerStartsAtItsBegin()
+		{
+			string file, cs = DataTests.FreshDb(out file);
+			StaticData.InitCustomINISettings();
+			StaticData.InitStaticData("admin", StaticData.AuthorityType.Admin, DateTime.Now, cs);
+			dsSetting ds = NewDeviceManager().GetDataSet();
+			ds.DEVICE_GROUP.Rows.Add("G1", 0);
+			dsSetting.WORK_DEVICERow w = (dsSetting.WORK_DEVICERow)ds.WORK_DEVICE.NewRow();
+			w.GROUP_NAME = "G1";
+			w.IP_ADDR = "127.0.0.1";
+			w.PORT = 9;
+			ds.WORK_DEVICE.Rows.Add(w);
+			DeviceManager.GetInstance().SaveDevices(true);
+			int ch = w.CHANNEL_ID;
+
+			DateTime now = DateTime.Now;
+			DateTime at = now.AddSeconds(-now.Second).AddMilliseconds(-now.Millisecond);
+			if (now.Second > 7)
+				at = at.AddMinutes(1);
+			frmScheduler f = new frmScheduler();
+			f.Show();
+			Field<ZalviTec.FormatScheduler>(f, "formatScheduler1").LoadSettings(new ZalviTec.WeeklySet[] {
+				new ZalviTec.WeeklySet(at.DayOfWeek, at.Hour, at.Minute, at.DayOfWeek, 24, 0) });
+			Field<RadioButton>(f, "rdoPmyEventMode").Checked = true;
+			Field<CheckBox>(f, "chkPmySensorAlarmRec").Checked = false;
+			Field<RadioButton>(f, "rdoSecContinuousMode").Checked = true;
+			ClickThroughMessageBox(f, "btnSave_Click");
+			f.Close();
+			Assert.Equal(string.Format("{0}|{1}|{2}|{0}|24|0", (int)at.DayOfWeek, at.Hour, at.Minute),
+				DataTests.Sql(file, "select BEGIN_DAY, BEGIN_HOUR, BEGIN_MINUTE, END_DAY, END_HOUR, END_MINUTE from SCHEDULER where CHANNEL_ID=" + ch));
+
+			NewDeviceManager();
+			ScheduleScaner.ScheduleEventArgs got = null;
+			ScheduleScaner.ScheduleTrigerCallBack h = delegate(object s, ScheduleScaner.ScheduleEventArgs e)
+			{
+				if (e.ChannelID == ch)
+					got = e;
+			};
+			ScheduleScaner sc = ScheduleScaner.GetInstance();
+			sc.AddOnScheduleTriger(h);
+			try
+			{
+				RecScheduler rs = ((DevicesProxy.LocalDevice)DevicesProxy.LiveDevices[ch]).GetDeviceInfo().RecordScheduler;
+				Assert.Equal(RecScheduler.ScheduleRecMode.ContinuousMode, rs.SecondaryRecMode);
+				Assert.Single(rs.WeeklySets);
+				sc.StartScan();
+				for (int i = 0; i < 800 && got == null; i++)
+					Thread.Sleep(100);
+			}
+			finally
+			{
+				sc.StopScan();
+				sc.RemoveOnScheduleTriger(h);
+				DeviceManager.GetInstance().DestoryLocalDevices();
+				DropDeviceManager();
+			}
+			Assert.Equal(ScheduleScaner.ScheduleEventArgs.TrigerRecAction.EventMode, got.ReceiveNewRecActionCommand);
+			Assert.True(got.EventModeIncludeMotionRecord);
+			Assert.False(got.EventModeIncludeSensorRecord);
+		}
+	}
+}
