@@ -1,8 +1,12 @@
 using System;
+using System.Collections;
+using System.IO;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using IPSurveillance.Devices;
+using IPSurveillance.Disk;
+using IPSurveillance.Forms.Controls;
 using IPSurveillance.Forms.SystemSettings;
 using IPSurveillance.Utils;
 using Xunit;
@@ -33,7 +37,7 @@ namespace IPSurveillance.Tests
 			typeof(DeviceManager).GetField("mInstance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		}
 
-		// clicks a button whose handler ends in a message box, and closes that box
+		// clicks a button whose handler shows a message box, and answers that box with OK
 		static void ClickThroughMessageBox(Form f, string handler)
 		{
 			System.Windows.Forms.Timer t = new System.Windows.Forms.Timer();
@@ -44,7 +48,7 @@ namespace IPSurveillance.Tests
 					if (o != f && o.Modal)
 					{
 						t.Stop();
-						o.Close();
+						o.DialogResult = DialogResult.OK;
 						break;
 					}
 			};
@@ -53,10 +57,10 @@ namespace IPSurveillance.Tests
 			t.Dispose();
 		}
 
-		[Fact]
-		public void SchedulerSavesASetThatDeviceManagerReloadsAndTheScanerStartsAtItsBegin()
+		// a fresh database with one camera (no camera answers on port 9)
+		static int OneDevice(out string file)
 		{
-			string file, cs = DataTests.FreshDb(out file);
+			string cs = DataTests.FreshDb(out file);
 			StaticData.InitCustomINISettings();
 			StaticData.InitStaticData("admin", StaticData.AuthorityType.Admin, DateTime.Now, cs);
 			dsSetting ds = NewDeviceManager().GetDataSet();
@@ -65,9 +69,52 @@ namespace IPSurveillance.Tests
 			w.GROUP_NAME = "G1";
 			w.IP_ADDR = "127.0.0.1";
 			w.PORT = 9;
+			w.RECORD_MODE = 1;
 			ds.WORK_DEVICE.Rows.Add(w);
 			DeviceManager.GetInstance().SaveDevices(true);
-			int ch = w.CHANNEL_ID;
+			return w.CHANNEL_ID;
+		}
+
+		[Fact]
+		public void RecordingSettingsSaveAPathAndShareThatTheRestartedRecorderUses()
+		{
+			string file, dir = Path.Combine(Path.GetTempPath(), "rs" + Guid.NewGuid().ToString("N"));
+			int ch = OneDevice(out file);
+			StaticData.SaveSystemSetData(Path.Combine(dir, "a"), 500, true, (short)3);
+			DevicesRecorder.LoadRecordersFromDb(NewDeviceManager().GetDataSet().WORK_DEVICE);
+			DevicesRecorder.NetRecWriter w = DevicesRecorder.NetRecWriterCollection[ch];
+			try
+			{
+				w.StartRecord();
+				// Program.Main sets the UI culture the dialog reads
+				typeof(StaticData).Assembly.GetType("IPSurveillance.ISResource").GetProperty("Culture", BindingFlags.NonPublic | BindingFlags.Static)
+					.SetValue(null, System.Globalization.CultureInfo.CurrentUICulture);
+				frmRecordingSettings f = new frmRecordingSettings();
+				Field<TextBox>(f, "txtRecDirectory").Text = Path.Combine(dir, "b");
+				((ctlSetQuota)Field<Hashtable>(f, "objQuotaCtrls")[ch]).UseQuota = 40;
+				ClickThroughMessageBox(f, "btnOk_Click");
+				f.Dispose();
+				Assert.True(w.IsRecording);
+				Assert.True(Directory.Exists(Path.Combine(dir, "b", "Rec" + ch)));
+				Assert.Equal((short)40, Field<short>(w, "mUseQuota"));
+				Assert.Equal("40", DataTests.Sql(file, "select USE_QUOTA from WORK_DEVICE"));
+				StaticData.InitStaticData("admin", StaticData.AuthorityType.Admin, DateTime.Now, StaticData.DbConnectString);
+				Assert.Equal(Path.Combine(dir, "b"), StaticData.RecordPath);
+			}
+			finally
+			{
+				DevicesRecorder.ReleaseRecordersFromCollection();
+				DeviceManager.GetInstance().DestoryLocalDevices();
+				DropDeviceManager();
+				Directory.Delete(dir, true);
+			}
+		}
+
+		[Fact]
+		public void SchedulerSavesASetThatDeviceManagerReloadsAndTheScanerStartsAtItsBegin()
+		{
+			string file;
+			int ch = OneDevice(out file);
 
 			DateTime now = DateTime.Now;
 			DateTime at = now.AddSeconds(-now.Second).AddMilliseconds(-now.Millisecond);
