@@ -37,9 +37,10 @@ namespace IPSurveillance.Tests
 			typeof(DeviceManager).GetField("mInstance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		}
 
-		// clicks a button whose handler shows a message box, and answers that box with OK
-		static void ClickThroughMessageBox(Form f, string handler)
+		// clicks a button whose handler shows a message box or dialog, and answers it with OK
+		static Form ClickThroughMessageBox(Form f, string handler)
 		{
+			Form box = null;
 			System.Windows.Forms.Timer t = new System.Windows.Forms.Timer();
 			t.Interval = 200;
 			t.Tick += delegate
@@ -48,6 +49,7 @@ namespace IPSurveillance.Tests
 					if (o != f && o.Modal)
 					{
 						t.Stop();
+						box = o;
 						o.DialogResult = DialogResult.OK;
 						break;
 					}
@@ -55,6 +57,7 @@ namespace IPSurveillance.Tests
 			t.Start();
 			Call(f, handler, f, EventArgs.Empty);
 			t.Dispose();
+			return box;
 		}
 
 		// a fresh database with one camera (no camera answers on port 9)
@@ -118,7 +121,8 @@ namespace IPSurveillance.Tests
 
 			DateTime now = DateTime.Now;
 			DateTime at = now.AddSeconds(-now.Second).AddMilliseconds(-now.Millisecond);
-			if (now.Second > 7)
+			// the scanner looks in the first 10 seconds of each minute: leave time for the saving below
+			if (now.Second > 2)
 				at = at.AddMinutes(1);
 			frmScheduler f = new frmScheduler();
 			f.Show();
@@ -127,6 +131,9 @@ namespace IPSurveillance.Tests
 			Field<RadioButton>(f, "rdoPmyEventMode").Checked = true;
 			Field<CheckBox>(f, "chkPmySensorAlarmRec").Checked = false;
 			Field<RadioButton>(f, "rdoSecContinuousMode").Checked = true;
+			ListView list = Field<ListView>(ClickThroughMessageBox(f, "btnScheduleData_Click"), "lvSchedule");
+			Assert.Single(list.Items);
+			Assert.EndsWith("24:00", list.Items[0].SubItems[1].Text);
 			ClickThroughMessageBox(f, "btnSave_Click");
 			f.Close();
 			Assert.Equal(string.Format("{0}|{1}|{2}|{0}|24|0", (int)at.DayOfWeek, at.Hour, at.Minute),
@@ -157,6 +164,7 @@ namespace IPSurveillance.Tests
 				DeviceManager.GetInstance().DestoryLocalDevices();
 				DropDeviceManager();
 			}
+			Assert.NotNull(got);
 			Assert.Equal(ScheduleScaner.ScheduleEventArgs.TrigerRecAction.EventMode, got.ReceiveNewRecActionCommand);
 			Assert.True(got.EventModeIncludeMotionRecord);
 			Assert.False(got.EventModeIncludeSensorRecord);
