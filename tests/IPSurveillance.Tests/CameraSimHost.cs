@@ -8,7 +8,7 @@ using System.Threading;
 namespace IPSurveillance.Tests
 {
 	/// <summary>
-	/// Starts stubs/CameraSim (mono, JPEG format) on a free port up to 32767 and stops it at the end.
+	/// Starts stubs/CameraSim (mono, JPEG format or the one given) on a free port up to 32767 and stops it at the end.
 	/// </summary>
 	public class CameraSimHost : IDisposable
 	{
@@ -17,7 +17,11 @@ namespace IPSurveillance.Tests
 		readonly Process process;
 		readonly string folder;
 
-		public CameraSimHost()
+		public CameraSimHost() : this(0)
+		{
+		}
+
+		internal CameraSimHost(int format)
 		{
 			Random rnd = new Random();
 			while (true)
@@ -36,7 +40,7 @@ namespace IPSurveillance.Tests
 			}
 			folder = Path.Combine(Path.GetTempPath(), "CameraSimTest" + Port);
 			ProcessStartInfo psi = new ProcessStartInfo("mono", "\"" + typeof(CameraSim.Program).Assembly.Location + "\" " + Port + " " +
-				Password + " 0 " + User + " \"" + folder + "\"");
+				Password + " " + format + " " + User + " \"" + folder + "\"");
 			psi.UseShellExecute = false;
 			psi.RedirectStandardInput = true;
 			psi.RedirectStandardOutput = true;

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Net;
 using System.Net.Sockets;
@@ -8,6 +9,7 @@ using System.Threading.Tasks;
 using IPSurveillance.DeviceNodeClass;
 using IPSurveillance.Devices;
 using IPSurveillance.Utils;
+using RenroRen;
 using Xunit;
 
 namespace IPSurveillance.Tests
@@ -96,12 +98,12 @@ namespace IPSurveillance.Tests
 			Assert.Equal(CamImageSupportFormat.UNKNOW, r.supImageFormat);
 		}
 
-		static DevicesProxy.LocalDevice Device(int ch, DateTime begin, DateTime end)
+		static DevicesProxy.LocalDevice Device(int ch, DateTime begin, DateTime end, int port = 8080, string pwd = "")
 		{
 			ZalviTec.WeeklySet ws = new ZalviTec.WeeklySet(begin.DayOfWeek, begin.Hour, begin.Minute, end.DayOfWeek, end.Hour, end.Minute);
 			RecScheduler rs = new RecScheduler(false, RecScheduler.ScheduleRecMode.EventMode, true, false,
 				RecScheduler.ScheduleRecMode.Disable, false, true, new ZalviTec.WeeklySet[] { ws });
-			DeviceInfo di = new DeviceInfo(ch, "G", 1, 1, "127.0.0.1", 8080, "admin", "", "cam" + ch, false, false, false,
+			DeviceInfo di = new DeviceInfo(ch, "G", 1, 1, "127.0.0.1", (short)port, "admin", pwd, "cam" + ch, false, false, false,
 				DeviceInfo.DeviceRecordMode.Continuous, false, false, 10, rs, DeviceInfo.ConnectMode.LAN, 0,
 				false, "", 0, DeviceInfo.PtzProtocolType.RS485, false, false, false);
 			return new DevicesProxy.LocalDevice(di);
@@ -150,6 +152,99 @@ namespace IPSurveillance.Tests
 			Assert.False(got[9001].EventModeIncludeSensorRecord);
 			Assert.Equal(ScheduleScaner.ScheduleEventArgs.TrigerRecAction.Disable, got[9002].ReceiveNewRecActionCommand);
 			Assert.True(got[9002].EventModeIncludeSensorRecord);
+		}
+
+		static DevicesProxy.LocalDevice Live(int ch, CameraSimHost sim)
+		{
+			return Device(ch, DateTime.Now, DateTime.Now, sim.Port, CameraSimHost.Password);
+		}
+
+		static DeviceData Next(DeviceDataContainer ddc, StreamContentType type)
+		{
+			for (int i = 0; i < 100; i++)
+			{
+				DeviceData dd = ddc.GetData(15000);
+				Assert.NotNull(dd);
+				if (dd.GetDataType() == type)
+					return dd;
+			}
+			throw new Exception("no " + type + " data");
+		}
+
+		[Fact]
+		public void LocalDeviceConnectsToTheCameraAndItsContainerGetsJpegFrames()
+		{
+			using (CameraSimHost sim = new CameraSimHost())
+			{
+				DevicesProxy.LocalDevice dev = Live(9101, sim);
+				DeviceDataContainer ddc = dev.CreateDeviceDataContainer(DeviceDataContainer.AcceptDataType.All);
+				dev.Connect();
+				try
+				{
+					DeviceData dd = Next(ddc, StreamContentType.MJPEG);
+					JpegHeader h = ((MJPEGNetData)dd.GetNetData()).JpegHeaderInfo;
+					Assert.Equal(320, h.ImageWidth);
+					Assert.Equal(240, h.ImageHeight);
+					Assert.Equal(h.ImageDateTime, dd.ImageDateTime);
+					Assert.InRange(dd.ImageDateTime, DateTime.Now.AddSeconds(-10), DateTime.Now.AddSeconds(1));
+					Assert.Equal(DevicesProxy.ConnectStatus.Connected, dev.GetConnectStatus());
+					Assert.Equal(DeviceType.IPCAM, dev.GetCheckResult().deviceType);
+				}
+				finally
+				{
+					dev.Dispose();
+					dev.Disconnect();
+				}
+			}
+		}
+
+		[Fact]
+		public void Mpeg4ContainerJoiningMidStreamFirstGetsAnIFrameWithTheVolInFront()
+		{
+			using (CameraSimHost sim = new CameraSimHost(1))
+			{
+				DevicesProxy.LocalDevice dev = Live(9102, sim);
+				DeviceDataContainer first = dev.CreateDeviceDataContainer(DeviceDataContainer.AcceptDataType.All);
+				dev.Connect();
+				try
+				{
+					byte[] vol = Next(first, StreamContentType.MPEG4).GetNetData().GetNetBuffer();
+					Assert.Equal(new byte[] { 0, 0, 1, 1 }, new ArraySegment<byte>(vol, 0, 4));
+					Assert.Equal(MPEG4FrameType.PBFrame, ((MPEG4NetData)Next(first, StreamContentType.MPEG4).GetNetData()).GetFrameType());
+					DeviceDataContainer late = dev.CreateDeviceDataContainer(DeviceDataContainer.AcceptDataType.All);
+					MPEG4NetData md = (MPEG4NetData)Next(late, StreamContentType.MPEG4).GetNetData();
+					byte[] buf = md.GetNetBuffer();
+					Assert.Equal(MPEG4FrameType.VOL, md.GetFrameType());
+					Assert.Equal(new ArraySegment<byte>(vol, 0, 20), new ArraySegment<byte>(buf, 0, 20));
+					Assert.Equal(new byte[] { 0, 0, 1, 0xB6 }, new ArraySegment<byte>(buf, 20, 4));
+					Assert.Equal(0, buf[24] & 0x40);
+				}
+				finally
+				{
+					dev.Dispose();
+					dev.Disconnect();
+				}
+			}
+		}
+
+		[Fact]
+		public void LanScanAtTheSettingAddressReportsTheCamera()
+		{
+			using (CameraSimHost sim = new CameraSimHost())
+			{
+				BlockingCollection<DevicePacket> found = new BlockingCollection<DevicePacket>();
+				ScanNetDevices scan = new ScanNetDevices();
+				scan.OnDeviceFound += delegate(object s, DevicePacket p) { found.Add(p); };
+				scan.Scan();
+				DevicePacket dp;
+				bool got = found.TryTake(out dp, 10000);
+				scan.Stop();
+				Assert.True(got);
+				Assert.Equal("127.0.0.1", dp.DeviceIPAddress.ToString());
+				Assert.Equal(sim.Port, dp.Port);
+				Assert.Equal("00:0E:53:00:" + (sim.Port >> 8).ToString("X2") + ":" + (sim.Port & 0xFF).ToString("X2"), dp.MAC);
+				Assert.Equal("CAM-" + sim.Port, dp.Title);
+			}
 		}
 	}
 }

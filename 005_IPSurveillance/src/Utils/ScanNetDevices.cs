@@ -8,7 +8,7 @@ using System.Timers;
 namespace IPSurveillance.Utils
 {
 	/// <summary>
-	/// Finds devices by broadcasting a query datagram to UDP port 8992 and raising OnDeviceFound
+	/// Finds devices by sending a query datagram to UDP port 8992 of the LanScanAddress setting and raising OnDeviceFound
 	/// for every reply of the expected length.
 	/// </summary>
 	public class ScanNetDevices
@@ -69,7 +69,7 @@ namespace IPSurveillance.Utils
 			}
 			FirewallUdpName = "LC_Viewer "+ miUDP_PORT+" UDP";
 
-			m_ip = IPAddress.Broadcast;
+			m_ip = IPAddress.Parse(System.Configuration.ConfigurationManager.AppSettings["LanScanAddress"]);
 			m_endp = new IPEndPoint(m_ip, miEndPoint);
 
 			m_tScan = new Thread(new ThreadStart(threadScan));
