@@ -514,13 +514,14 @@ namespace RenroRen
                 Stream responseStream = oRequestState.ResponseStream;
 
                 // End the Asynchronous read.
-                int ReadCnt = responseStream.EndRead(asyncResult) + oRequestState.BeferBufferSize;
+                int ReadCnt = responseStream.EndRead(asyncResult);
                 
                 if (ReadCnt <= 0)
                 {
                     oRequestState.IsBreakRead = true;
                     return;
                 }
+                ReadCnt += oRequestState.BeferBufferSize;
 
                 oRequestState.BeferBufferSize = 0;//清零
 

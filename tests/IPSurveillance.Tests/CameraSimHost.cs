@@ -21,10 +21,11 @@ namespace IPSurveillance.Tests
 		{
 		}
 
-		internal CameraSimHost(int format)
+		internal CameraSimHost(int format, int port = 0)
 		{
 			Random rnd = new Random();
-			while (true)
+			Port = port;
+			while (port == 0)
 			{
 				Port = rnd.Next(20000, 32768);
 				try

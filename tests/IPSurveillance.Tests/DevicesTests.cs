@@ -176,7 +176,7 @@ namespace IPSurveillance.Tests
 		{
 			using (CameraSimHost sim = new CameraSimHost())
 			{
-				DevicesProxy.LocalDevice dev = Live(9101, sim);
+				DevicesProxy.LocalDevice dev = Live(9201, sim);
 				DeviceDataContainer ddc = dev.CreateDeviceDataContainer(DeviceDataContainer.AcceptDataType.All);
 				dev.Connect();
 				try
@@ -203,7 +203,7 @@ namespace IPSurveillance.Tests
 		{
 			using (CameraSimHost sim = new CameraSimHost(1))
 			{
-				DevicesProxy.LocalDevice dev = Live(9102, sim);
+				DevicesProxy.LocalDevice dev = Live(9202, sim);
 				DeviceDataContainer first = dev.CreateDeviceDataContainer(DeviceDataContainer.AcceptDataType.All);
 				dev.Connect();
 				try
@@ -218,6 +218,70 @@ namespace IPSurveillance.Tests
 					Assert.Equal(new ArraySegment<byte>(vol, 0, 20), new ArraySegment<byte>(buf, 0, 20));
 					Assert.Equal(new byte[] { 0, 0, 1, 0xB6 }, new ArraySegment<byte>(buf, 20, 4));
 					Assert.Equal(0, buf[24] & 0x40);
+				}
+				finally
+				{
+					dev.Dispose();
+					dev.Disconnect();
+				}
+			}
+		}
+
+		[Fact]
+		public void LostConnectionIsReportedAndTheDeviceReconnects()
+		{
+			DevicesProxy.LocalDevice dev;
+			BlockingCollection<DevicesProxy.ConnectStatus> states = new BlockingCollection<DevicesProxy.ConnectStatus>();
+			DeviceDataContainer ddc;
+			int port;
+			using (CameraSimHost sim = new CameraSimHost())
+			{
+				port = sim.Port;
+				dev = Live(9203, sim);
+				dev.AddOnConnectStatusChanged(delegate(object s, DevicesProxy.LocalDevice.ConnectStatusEventArgs e) { states.Add(e.NewConnectStatus); });
+				ddc = dev.CreateDeviceDataContainer(DeviceDataContainer.AcceptDataType.FrameOnly);
+				dev.Connect();
+				Next(ddc, StreamContentType.MJPEG);
+			}
+			try
+			{
+				DevicesProxy.ConnectStatus st;
+				while (states.TryTake(out st, 15000) && st != DevicesProxy.ConnectStatus.ConnectFailed)
+				{
+				}
+				Assert.Equal(DevicesProxy.ConnectStatus.ConnectFailed, dev.GetConnectStatus());
+				ddc.ClearBuffer();
+				using (CameraSimHost again = new CameraSimHost(0, port))
+				{
+					Next(ddc, StreamContentType.MJPEG);
+					Assert.Equal(DevicesProxy.ConnectStatus.Connected, dev.GetConnectStatus());
+				}
+			}
+			finally
+			{
+				dev.Dispose();
+				dev.Disconnect();
+			}
+		}
+
+		[Fact]
+		public void MotionRaisedInTheCameraRaisesTheDeviceAlarmChange()
+		{
+			using (CameraSimHost sim = new CameraSimHost())
+			{
+				DevicesProxy.LocalDevice dev = Live(9204, sim);
+				BlockingCollection<DevicesProxy.LocalDevice.AlarmInfoEventArgs> alarms = new BlockingCollection<DevicesProxy.LocalDevice.AlarmInfoEventArgs>();
+				dev.AddOnAlarmChanged(delegate(object s, DevicesProxy.LocalDevice.AlarmInfoEventArgs e) { alarms.Add(e); });
+				DeviceDataContainer ddc = dev.CreateDeviceDataContainer(DeviceDataContainer.AcceptDataType.FrameOnly);
+				dev.Connect();
+				try
+				{
+					Next(ddc, StreamContentType.MJPEG);
+					sim.Input("motion");
+					DevicesProxy.LocalDevice.AlarmInfoEventArgs a;
+					Assert.True(alarms.TryTake(out a, 15000));
+					Assert.Equal(9204, a.ChannelID);
+					Assert.True(a.IsMotionAlarm && !a.OldMotionAlarm && !a.IsSensorAlarm);
 				}
 				finally
 				{
