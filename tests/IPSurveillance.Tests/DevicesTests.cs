@@ -98,13 +98,14 @@ namespace IPSurveillance.Tests
 			Assert.Equal(CamImageSupportFormat.UNKNOW, r.supImageFormat);
 		}
 
-		static DevicesProxy.LocalDevice Device(int ch, DateTime begin, DateTime end, int port = 8080, string pwd = "")
+		static DevicesProxy.LocalDevice Device(int ch, DateTime begin, DateTime end, int port = 8080, string pwd = "",
+			DeviceInfo.ConnectMode mode = DeviceInfo.ConnectMode.LAN)
 		{
 			ZalviTec.WeeklySet ws = new ZalviTec.WeeklySet(begin.DayOfWeek, begin.Hour, begin.Minute, end.DayOfWeek, end.Hour, end.Minute);
 			RecScheduler rs = new RecScheduler(false, RecScheduler.ScheduleRecMode.EventMode, true, false,
 				RecScheduler.ScheduleRecMode.Disable, false, true, new ZalviTec.WeeklySet[] { ws });
 			DeviceInfo di = new DeviceInfo(ch, "G", 1, 1, "127.0.0.1", (short)port, "admin", pwd, "cam" + ch, false, false, false,
-				DeviceInfo.DeviceRecordMode.Continuous, false, false, 10, rs, DeviceInfo.ConnectMode.LAN, 0,
+				DeviceInfo.DeviceRecordMode.Continuous, false, false, 10, rs, mode, 0,
 				false, "", 0, DeviceInfo.PtzProtocolType.RS485, false, false, false);
 			return new DevicesProxy.LocalDevice(di);
 		}
@@ -154,9 +155,9 @@ namespace IPSurveillance.Tests
 			Assert.True(got[9002].EventModeIncludeSensorRecord);
 		}
 
-		static DevicesProxy.LocalDevice Live(int ch, CameraSimHost sim)
+		static DevicesProxy.LocalDevice Live(int ch, CameraSimHost sim, DeviceInfo.ConnectMode mode = DeviceInfo.ConnectMode.LAN)
 		{
-			return Device(ch, DateTime.Now, DateTime.Now, sim.Port, CameraSimHost.Password);
+			return Device(ch, DateTime.Now, DateTime.Now, sim.Port, CameraSimHost.Password, mode);
 		}
 
 		static DeviceData Next(DeviceDataContainer ddc, StreamContentType type)
@@ -218,6 +219,27 @@ namespace IPSurveillance.Tests
 					Assert.Equal(new ArraySegment<byte>(vol, 0, 20), new ArraySegment<byte>(buf, 0, 20));
 					Assert.Equal(new byte[] { 0, 0, 1, 0xB6 }, new ArraySegment<byte>(buf, 20, 4));
 					Assert.Equal(0, buf[24] & 0x40);
+				}
+				finally
+				{
+					dev.Dispose();
+					dev.Disconnect();
+				}
+			}
+		}
+
+		[Fact]
+		public void Mpeg4InInternetModeTakesTheIFrameOnlyStream()
+		{
+			using (CameraSimHost sim = new CameraSimHost(1))
+			{
+				DevicesProxy.LocalDevice dev = Live(9205, sim, DeviceInfo.ConnectMode.Internet);
+				DeviceDataContainer ddc = dev.CreateDeviceDataContainer(DeviceDataContainer.AcceptDataType.All);
+				dev.Connect();
+				try
+				{
+					for (int i = 0; i < 4; i++)
+						Assert.NotEqual(MPEG4FrameType.PBFrame, ((MPEG4NetData)Next(ddc, StreamContentType.MPEG4).GetNetData()).GetFrameType());
 				}
 				finally
 				{
