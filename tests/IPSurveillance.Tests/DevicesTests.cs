@@ -8,6 +8,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using IPSurveillance.DeviceNodeClass;
 using IPSurveillance.Devices;
+using IPSurveillance.Notice;
 using IPSurveillance.Utils;
 using RenroRen;
 using Xunit;
@@ -287,26 +288,31 @@ namespace IPSurveillance.Tests
 		}
 
 		[Fact]
-		public void MotionRaisedInTheCameraRaisesTheDeviceAlarmChange()
+		public void MotionRaisedInTheCameraReachesTheEventListenerAsMotionAlarm()
 		{
 			using (CameraSimHost sim = new CameraSimHost())
 			{
 				DevicesProxy.LocalDevice dev = Live(9204, sim);
-				BlockingCollection<DevicesProxy.LocalDevice.AlarmInfoEventArgs> alarms = new BlockingCollection<DevicesProxy.LocalDevice.AlarmInfoEventArgs>();
-				dev.AddOnAlarmChanged(delegate(object s, DevicesProxy.LocalDevice.AlarmInfoEventArgs e) { alarms.Add(e); });
+				BlockingCollection<EventListener.TriggerStateEventArgs> events = new BlockingCollection<EventListener.TriggerStateEventArgs>();
+				EventListener.EventTriggerCallBack h = delegate(object s, EventListener.TriggerStateEventArgs e) { events.Add(e); };
+				EventListener.GetInstance().Add(9204, dev);
+				EventListener.GetInstance().AddOnEventTrigger(h);
 				DeviceDataContainer ddc = dev.CreateDeviceDataContainer(DeviceDataContainer.AcceptDataType.FrameOnly);
 				dev.Connect();
 				try
 				{
-					Next(ddc, StreamContentType.MJPEG);
+					DateTime t = Next(ddc, StreamContentType.MJPEG).ImageDateTime;
 					sim.Input("motion");
-					DevicesProxy.LocalDevice.AlarmInfoEventArgs a;
-					Assert.True(alarms.TryTake(out a, 15000));
+					EventListener.TriggerStateEventArgs a;
+					Assert.True(events.TryTake(out a, 15000));
 					Assert.Equal(9204, a.ChannelID);
-					Assert.True(a.IsMotionAlarm && !a.OldMotionAlarm && !a.IsSensorAlarm);
+					Assert.Equal(NoticeEventType.MotionAlarm, a.TriggerType);
+					Assert.InRange(a.EventImageTime, t, t.AddSeconds(10));
 				}
 				finally
 				{
+					EventListener.GetInstance().RemoveOnEventTrigger(h);
+					EventListener.GetInstance().Remove(9204);
 					dev.Dispose();
 					dev.Disconnect();
 				}
