@@ -90,8 +90,7 @@ namespace IPSurveillance.Tests
 			{
 				w.StartRecord();
 				// Program.Main sets the UI culture the dialog reads
-				typeof(StaticData).Assembly.GetType("IPSurveillance.ISResource").GetProperty("Culture", BindingFlags.NonPublic | BindingFlags.Static)
-					.SetValue(null, System.Globalization.CultureInfo.CurrentUICulture);
+				ISResource.Culture = System.Globalization.CultureInfo.CurrentUICulture;
 				frmRecordingSettings f = new frmRecordingSettings();
 				Field<TextBox>(f, "txtRecDirectory").Text = Path.Combine(dir, "b");
 				((ctlSetQuota)Field<Hashtable>(f, "objQuotaCtrls")[ch]).UseQuota = 40;
