@@ -11,7 +11,7 @@ namespace IPSurveillance.Tests
 	public class DataTests
 	{
 		// A fresh copy of the database the build makes in bin/.
-		static string FreshDb(out string file)
+		internal static string FreshDb(out string file)
 		{
 			string dir = AppDomain.CurrentDomain.BaseDirectory;
 			while (!File.Exists(Path.Combine(dir, "IPSurveillance.sln")))
@@ -21,7 +21,7 @@ namespace IPSurveillance.Tests
 			return "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + file;
 		}
 
-		static string Sql(string file, string query)
+		internal static string Sql(string file, string query)
 		{
 			Process p = Process.Start(new ProcessStartInfo("sqlite3", "\"" + file + "\" \"" + query + "\"") { RedirectStandardOutput = true, UseShellExecute = false });
 			string s = p.StandardOutput.ReadToEnd().Trim();

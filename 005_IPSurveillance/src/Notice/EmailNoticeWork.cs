@@ -143,7 +143,7 @@ namespace IPSurveillance.Notice
 			}
 
 			// Start the asynchronous operation.
-			SmtpClient client = new SmtpClient(smtpServer);
+			SmtpClient client = CreateSmtpClient(smtpServer);
 			if (smtpCredentials != null)
 			{
 				client.Credentials = smtpCredentials;
@@ -160,6 +160,16 @@ namespace IPSurveillance.Notice
 			// learns the result through NoticeCompleted.
 			workerDelegate.BeginInvoke(state, null, null);
 
+		}
+		/// <summary>
+		/// SMTP 用戶端; 伺服器設定可寫成 host:port, 否則用 port 25
+		/// </summary>
+		public static SmtpClient CreateSmtpClient(string smtpServer)
+		{
+			string[] hostPort = smtpServer.Split(':');
+			if (hostPort.Length == 2)
+				return new SmtpClient(hostPort[0], int.Parse(hostPort[1]));
+			return new SmtpClient(smtpServer);
 		}
 		/// <summary>
 		/// 取消工作

@@ -7,7 +7,6 @@ namespace IPSurveillance.Notice
 	{
 		MotionAlarm,
 		SensorAlarm,
-		DiskFull,
-		ScheduledWork
+		DiskFull
 	}
 }

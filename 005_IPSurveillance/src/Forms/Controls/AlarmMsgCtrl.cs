@@ -324,7 +324,7 @@ namespace IPSurveillance.Forms.Controls
                         Devices.DeviceInfo di = ld.GetDeviceInfo();
 
                         //加入事件類型 (sub item0)
-                        if(historyEvents[i].DeviceEventType == Notice.NoticeEventType.ScheduledWork)
+                        if(historyEvents[i].DeviceEventType == Notice.NoticeEventType.SensorAlarm)
                         {
                             lvi.ImageIndex = 0;
                             ListViewSubItemsEx sslvi = new ListViewSubItemsEx();
@@ -561,7 +561,7 @@ namespace IPSurveillance.Forms.Controls
                 Devices.DeviceInfo di = ld.GetDeviceInfo();
 
                 //加入事件類型 (sub item0)
-                if(newDeviceEvent.DeviceEventType == Notice.NoticeEventType.ScheduledWork)
+                if(newDeviceEvent.DeviceEventType == Notice.NoticeEventType.SensorAlarm)
                 {
                     lvi.ImageIndex = 0;
                     ListViewSubItemsEx sslvi = new ListViewSubItemsEx();
@@ -767,7 +767,7 @@ namespace IPSurveillance.Forms.Controls
                     ListViewItem yl = (ListViewItem)y;
                     // Every sub item in the sorted column must be a ListViewSubItemsEx with a
                     // non-null ComparerObject. The cast and the GetType call rely on it. Sub item
-                    // 0 is replaced only for the ScheduledWork, MotionAlarm and DiskFull types.
+                    // 0 is replaced only for the SensorAlarm, MotionAlarm and DiskFull types.
                     ListViewSubItemsEx xc = (ListViewSubItemsEx)xl.SubItems[col];
                     ListViewSubItemsEx yc = (ListViewSubItemsEx)yl.SubItems[col];
                     

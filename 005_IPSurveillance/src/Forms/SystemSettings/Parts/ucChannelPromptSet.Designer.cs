@@ -59,6 +59,7 @@ namespace IPSurveillance.Forms.SystemSettings.Parts
             this.dgvCHPrompt.Size = new System.Drawing.Size(696, 297);
             this.dgvCHPrompt.TabIndex = 1;
             this.dgvCHPrompt.CurrentCellDirtyStateChanged += new System.EventHandler(this.dgvCHPrompt_CurrentCellDirtyStateChanged);
+            this.dgvCHPrompt.CellContentClick += new System.Windows.Forms.DataGridViewCellEventHandler(this.dgvCHPrompt_CurrentCellDirtyStateChanged);
             // 
             // colDeviceTitle
             // 

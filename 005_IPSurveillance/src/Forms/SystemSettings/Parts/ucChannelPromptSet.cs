@@ -90,6 +90,9 @@ namespace IPSurveillance.Forms.SystemSettings.Parts
         {
             if (bHasChanges)
             {
+                // The clicked cell and its row are committed to the table first, so GetChanges sees them.
+                this.dgvCHPrompt.EndEdit();
+                this.dgvCHPrompt.BindingContext[this.dgvCHPrompt.DataSource].EndCurrentEdit();
                 // GetChanges returns null when no row was edited. Copying is then skipped, but the
                 // device configuration is still saved.
                 System.Data.DataTable tbl = tblPrompt.GetChanges();
@@ -174,7 +177,8 @@ namespace IPSurveillance.Forms.SystemSettings.Parts
         private void dgvCHPrompt_CurrentCellDirtyStateChanged(object sender, EventArgs e)
         {
             // This fires as soon as a check box cell turns dirty, before its value is committed,
-            // so the flag is set on the first click.
+            // so the flag is set on the first click. Mono's check box cells do not report dirty,
+            // so a click on the cell's content is handled here too.
             this.bHasChanges = true;
             OnValueChanged();
         }

@@ -424,6 +424,9 @@ namespace IPSurveillance.Forms.SystemSettings.Parts {
                 // dgvEmailEvent 정보 저장
                 if(bHasChanges2)
                 {
+                    // The clicked cell and its row are committed to the table first, so GetChanges sees them.
+                    dgvEmailEvent.EndEdit();
+                    dgvEmailEvent.BindingContext[dgvEmailEvent.DataSource].EndCurrentEdit();
                     // Returns only rows edited since FillChNoticeTable accepted the loaded rows.
                     DataTable tblChanges = tblNotice.GetChanges();
                     for( Int32 i = 0; i <= tblChanges.Rows.Count - 1; i++ ) {
@@ -504,6 +507,7 @@ namespace IPSurveillance.Forms.SystemSettings.Parts {
             txtEmailAddress.TextChanged += new EventHandler(ControlValue_Changed);
             cboAttatchedFile.TextChanged += new EventHandler(ControlValue_Changed);
             dgvEmailEvent.CurrentCellDirtyStateChanged += new EventHandler(dgvEmailEvent_CurrentCellDirtyStateChanged);
+            dgvEmailEvent.CellContentClick += new DataGridViewCellEventHandler(dgvEmailEvent_CurrentCellDirtyStateChanged);
            
         }
 
@@ -516,6 +520,7 @@ namespace IPSurveillance.Forms.SystemSettings.Parts {
             txtEmailAddress.TextChanged -= new EventHandler(ControlValue_Changed);
             cboAttatchedFile.TextChanged -= new EventHandler(ControlValue_Changed);
             dgvEmailEvent.CurrentCellDirtyStateChanged -= new EventHandler(dgvEmailEvent_CurrentCellDirtyStateChanged);
+            dgvEmailEvent.CellContentClick -= new DataGridViewCellEventHandler(dgvEmailEvent_CurrentCellDirtyStateChanged);
         }
 
         // txtSmtpServer, txtEmailAddress, ccbAttatchedFile의 설정값이 변경시 이벤트
@@ -529,7 +534,7 @@ namespace IPSurveillance.Forms.SystemSettings.Parts {
         private void dgvEmailEvent_CurrentCellDirtyStateChanged(object sender, EventArgs e)
         {
             // Fires as soon as a cell is made dirty, for example when a checkbox is clicked, which
-            // is before the value is committed to the row.
+            // is before the value is committed to the row. Under Mono it is the content click.
             bHasChanges2 = true;
             OnValueChanged();
         }
@@ -565,7 +570,7 @@ namespace IPSurveillance.Forms.SystemSettings.Parts {
             }
 
             // SmtpClient 및 MailMessage 선언
-            SmtpClient client = new SmtpClient(txtSmtpServer.Text.Trim());
+            SmtpClient client = Notice.EmailNoticeWork.CreateSmtpClient(txtSmtpServer.Text.Trim());
             // The entered address is both sender and recipient, so the test mail comes back to the
             // operator.
             MailMessage msg = new MailMessage(txtEmailAddress.Text.Trim(), txtEmailAddress.Text.Trim());
