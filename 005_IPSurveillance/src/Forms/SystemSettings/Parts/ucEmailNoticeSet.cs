@@ -428,8 +428,9 @@ namespace IPSurveillance.Forms.SystemSettings.Parts {
                     dgvEmailEvent.EndEdit();
                     dgvEmailEvent.BindingContext[dgvEmailEvent.DataSource].EndCurrentEdit();
                     // Returns only rows edited since FillChNoticeTable accepted the loaded rows.
+                    // Null when a click changed no row (a click on a name cell).
                     DataTable tblChanges = tblNotice.GetChanges();
-                    for( Int32 i = 0; i <= tblChanges.Rows.Count - 1; i++ ) {
+                    for( Int32 i = 0; tblChanges != null && i <= tblChanges.Rows.Count - 1; i++ ) {
                         DataRow r = tblChanges.Rows[i];
                         dsSetting.WORK_DEVICERow r2 = ds.WORK_DEVICE.FindByCHANNEL_ID((Int32) r["CHANNEL_ID"]);
                         // A channel no longer present in WORK_DEVICE is skipped.
