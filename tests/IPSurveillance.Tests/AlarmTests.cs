@@ -175,7 +175,8 @@ namespace IPSurveillance.Tests
 					mailer.NoticeCompleted -= done;
 					dm.DestoryLocalDevices();
 					NewDeviceManager();
-					EventContainer.GetInstance().ClearAllEvents();
+					// The container's size is fixed by its first GetInstance: leave that to the next user.
+					typeof(EventContainer).GetField("mInstance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 				}
 			}
 		}
