@@ -137,28 +137,28 @@ namespace IPSurveillance.Tests
 				main.Show();
 				list.StartReceive();
 				NoticeCompletedEventArgs sent = null;
-				EmailNoticeWork mailer = new EmailNoticeWork();
+				EmailNoticeWork mailer = GlobalEmailNoticeWork.GetInstance();
 				NoticeCompletedEventHandler done = delegate(object s, NoticeCompletedEventArgs e) { sent = e; };
 				mailer.NoticeCompleted += done;
 				// frmMain's part: log the event, mail it when the camera's e-mail is on.
-				DevicesProxy.LocalDevice.AlarmChangedCallBack h = delegate(object s, DevicesProxy.LocalDevice.AlarmInfoEventArgs e)
+				EventListener.EventTriggerCallBack h = delegate(object s, EventListener.TriggerStateEventArgs e)
 				{
-					if (!e.IsMotionAlarm || e.OldMotionAlarm)
-						return;
-					EventContainer.GetInstance().PutData(new EventContect(e.ChannelID, NoticeEventType.MotionAlarm, e.EventImageTime, false));
+					EventContainer.GetInstance().PutData(new EventContect(e.ChannelID, e.TriggerType, e.EventImageTime, false));
 					DeviceInfo di = DevicesProxy.LiveDevices[e.ChannelID].GetDeviceInfo();
-					if (di.EmailMotion)
+					if (di.EmailMotion && e.TriggerType == NoticeEventType.MotionAlarm)
 					{
 						MailMessage m = new MailMessage(StaticData.EventEmailAddr, StaticData.EventEmailAddr);
 						m.Subject = di.IpAddress + " Motion Alarm";
 						m.Body = "The event occurs in the [" + di.DeviceTitle + "] device.";
 						mailer.MaxAttatchmentCount = StaticData.EventAttatchedFileNumbers;
-						mailer.EmailNoticeAsync(StaticData.EventSmtpServer, null, m, NoticeEventType.MotionAlarm, e.ChannelID, ch + "-MotionAlarm", null);
+						mailer.EmailNoticeAsync(StaticData.EventSmtpServer, null, m, e.TriggerType, e.ChannelID, ch + "-" + e.TriggerType, null);
 					}
 				};
-				DevicesProxy.LiveDevices[ch].AddOnAlarmChanged(h);
+				EventListener listener = EventListener.GetInstance();
+				listener.AddOnEventTrigger(h);
 				try
 				{
+					Assert.True(listener.Add(ch, DevicesProxy.LiveDevices[ch]));
 					Assert.True(Until(() => DevicesProxy.LiveDevices[ch].GetConnectStatus() == DevicesProxy.ConnectStatus.Connected, 30));
 					sim.Input("motion");
 					Assert.True(Until(() => sent != null, 60));
@@ -172,6 +172,8 @@ namespace IPSurveillance.Tests
 				finally
 				{
 					sim.Input("reset");
+					listener.RemoveOnEventTrigger(h);
+					listener.Clear();
 					mailer.NoticeCompleted -= done;
 					dm.DestoryLocalDevices();
 					NewDeviceManager();
@@ -235,7 +237,7 @@ namespace IPSurveillance.Tests
 					{
 						frmTestSettings dlg = f as frmTestSettings;
 						string s = dlg == null ? null : Find<Label>(dlg, "lblStatus").Text;
-						if (s != null && s != "Connecting to the mail server...")
+						if (s != null && s != ISResource.frmTestSettingsU04)
 						{
 							report = s;
 							t.Stop();
@@ -259,10 +261,10 @@ namespace IPSurveillance.Tests
 			NewDeviceManager();
 			using (SmtpServer smtp = new SmtpServer())
 			{
-				Assert.Equal("The test e-mail has been sent.", TestSettings("127.0.0.1:" + smtp.Port));
-				Assert.Contains("Subject: Test e-mail", smtp.Mails()[0]);
+				Assert.Equal(ISResource.frmTestSettingsU02, TestSettings("127.0.0.1:" + smtp.Port));
+				Assert.Contains("Subject: " + ISResource.ucEmailNoticeSetU03, smtp.Mails()[0]);
 			}
-			Assert.Equal("Cannot connect to the mail server.", TestSettings("127.0.0.1:" + FreePort()));
+			Assert.Equal(ISResource.frmTestSettingsU05, TestSettings("127.0.0.1:" + FreePort()));
 		}
 	}
 }

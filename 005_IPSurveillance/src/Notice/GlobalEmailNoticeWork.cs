@@ -1,3 +1,5 @@
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("IPSurveillance.Tests")]
+
 namespace IPSurveillance.Notice
 {
     class GlobalEmailNoticeWork
