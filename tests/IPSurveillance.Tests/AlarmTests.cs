@@ -168,6 +168,11 @@ namespace IPSurveillance.Tests
 					string mail = smtp.Mails()[0];
 					Assert.Contains("Subject: 127.0.0.1 Motion Alarm", mail);
 					Assert.InRange(Regex.Matches(mail, "content-type: image/jpeg", RegexOptions.IgnoreCase).Count, 1, 2);
+					// A sensor alarm is listed too (its own type mark), and mails nothing: the camera mails motion only.
+					sim.Input("sensor");
+					Assert.True(Until(() => list.GetEventsCount() == 2, 30));
+					Assert.Equal("S", Find<ListView>(list, "lstAlarms").Items[0].Text);
+					Assert.Single(smtp.Mails());
 				}
 				finally
 				{
