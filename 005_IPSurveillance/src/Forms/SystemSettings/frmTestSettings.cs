@@ -37,10 +37,10 @@ namespace IPSurveillance.Forms.SystemSettings
 
 			this.lblTitle.Font = new Font("Arial", 9F, FontStyle.Bold);
 			this.lblTitle.Location = new Point(14, 14);
-			this.lblTitle.Size = new Size(400, 18);
+			this.lblTitle.Size = new Size(400, 32);
 			this.lblStatus.Name = "lblStatus";
-			this.lblStatus.Location = new Point(14, 42);
-			this.lblStatus.Size = new Size(400, 60);
+			this.lblStatus.Location = new Point(14, 50);
+			this.lblStatus.Size = new Size(400, 52);
 			this.btnClose.DialogResult = DialogResult.Cancel;
 			this.btnClose.Location = new Point(329, 110);
 			this.btnClose.Size = new Size(85, 24);
