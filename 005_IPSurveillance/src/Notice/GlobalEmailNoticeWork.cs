@@ -1,5 +1,3 @@
-[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("IPSurveillance.Tests")]
-
 namespace IPSurveillance.Notice
 {
     class GlobalEmailNoticeWork
