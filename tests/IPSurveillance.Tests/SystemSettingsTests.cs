@@ -109,6 +109,7 @@ namespace IPSurveillance.Tests
 				DeviceManager.GetInstance().DestoryLocalDevices();
 				DropDeviceManager();
 				Directory.Delete(dir, true);
+				File.Delete(file);
 			}
 		}
 
@@ -162,6 +163,7 @@ namespace IPSurveillance.Tests
 				sc.RemoveOnScheduleTriger(h);
 				DeviceManager.GetInstance().DestoryLocalDevices();
 				DropDeviceManager();
+				File.Delete(file);
 			}
 			Assert.NotNull(got);
 			Assert.Equal(ScheduleScaner.ScheduleEventArgs.TrigerRecAction.EventMode, got.ReceiveNewRecActionCommand);
