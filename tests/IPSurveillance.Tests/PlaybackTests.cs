@@ -20,7 +20,7 @@ namespace IPSurveillance.Tests
 	public class PlaybackTests : IDisposable
 	{
 		const int Ch = 9201;
-		static readonly DateTime T0 = new DateTime(2026, 5, 6, 7, 8, 9);
+		static readonly DateTime T0 = new DateTime(2026, 5, 6, 7, 8, 58);
 		static readonly Color[] Colors = { Color.Red, Color.Lime, Color.Blue };
 		readonly string root = Path.Combine(Path.GetTempPath(), "play" + Guid.NewGuid().ToString("N"));
 		readonly List<byte[]> frames = new List<byte[]>();
@@ -272,6 +272,60 @@ namespace IPSurveillance.Tests
 				Assert.Equal(segment.SegmentID, f.GotoSegmentID);
 				Assert.Equal(session.SessionID, f.GotoSessionID);
 				Assert.Equal(s + 3, f.GotoRecordID);
+			}
+		}
+			[Fact]
+		public void PlaybackWindowListsTheRecordingFindsAMinuteAndPlaysOnFromThere()
+		{
+			Record();
+			uint s = session.StartRecordID;
+			StaticData.InitCustomINISettings();
+			using (IPSurveillance.Forms.frmPlayBack f = new IPSurveillance.Forms.frmPlayBack())
+			{
+				Type t = typeof(IPSurveillance.Forms.frmPlayBack);
+				Func<string, object> field = n => t.GetField(n, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f);
+				f.Show();
+				System.Windows.Forms.Application.DoEvents();
+				System.Windows.Forms.TreeNode chNode = ((System.Windows.Forms.TreeView)field("tvRecList")).Nodes[0].Nodes[0];
+				Assert.Equal(Ch, (int)chNode.Tag);
+				Assert.Equal(segment.SegmentID, (ushort)chNode.Nodes[0].Tag);
+				Assert.Equal(session.SessionID, (ushort)chNode.Nodes[0].Nodes[0].Tag);
+
+				// Time search to the minute on the channel: the first frame of 07:09 is the seventh record
+				chNode.TreeView.SelectedNode = chNode;
+				t.GetMethod("SelectedNodeProcess", BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { typeof(System.Windows.Forms.TreeNode) }, null).Invoke(f, new object[] { chNode });
+				((System.Windows.Forms.DateTimePicker)field("dtpSearchDate")).Value = T0.Date;
+				((System.Windows.Forms.NumericUpDown)field("nudHour")).Value = 7;
+				((System.Windows.Forms.NumericUpDown)field("nudMinute")).Value = 9;
+				((System.Windows.Forms.Button)field("btnSearch")).PerformClick();
+				Func<uint> thumb = () => (uint)((ulong)((System.Windows.Forms.TrackBar)field("tbPlayLocation")).Value - 0x8000000080000000);
+				Assert.Equal(s + 6, thumb());
+				SessionPlayer p = (SessionPlayer)field("m_Player");
+				Assert.Equal(new DateTime(2026, 5, 6, 7, 9, 0), p.GetLastCaptureDateTime());
+
+				// Play at 16x from there to the end of the session
+				List<uint> ids = new List<uint>();
+				p.AddOnPlayRecordIDChanged(delegate(object o, SessionPlayer.PlayRecordIDChangedEventArgs e) { lock (ids) ids.Add(e.NowRecordID); });
+				((System.Windows.Forms.TrackBar)field("tbPlayRate")).Value = 8;
+				((System.Windows.Forms.Button)field("btnPlay")).PerformClick();
+				Assert.Equal(PlayRecState.Play, p.PlayState);
+				for (int i = 0; i < 200 && p.PlayState != PlayRecState.Stop; i++)
+				{
+					System.Windows.Forms.Application.DoEvents();
+					Thread.Sleep(20);
+				}
+				System.Windows.Forms.Application.DoEvents();
+				Assert.Equal(new uint[] { s + 6, s + 7, s + 8 }, ids.ToArray());
+				Assert.Equal(s, thumb());
+
+				// The navigation buttons hand over to the main window through CrossNotify
+				CrossNotify.MainFunction next = CrossNotify.MainFunction.None;
+				CrossNotify.FuncChangedCallBack cb = delegate(object o, CrossNotify.FuncChangedEventArgs e) { next = e.GetNewFunction(); };
+				CrossNotify.GetInstance().onFuncChanged += cb;
+				((System.Windows.Forms.ToolStripButton)field("tsbtnLive")).PerformClick();
+				CrossNotify.GetInstance().onFuncChanged -= cb;
+				Assert.Equal(CrossNotify.MainFunction.LiveViewer, next);
+				f.Close();
 			}
 		}
 	}
