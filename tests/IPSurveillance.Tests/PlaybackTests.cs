@@ -27,9 +27,15 @@ namespace IPSurveillance.Tests
 		RecChannel channel;
 		RecSegment segment;
 		RecSession session;
+		readonly List<DevicesRecorder.NetRecWriter> writers = new List<DevicesRecorder.NetRecWriter>();
 
+		// The recorder made the DeviceManager and holds a pool thread per wait it registered, the playback window's
+		// alarm list made the EventContainer: leave none of them behind
 		public void Dispose()
 		{
+			foreach (DevicesRecorder.NetRecWriter w in writers)
+				w.RegFullDiskHandle.Unregister(null);
+			typeof(IPSurveillance.Notice.EventContainer).GetField("mInstance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 			typeof(DeviceManager).GetField("mInstance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 			if (Directory.Exists(root))
 				Directory.Delete(root, true);
@@ -72,6 +78,7 @@ namespace IPSurveillance.Tests
 			d.GetCheckResult().supImageFormat = CamImageSupportFormat.JPEG;
 			object sync = null;
 			DevicesRecorder.NetRecWriter w = new DevicesRecorder.NetRecWriter(d, ref sync);
+			writers.Add(w);
 			IEnumerable containers = (IEnumerable)typeof(DevicesProxy.LocalDevice).GetField("dataCollection", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(d);
 			w.StartRecord();
 			WaitUntil(() => containers.GetEnumerator().MoveNext());
@@ -327,6 +334,62 @@ namespace IPSurveillance.Tests
 				Assert.Equal(CrossNotify.MainFunction.LiveViewer, next);
 				f.Close();
 			}
+		}
+			[Fact]
+		public void ExportAviWritesARecordedMpeg4SessionWithKeyFramesMarked()
+		{
+			Record();
+			DevicesRecorder.NetRecWriter w;
+			using (CameraSimHost sim = new CameraSimHost())
+			{
+				System.Net.WebClient wc = new System.Net.WebClient();
+				wc.Headers["Authorization"] = "Basic " + Convert.ToBase64String(Encoding.ASCII.GetBytes(CameraSimHost.User + ":" + CameraSimHost.Password));
+				Assert.Contains("OK setformat", wc.DownloadString(sim.Url("/melralin-cgi/command.cgi?setformat=1")));
+				DeviceInfo di = new DeviceInfo(Ch + 1, "G", 1, 1, "127.0.0.1", (short)sim.Port, CameraSimHost.User, CameraSimHost.Password, "cam",
+					false, false, false, DeviceInfo.DeviceRecordMode.Continuous, true, false, 100, null, DeviceInfo.ConnectMode.LAN, 0,
+					false, "", 0, DeviceInfo.PtzProtocolType.RS485, false, false, false);
+				DevicesProxy.LocalDevice cam = new DevicesProxy.LocalDevice(di);
+				cam.Connect();
+				object sync = null;
+				w = new DevicesRecorder.NetRecWriter(cam, ref sync);
+				writers.Add(w);
+				w.StartRecord();
+				WaitUntil(() => cam.GetConnectStatus() == DevicesProxy.ConnectStatus.Connected);
+				Thread.Sleep(3000);
+				w.StopRecord();
+				cam.Disconnect();
+			}
+			RecChannel ch = new ListReader(root).Channels[(Ch + 1).ToString()];
+			RecSegment seg = ch.Segments[ch.Segments.Count - 1];
+			RecSession ses = seg.Sessions[0];
+			Assert.Equal(SessionFormat.Mpeg4, ses.SessionImageFormat);
+			uint last = seg.RecordsCount - 1;
+			string avi = Path.Combine(root, "m4.avi");
+			List<ExportResultType> results = new List<ExportResultType>();
+			ExportAvi ex = new ExportAvi(root, Ch + 1, seg.SegmentID, ses.StartRecordID, last, ses.StartRecordID);
+			ex.AddOnExportAviCompleted(delegate(object o, ExportAviCompletedEventArgs e) { results.Add(e.ExportResult); });
+			ex.Export(avi, 10, false);
+			Assert.Equal(new[] { ExportResultType.OK }, results.ToArray());
+
+			byte[] b = File.ReadAllBytes(avi);
+			Assert.Equal(b.Length - 8, BitConverter.ToInt32(b, 4));
+			Dictionary<string, List<KeyValuePair<int, int>>> top = Chunks(b, 12, b.Length);
+			int n = (int)(last - ses.StartRecordID + 1);
+			int strl = top["hdrl"][0].Key + 12 + 64;
+			Assert.Equal(n, BitConverter.ToInt32(b, top["hdrl"][0].Key + 20 + 16));
+			Assert.Equal("vidsDIVX", Encoding.ASCII.GetString(b, strl + 20, 8));
+			Assert.Equal("DX50", Encoding.ASCII.GetString(b, strl + 84 + 16, 4));
+			Assert.Equal(new[] { (int)ses.ImageWidth, ses.ImageHeight }, new[] { BitConverter.ToInt32(b, strl + 88), BitConverter.ToInt32(b, strl + 92) });
+			int movi = top["movi"][0].Key;
+			List<KeyValuePair<int, int>> data = Chunks(b, movi + 12, movi + 8 + top["movi"][0].Value)["00dc"];
+			Assert.Equal(n, data.Count);
+			Assert.Equal(n * 16, top["idx1"][0].Value);
+			// The first frame is a key frame that opens with the MPEG-4 header (00 00 01 B0 or 00 00 01 0x)
+			int idx = top["idx1"][0].Key + 8;
+			Assert.Equal(0x10, BitConverter.ToInt32(b, idx + 4));
+			Assert.Equal(new byte[] { 0, 0, 1 }, new[] { b[data[0].Key + 8], b[data[0].Key + 9], b[data[0].Key + 10] });
+			for (int i = 0; i < n; i++)
+				Assert.Equal(data[i].Key, BitConverter.ToInt32(b, idx + i * 16 + 8));
 		}
 	}
 }
