@@ -8,11 +8,9 @@ using System.Threading;
 
 using IPSurveillance;
 using IPSurveillance.Forms.Controls;
-using IPSurveillance.AlarmManager;
 using IPSurveillance.Utils;
 using IPSurveillance.DeviceNodeClass;
 using IPSurveillance.Devices;
-using TELLALIXFrameWork.Controls;
 using DorlaVo;
 
 using SolviRex;

@@ -7,15 +7,10 @@ using System.Security.Principal;
 using System.Drawing;
 using System.Net.Sockets;
 using SolviRex;
-using IPSurveillance.Devices.ConfigCamera;
 using IPSurveillance.Forms.Controls;
 using IPSurveillance.DeviceNodeClass;
 using IPSurveillance.Devices;
-using IPSurveillance.Forms.ConfigDevice;
-using IPSurveillance.Forms.Controls.Communication;
 using IPSurveillance.Utils;
-using PfcModules.Misc;
-using PrintDialogEx;
 
 namespace IPSurveillance.Forms
 {
@@ -120,7 +115,7 @@ namespace IPSurveillance.Forms
 						this.tvChannels.ContextMenu = cmDevice;
 
 						// set record start / stop menu item
-						if (dn.GetRecordingState() == DeviceNode.RecordingState.Off)
+						if (dn.GetRecordingState() == DeviceNode.RecordingState.Stopping)
 						{
 							DeviceInfo.DeviceRecordMode recordMode = dn.Device.GetDeviceInfo().RecordMode;
 							if (recordMode == DeviceInfo.DeviceRecordMode.Continuous)

@@ -14,7 +14,6 @@ using PtzPluginInterface;
 using IPSurveillance.DeviceNodeClass;
 using IPSurveillance.Ptz;
 using System.Management;
-using IPSurveillance.ISControl;
 using HttpButton;
 
 namespace IPSurveillance.Forms {

@@ -2,7 +2,6 @@ namespace IPSurveillance.Ptz
 {
     using RenroRen;
     using IPSurveillance.Properties;
-    using ISResource;
     using PtzPluginInterface;
     using System;
     using System.ComponentModel;
