@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Net;
@@ -14,6 +15,7 @@ namespace IPSurveillance.Tests
 	{
 		public const string User = "admin", Password = "secret";
 		public readonly int Port;
+		public readonly List<string> Lines = new List<string>();
 		readonly Process process;
 		readonly string folder;
 
@@ -45,6 +47,8 @@ namespace IPSurveillance.Tests
 			process.StartInfo = psi;
 			process.OutputDataReceived += delegate(object s, DataReceivedEventArgs e)
 			{
+				if (e.Data != null)
+					lock (Lines) Lines.Add(e.Data);
 				if (e.Data != null && e.Data.StartsWith("camera stand-in on"))
 					ready.Set();
 			};

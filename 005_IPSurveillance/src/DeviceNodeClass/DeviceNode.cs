@@ -214,9 +214,9 @@ namespace IPSurveillance.DeviceNodeClass
             int index;
             if (mWriter != null && mWriter.IsRecording)
                 index = mWriter.IsEventModeRecording ? miAlarmRecIcon : miFullTimeRecIcon;
-            else if (mDevice.GetConnectStatus() == ConnectStatus.Connected)
+            else if (mDevice.GetConnectStatus() == DevicesProxy.ConnectStatus.Connected)
                 index = miConnectIcon;
-            else if (mDevice.GetConnectStatus() == ConnectStatus.Connecting)
+            else if (mDevice.GetConnectStatus() == DevicesProxy.ConnectStatus.Connecting)
                 index = miSearchIcon;
             else
                 index = miDisconnectIcon;

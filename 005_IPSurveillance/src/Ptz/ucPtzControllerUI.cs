@@ -9,6 +9,7 @@ namespace IPSurveillance.Ptz
     using System.Net;
     using System.Windows.Forms;
     using Utils;
+    using StringUtil = global::Utils.StringUtil;
 
     /// <summary>
     /// Panel of camera move, lens, preset, scan and pattern buttons. Nothing is sent until
