@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.Drawing;
 using System.IO;
 using System.Linq;
@@ -33,6 +34,73 @@ namespace IPSurveillance.Tests
 				Application.DoEvents();
 				Thread.Sleep(50);
 			}
+		}
+
+		/// <summary>
+		/// The live viewer on a copy of bin/ (StartupPath must hold the cursors, plug-ins and database): two cameras of
+		/// the stand-in, camA on pane 2 of D4 and a tour camA/camB on pane 1 of S4.
+		/// </summary>
+		[Fact]
+		public void LiveViewerPlaysSwapsSwitchesRecordsMovesThePtzAndKeepsTheLayout()
+		{
+			string here = Path.GetDirectoryName(typeof(LiveViewTests).Assembly.Location);
+			string root = here;
+			while (!File.Exists(Path.Combine(root, "IPSurveillance.sln")))
+				root = Path.GetDirectoryName(root);
+			string dir = Path.Combine(Path.GetTempPath(), "live" + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(Path.Combine(dir, "Cursors"));
+			foreach (string f in Directory.GetFiles(Path.Combine(root, "bin")))
+				File.Copy(f, Path.Combine(dir, Path.GetFileName(f)));
+			foreach (string f in Directory.GetFiles(Path.Combine(root, "bin", "Cursors")))
+				File.Copy(f, Path.Combine(dir, "Cursors", Path.GetFileName(f)));
+			File.Copy(Path.Combine(here, "LiveProbe.exe"), Path.Combine(dir, "LiveProbe.exe"));
+			string db = Path.Combine(dir, "IPSurveillance.db");
+			using (CameraSimHost sim = new CameraSimHost())
+			{
+				string dev = "'G',{0},'127.0.0.1'," + sim.Port + ",'" + CameraSimHost.Password + "','{1}',0,0,0,1,0,0,10,0,0,1,0,0,0,0,0,0,{2},'Pelco-D',3,0,0,0,0,0";
+				Sql(db, "UPDATE SYS_SETTINGS SET REC_PATH='" + Path.Combine(dir, "Record") + "'; INSERT INTO DEVICE_GROUP VALUES ('G',1);" +
+					"INSERT INTO WORK_DEVICE VALUES (1," + string.Format(dev, 1, "camA", 1) + "); INSERT INTO WORK_DEVICE VALUES (2," + string.Format(dev, 2, "camB", 0) + ");" +
+					"INSERT INTO DIVISION_SET VALUES ('D4',2,1); INSERT INTO SEQ_VIEWS_SET VALUES ('S4',1,1,2); INSERT INTO SEQ_VIEWS_SET VALUES ('S4',1,2,2);");
+				ProcessStartInfo psi = new ProcessStartInfo("mono", "LiveProbe.exe");
+				psi.WorkingDirectory = dir;
+				psi.UseShellExecute = false;
+				psi.RedirectStandardOutput = true;
+				string[] lines;
+				using (Process p = Process.Start(psi))
+				{
+					lines = p.StandardOutput.ReadToEnd().Split('\n').Select(l => l.Trim()).Where(l => l != "").ToArray();
+					p.WaitForExit();
+				}
+				try
+				{
+					Assert.Equal(new string[] {
+						"open mode=4 a=2 fps=True",
+						"snapshot 320x240 True",
+						"record True True",
+						"ptz True",
+						"swap a=3 b=2",
+						"division mode=16 a=0",
+						"division mode=4 a=3 b=2",
+						"sequence visible=True tour=camA,camB,camA",
+						"reopen a=3" }, lines);
+					lock (sim.Lines)
+						Assert.Contains(sim.Lines, l => l.StartsWith("PTZ rs232output: ff 03"));
+					Assert.Equal("D4|2|2\nD4|3|1", Sql(db, "SELECT * FROM DIVISION_SET ORDER BY SCREEN_ID"));
+					Assert.Equal("D4", Sql(db, "SELECT DIVISION_CODE FROM USER_SET"));
+				}
+				finally
+				{
+					Directory.Delete(dir, true);
+				}
+			}
+		}
+
+		static string Sql(string file, string query)
+		{
+			Process p = Process.Start(new ProcessStartInfo("sqlite3", "\"" + file + "\" \"" + query + "\"") { RedirectStandardOutput = true, UseShellExecute = false });
+			string s = p.StandardOutput.ReadToEnd().Trim();
+			p.WaitForExit();
+			return s;
 		}
 
 		[Fact]
