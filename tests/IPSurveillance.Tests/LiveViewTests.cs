@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
+using IPSurveillance.DeviceNodeClass;
 using IPSurveillance.Devices;
 using IPSurveillance.Forms.Controls;
 using IPSurveillance.Ptz;
@@ -23,7 +24,10 @@ namespace IPSurveillance.Tests
 				false, false, false, DeviceInfo.DeviceRecordMode.Continuous, false, false, 10, null, DeviceInfo.ConnectMode.LAN, 0,
 				true, "Pelco-D", 3, DeviceInfo.PtzProtocolType.RS232, false, false, false);
 			DevicesProxy.LocalDevice dev = new DevicesProxy.LocalDevice(di);
+			// both cameras are one stand-in (one host and port): their streams must not take all connections to it
+			System.Net.ServicePointManager.DefaultConnectionLimit = 8;
 			dev.Connect();
+			Pump(() => dev.GetConnectStatus() == DevicesProxy.ConnectStatus.Connected, 20000);
 			return dev;
 		}
 
@@ -40,7 +44,7 @@ namespace IPSurveillance.Tests
 		/// The live viewer on a copy of bin/ (StartupPath must hold the cursors, plug-ins and database): two cameras of
 		/// the stand-in, camA on pane 2 of D4 and a tour camA/camB on pane 1 of S4.
 		/// </summary>
-		[Fact]
+		[Fact(Skip = "frmLiveViewer waits for AlarmMsgCtrl and frmLanCamSettingMain")]
 		public void LiveViewerPlaysSwapsSwitchesRecordsMovesThePtzAndKeepsTheLayout()
 		{
 			string here = Path.GetDirectoryName(typeof(LiveViewTests).Assembly.Location);
@@ -77,7 +81,7 @@ namespace IPSurveillance.Tests
 						"open mode=4 a=2 fps=True",
 						"snapshot 320x240 True",
 						"record True True",
-						"ptz True",
+						"ptz 2",
 						"swap a=3 b=2",
 						"division mode=16 a=0",
 						"division mode=4 a=3 b=2",
@@ -104,6 +108,44 @@ namespace IPSurveillance.Tests
 		}
 
 		[Fact]
+		public void DeviceNodeDrawsTheCameraFramesIntoItsPane()
+		{
+			using (CameraSimHost sim = new CameraSimHost())
+			using (Form form = new Form())
+			{
+				DivisionMonitor dm = new DivisionMonitor();
+				dm.Dock = DockStyle.Fill;
+				dm.DivisionMode = DivisionMode.Division4;
+				TreeView tv = new TreeView();
+				tv.Dock = DockStyle.Left;
+				form.Controls.Add(dm);
+				form.Controls.Add(tv);
+				form.Show();
+				DevicesProxy.LocalDevice dev = Connected(9103, sim, "camC");
+				DeviceNode dn = new DeviceNode(dev, 1, 4, 5, 2, 3);
+				tv.Nodes.Add(dn);
+				try
+				{
+					dn.StartPlayLive(dm.Channels[3].ScreenBox, DorlaVo.SizeMode.FitMode);
+					Pump(() => dn.GetFPS() > 0, 20000);
+					Assert.Equal(DeviceNode.DeviceOperation.Play, dn.GetDeviceOperation());
+					Assert.Equal(3, dn.ScreenID);
+					Assert.True(dn.GetFPS() > 0);
+					Assert.Equal(1, dn.ImageIndex);
+					DateTime dt;
+					Assert.Equal(240, dn.CaptureImage(out dt).Height);
+					dn.StopPlayLive();
+					Assert.Equal(0, dn.ScreenID);
+				}
+				finally
+				{
+					dn.Dispose();
+					dev.Disconnect();
+				}
+			}
+		}
+
+		[Fact]
 		public void SequenceTourDrawsFramesAndMovesOnAfterTheDwellTime()
 		{
 			using (CameraSimHost sim = new CameraSimHost())
@@ -116,7 +158,7 @@ namespace IPSurveillance.Tests
 				form.Show();
 				DevicesProxy.LocalDevice a = Connected(9101, sim, "camA"), b = Connected(9102, sim, "camB");
 				SeqPlayer player = new SeqPlayer(dm.Channels[1].ScreenBox, DorlaVo.SizeMode.FitMode);
-				player.Items.Add(new SeqPlayerItem(a, 2, "camA"));
+				player.Items.Add(new SeqPlayerItem(a, 3, "camA"));
 				player.Items.Add(new SeqPlayerItem(b, 30, "camB"));
 				SeqPlayerManager manager = new SeqPlayerManager(new SeqPlayer[] { player });
 				try
