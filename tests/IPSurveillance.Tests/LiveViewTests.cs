@@ -57,7 +57,7 @@ namespace IPSurveillance.Tests
 				File.Copy(f, Path.Combine(dir, Path.GetFileName(f)));
 			foreach (string f in Directory.GetFiles(Path.Combine(root, "bin", "Cursors")))
 				File.Copy(f, Path.Combine(dir, "Cursors", Path.GetFileName(f)));
-			File.Copy(Path.Combine(here, "LiveProbe.exe"), Path.Combine(dir, "LiveProbe.exe"));
+			File.Copy(Path.Combine(here, "LiveProbe.exe"), Path.Combine(dir, "LiveProbe.exe"), true);
 			string db = Path.Combine(dir, "IPSurveillance.db");
 			using (CameraSimHost sim = new CameraSimHost())
 			{

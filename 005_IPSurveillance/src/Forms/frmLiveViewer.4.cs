@@ -43,7 +43,7 @@ namespace IPSurveillance.Forms
 			bool isViewer = StaticData.UserAuthority == StaticData.AuthorityType.Viewer;
 			bool isPlay = dn != null && sb != null && dn.GetDeviceOperation() == DeviceNode.DeviceOperation.Play;
 			this.btnCapture.Enabled = isPlay;
-			this.btnPlayAudio.Enabled = isPlay;
+			this.btnPlayAudio.Enabled = isPlay && dn.Device.GetCheckResult().bAudioEnable;
 			this.btnPlayAudio.ImageIndex = (dn != null && dn.IsPlayWave) ? 1 : 0;
 			if (dn == null)
 			{
@@ -430,7 +430,7 @@ namespace IPSurveillance.Forms
 			DeviceNode dn = SelectedScreenNode();
 			bool isPlay = dn != null && dn.GetDeviceOperation() == DeviceNode.DeviceOperation.Play;
 			this.miCapture.Enabled = isPlay;
-			this.miPlayAudio.Enabled = isPlay && !dn.IsPlayWave;
+			this.miPlayAudio.Enabled = isPlay && !dn.IsPlayWave && dn.Device.GetCheckResult().bAudioEnable;
 			this.miStopAudio.Enabled = isPlay && dn.IsPlayWave;
 			this.miReexamineAudio.Enabled = dn != null;
 			this.miDeleteScreen.Enabled = dn != null && this.actMonitor == this.dm1;
