@@ -44,7 +44,7 @@ namespace IPSurveillance.Tests
 		/// The live viewer on a copy of bin/ (StartupPath must hold the cursors, plug-ins and database): two cameras of
 		/// the stand-in, camA on pane 2 of D4 and a tour camA/camB on pane 1 of S4.
 		/// </summary>
-		[Fact(Skip = "frmLiveViewer waits for AlarmMsgCtrl and frmLanCamSettingMain")]
+		[Fact]
 		public void LiveViewerPlaysSwapsSwitchesRecordsMovesThePtzAndKeepsTheLayout()
 		{
 			string here = Path.GetDirectoryName(typeof(LiveViewTests).Assembly.Location);
@@ -72,8 +72,10 @@ namespace IPSurveillance.Tests
 				string[] lines;
 				using (Process p = Process.Start(psi))
 				{
-					lines = p.StandardOutput.ReadToEnd().Split('\n').Select(l => l.Trim()).Where(l => l != "").ToArray();
-					p.WaitForExit();
+					System.Threading.Tasks.Task<string> output = p.StandardOutput.ReadToEndAsync();
+					if (!p.WaitForExit(180000))
+						p.Kill();
+					lines = output.Result.Split('\n').Select(l => l.Trim()).Where(l => l != "").ToArray();
 				}
 				try
 				{
