@@ -9,10 +9,13 @@ namespace CameraSim
 	public static class Frames
 	{
 		static long phase;
+		// libgdiplus is not safe for pictures drawn and saved on several stream threads at once
+		static readonly object gdiLock = new object();
 
 		public static Bitmap Draw(DateTime now, uint serial, byte alarm)
 		{
 			Bitmap bmp = new Bitmap(Program.Width, Program.Height, PixelFormat.Format24bppRgb);
+			lock (gdiLock)
 			using (Graphics g = Graphics.FromImage(bmp))
 			using (Font big = new Font(FontFamily.GenericSansSerif, 28, FontStyle.Bold))
 			using (Font small = new Font(FontFamily.GenericSansSerif, 10))
@@ -40,8 +43,9 @@ namespace CameraSim
 		{
 			DateTime now = DateTime.Now;
 			MemoryStream ms = new MemoryStream();
-			using (Bitmap bmp = Draw(now, serial, alarm))
-				bmp.Save(ms, ImageFormat.Jpeg);
+			lock (gdiLock)
+				using (Bitmap bmp = Draw(now, serial, alarm))
+					bmp.Save(ms, ImageFormat.Jpeg);
 			byte[] jpeg = ms.ToArray();
 			byte[] d = new byte[64 + jpeg.Length];
 			jpeg.CopyTo(d, 64);
