@@ -75,28 +75,57 @@ namespace IPSurveillance.Tests
 			}
 		}
 
-		[Fact]
-		public void FolderListsPicturesOnlyAndLoadsTheirThumbnails()
+		static string Folder()
 		{
 			string dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
 			Directory.CreateDirectory(dir);
 			new Bitmap(200, 100).Save(Path.Combine(dir, "a.JPG"), ImageFormat.Jpeg);
 			new Bitmap(20, 10).Save(Path.Combine(dir, "b.png"), ImageFormat.Png);
 			File.WriteAllText(Path.Combine(dir, "c.txt"), "text");
+			return dir;
+		}
+
+		// Shows the folder in the file list and loads its thumbnails; returns the thumbnail list.
+		static ListView Load(frmImageViewer viewer, string dir)
+		{
+			IntPtr h = viewer.Handle;
+			ListBox fileBox = (ListBox)Field(viewer, "fileBox");
+			fileBox.GetType().GetProperty("Path").SetValue(fileBox, dir);
+			Assert.Equal(new object[] { "a.JPG", "b.png" }, fileBox.Items.Cast<object>());
+
+			Call(viewer, "BeginAddImageToListView");
+			System.ComponentModel.BackgroundWorker worker = (System.ComponentModel.BackgroundWorker)Field(viewer, "bgWorker");
+			while(worker.IsBusy)
+				Application.DoEvents();
+			return (ListView)Field(viewer, "lstImgViewer");
+		}
+
+		[Fact]
+		public void FolderListsPicturesOnlyAndLoadsTheirThumbnails()
+		{
+			string dir = Folder();
 			using(frmImageViewer viewer = new frmImageViewer())
 			{
-				IntPtr h = viewer.Handle;
-				ListBox fileBox = (ListBox)Field(viewer, "fileBox");
-				fileBox.GetType().GetProperty("Path").SetValue(fileBox, dir);
-				Assert.Equal(new object[] { "a.JPG", "b.png" }, fileBox.Items.Cast<object>());
-
-				Call(viewer, "BeginAddImageToListView");
-				System.ComponentModel.BackgroundWorker worker = (System.ComponentModel.BackgroundWorker)Field(viewer, "bgWorker");
-				while(worker.IsBusy)
-					Application.DoEvents();
-				ListView list = (ListView)Field(viewer, "lstImgViewer");
+				ListView list = Load(viewer, dir);
 				Assert.Equal(2, list.Items.Count);
 				Assert.Equal(Path.Combine(dir, "b.png"), list.Items[1].SubItems[1].Text);
+			}
+			Directory.Delete(dir, true);
+		}
+
+		[Fact]
+		public void DeleteRemovesTheFileOnceConfirmed()
+		{
+			string dir = Folder();
+			using(frmImageViewer viewer = new frmImageViewer())
+			{
+				ListView list = Load(viewer, dir);
+				viewer.Show();
+				list.Items[0].Selected = true;
+				LanCamSettingTests.Answering(null, () => ((Button)Field(viewer, "btnDelete")).PerformClick());
+				Assert.False(File.Exists(Path.Combine(dir, "a.JPG")));
+				Assert.Equal(new object[] { "b.png" }, ((ListBox)Field(viewer, "fileBox")).Items.Cast<object>());
+				Assert.Single(list.Items);
 			}
 			Directory.Delete(dir, true);
 		}

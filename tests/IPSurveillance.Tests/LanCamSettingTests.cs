@@ -1,16 +1,20 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Net;
 using System.Reflection;
 using System.Text;
 using System.Text.RegularExpressions;
+using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
+using Timer = System.Windows.Forms.Timer;
 using IPSurveillance.Devices;
 using IPSurveillance.Forms;
 using IPSurveillance.LanCamSetting.Controller;
 using IPSurveillance.LanCamSetting.Formatter;
 using Xunit;
+using ZalleRix.NoneSetting.MelralinLanCamFileManager;
 
 namespace IPSurveillance.Tests
 {
@@ -79,6 +83,13 @@ namespace IPSurveillance.Tests
 			return http;
 		}
 
+		static DeviceInfo Device(int port, string password)
+		{
+			return new DeviceInfo(1, "G", 1, 1, "127.0.0.1", (short)port, "admin", password,
+				"cam", false, false, false, DeviceInfo.DeviceRecordMode.Continuous, false, false, 10, null, DeviceInfo.ConnectMode.LAN, 0,
+				false, "", 0, DeviceInfo.PtzProtocolType.RS485, false, false, false);
+		}
+
 		// Opens the settings dialog on a camera with the motion page's values; the page is loaded.
 		static void OnMotionPage(string reject, Action<Form, CtrlSettingMotion, List<string>> body)
 		{
@@ -91,9 +102,7 @@ namespace IPSurveillance.Tests
 			List<string> sets = new List<string>();
 			int port;
 			using (HttpListener http = Camera(s, sets, out port))
-			using (frmLanCamSettingMain form = new frmLanCamSettingMain(new DeviceInfo(1, "G", 1, 1, "127.0.0.1", (short)port, "admin", "pwd",
-				"cam", false, false, false, DeviceInfo.DeviceRecordMode.Continuous, false, false, 10, null, DeviceInfo.ConnectMode.LAN, 0,
-				false, "", 0, DeviceInfo.PtzProtocolType.RS485, false, false, false)))
+			using (frmLanCamSettingMain form = new frmLanCamSettingMain(Device(port, "pwd")))
 			{
 				TabControl tabs = Field<TabControl>(form, "tabPages");
 				Assert.Equal(new string[] { "Motion", "SD Card", "Account" }, new string[] { tabs.TabPages[0].Text, tabs.TabPages[1].Text, tabs.TabPages[2].Text });
@@ -106,19 +115,37 @@ namespace IPSurveillance.Tests
 			}
 		}
 
-		// Clicks Apply; the message box it opens is closed as soon as it shows.
+		// Clicks Apply; the message boxes it opens are answered Yes/OK as soon as they show.
 		static void Apply(Form form, Control page)
 		{
-			Timer close = new Timer();
-			close.Interval = 200;
-			close.Tick += delegate
+			Answering(null, () => Field<Button>(page, "button1").PerformClick());
+		}
+
+		// Runs the action while a timer answers message boxes with Yes/OK and a file dialog with the name given.
+		internal static void Answering(string saveAs, Action action)
+		{
+			Timer answer = new Timer();
+			answer.Interval = 200;
+			answer.Tick += delegate
 			{
 				foreach (Form f in Application.OpenForms)
-					if (f.GetType().DeclaringType == typeof(MessageBox)) { f.Close(); break; }
+					if (f.GetType().DeclaringType == typeof(MessageBox))
+					{
+						foreach (Control b in f.Controls)
+							if (b is Button && (b.Text.Replace("&", "") == "Yes" || b.Text.Replace("&", "") == "OK")) { ((Button)b).PerformClick(); break; }
+						break;
+					}
+					else if (f.GetType().DeclaringType == typeof(CommonDialog))
+					{
+						FileDialog dialog = Field<FileDialog>(f, "owner");
+						Field<ComboBox>(dialog, "fileNameComboBox").Text = saveAs;
+						Field<Button>(dialog, "openSaveButton").PerformClick();
+						break;
+					}
 			};
-			close.Start();
-			Field<Button>(page, "button1").PerformClick();
-			close.Stop();
+			answer.Start();
+			action();
+			answer.Stop();
 		}
 
 		[Fact]
@@ -158,6 +185,73 @@ namespace IPSurveillance.Tests
 				Apply(form, page);
 				Assert.Equal(new string[] { "motionlevel=0", "motionlevel=0" }, sets.ToArray());
 			});
+		}
+
+		static string Command(CameraSimHost sim, string query)
+		{
+			WebClient web = new WebClient();
+			web.Headers[HttpRequestHeader.Authorization] = "Basic " + Convert.ToBase64String(Encoding.ASCII.GetBytes(CameraSimHost.User + ":" + CameraSimHost.Password));
+			return web.DownloadString(sim.Url("/melralin-cgi/command.cgi?" + query));
+		}
+
+		// Opens the settings dialog on the camera stand-in at the page given.
+		static void OnSimPage(CameraSimHost sim, int index, Action<Form, Control> body)
+		{
+			using (frmLanCamSettingMain form = new frmLanCamSettingMain(Device(sim.Port, CameraSimHost.Password)))
+			{
+				TabControl tabs = Field<TabControl>(form, "tabPages");
+				form.Show();
+				tabs.SelectedIndex = index;
+				Application.DoEvents();
+				body(form, tabs.TabPages[index].Controls[0]);
+			}
+		}
+
+		[Fact]
+		public void WirelessPageAppliesAChangedEssid()
+		{
+			using (CameraSimHost sim = new CameraSimHost())
+			{
+				Command(sim, "wlinsert=1");
+				OnSimPage(sim, 1, (form, page) =>
+				{
+					TextBox essid = Field<TextBox>((CtrlSettingWireless)page, "textEssid");
+					Assert.Equal("camsim", essid.Text);
+					essid.Text = "lobby";
+					Apply(form, page);
+					Assert.Equal("OK getwlessid=lobby\n", Command(sim, "getwlessid"));
+				});
+			}
+		}
+
+		[Fact]
+		public void FileManagerListsTheCardsAlarmDownloadsItsPicturesAndDeletesIt()
+		{
+			using (CameraSimHost sim = new CameraSimHost())
+			{
+				new WebClient().DownloadString(sim.Url("/sim/alarm?motion=1"));
+				string sd = Path.Combine(Field<string>(sim, "folder"), "sd"), tagFile = Path.Combine(sd, "ALM0001.TAG");
+				for (int i = 0; i < 100 && !File.Exists(tagFile); i++)
+					Thread.Sleep(100);
+				OnSimPage(sim, 2, (form, page) =>
+				{
+					CtrlLanCamFileManager fm = Field<CtrlLanCamFileManager>((CtrlSettingSDCard)page, "lanCamFM");
+					TreeView tree = Field<TreeView>(fm, "treeFileList");
+					Assert.Equal(new string[] { "ALM0001.TAG" }, new string[] { tree.Nodes[0].Nodes[0].Text });
+					TreeNode tag = tree.SelectedNode = tree.Nodes[0].Nodes[0];
+					Assert.Equal(3, tag.Nodes.Count);
+
+					string target = Path.Combine(Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName, "ALM0001.TAG");
+					Answering(target, () => Field<Button>(fm, "btnSave").PerformClick());
+					foreach (TreeNode pic in tag.Nodes)
+						Assert.Equal(File.ReadAllBytes(Path.Combine(sd, pic.Text)), File.ReadAllBytes(Path.Combine(target, pic.Text)));
+					Directory.Delete(Path.GetDirectoryName(target), true);
+
+					Answering(null, () => Field<Button>(fm, "btnDelete").PerformClick());
+					Assert.False(File.Exists(tagFile));
+					Assert.Empty(tree.Nodes[0].Nodes);
+				});
+			}
 		}
 
 		[Fact]

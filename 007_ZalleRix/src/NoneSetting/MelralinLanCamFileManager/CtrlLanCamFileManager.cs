@@ -647,7 +647,7 @@ namespace ZalleRix.NoneSetting.MelralinLanCamFileManager
         {
             // The selection is cleared before removal.
             treeFileList.SelectedNode = null;
-            treeFileList.Nodes.Remove(node);
+            node.Remove();
         }
         public void ShowErrorMsg(string msg)
         {
