@@ -585,6 +585,10 @@ namespace IPSurveillance.Forms
 						}
 					}
 				}
+				if (settingForm != null)
+				{
+					LanCamSetting.Controller.CtrlVideoStreamBox.globalPlayerSpeed = mDvsPlaySpeed;
+				}
 				SeqPlayerManager seq = this.seqManager;
 				if (seq != null)
 				{
