@@ -2,7 +2,6 @@ namespace IPSurveillance.Ptz
 {
     using RenroRen;
     using IPSurveillance.Properties;
-    using ISResource;
     using PtzPluginInterface;
     using System;
     using System.ComponentModel;
@@ -10,6 +9,7 @@ namespace IPSurveillance.Ptz
     using System.Net;
     using System.Windows.Forms;
     using Utils;
+    using StringUtil = global::Utils.StringUtil;
 
     /// <summary>
     /// Panel of camera move, lens, preset, scan and pattern buttons. Nothing is sent until
