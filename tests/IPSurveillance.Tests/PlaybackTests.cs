@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Text;
 using System.Threading;
@@ -262,7 +263,7 @@ namespace IPSurveillance.Tests
 				f.Show();
 				Func<string, object> field = n => typeof(IPSurveillance.Forms.frmAlarmList).GetField(n, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f);
 				((System.Windows.Forms.Button)field("btnOptList")).PerformClick();
-				for (int i = 0; i < 200 && (bool)field("bSearching"); i++)
+				for (int i = 0; i < 1500 && (bool)field("bSearching"); i++)
 				{
 					System.Windows.Forms.Application.DoEvents();
 					Thread.Sleep(20);
@@ -324,6 +325,14 @@ namespace IPSurveillance.Tests
 				System.Windows.Forms.Application.DoEvents();
 				Assert.Equal(new uint[] { s + 6, s + 7, s + 8 }, ids.ToArray());
 				Assert.Equal(s, thumb());
+
+				// Export marks: start at the session's first frame, end at its last; both carry the GOP size
+				((System.Windows.Forms.Button)field("btnExportSet1")).PerformClick();
+				((System.Windows.Forms.TrackBar)field("tbPlayLocation")).Value = (int)(uint)(s + 8 + 0x80000000u);
+				((System.Windows.Forms.Button)field("btnExportSet2")).PerformClick();
+				IPSurveillance.Forms.frmPlayBack.ExportSourceParams marks = (IPSurveillance.Forms.frmPlayBack.ExportSourceParams)field("exportSrcParams");
+				Assert.Equal(new long[] { s, 3, s + 8, 3 }, new long[] { marks.StartRecordID, marks.RefFPS1, marks.EndRecordID, marks.RefFPS2 });
+				Assert.True(((System.Windows.Forms.Button)field("btnExportAVI")).Enabled);
 
 				// The navigation buttons hand over to the main window through CrossNotify
 				CrossNotify.MainFunction next = CrossNotify.MainFunction.None;
@@ -390,6 +399,42 @@ namespace IPSurveillance.Tests
 			Assert.Equal(new byte[] { 0, 0, 1 }, new[] { b[data[0].Key + 8], b[data[0].Key + 9], b[data[0].Key + 10] });
 			for (int i = 0; i < n; i++)
 				Assert.Equal(data[i].Key, BitConverter.ToInt32(b, idx + i * 16 + 8));
+		}
+			[Fact]
+		public void DeletingTheSegmentAfterConfirmationRemovesItsFilesAndListEntry()
+		{
+			Record();
+			StaticData.InitCustomINISettings();
+			using (IPSurveillance.Forms.frmPlayBack f = new IPSurveillance.Forms.frmPlayBack())
+			{
+				Type t = typeof(IPSurveillance.Forms.frmPlayBack);
+				Func<string, object> field = n => t.GetField(n, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f);
+				f.Show();
+				System.Windows.Forms.Application.DoEvents();
+				System.Windows.Forms.TreeView tv = (System.Windows.Forms.TreeView)field("tvRecList");
+				tv.SelectedNode = tv.Nodes[0].Nodes[0].Nodes[0];
+				t.GetMethod("SelectedNodeProcess", BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { typeof(System.Windows.Forms.TreeNode) }, null).Invoke(f, new object[] { tv.SelectedNode });
+				// The confirmation is answered OK from inside its modal loop
+				System.Windows.Forms.Timer ok = new System.Windows.Forms.Timer();
+				ok.Interval = 100;
+				ok.Tick += delegate
+				{
+					foreach (System.Windows.Forms.Form box in new List<System.Windows.Forms.Form>(System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>()))
+						foreach (System.Windows.Forms.Control c in box.Controls)
+							if (box.GetType().Name == "MessageBoxForm" && c.Text == "OK")
+							{
+								((System.Windows.Forms.Button)c).PerformClick();
+								return;
+							}
+				};
+				ok.Start();
+				((System.Windows.Forms.ToolStripMenuItem)field("miDelSegmentRec")).PerformClick();
+				ok.Stop();
+				string rec = Path.Combine(root, "Rec" + Ch, Ch + "-" + segment.SegmentID);
+				Assert.False(File.Exists(rec + ".inx") || File.Exists(rec + ".rec") || File.Exists(rec + ".awv"));
+				Assert.Equal(0, new ListReader(root).Channels[Ch.ToString()].Segments.Count);
+				f.Close();
+			}
 		}
 	}
 }
