@@ -436,5 +436,48 @@ namespace IPSurveillance.Tests
 				f.Close();
 			}
 		}
+			[Fact]
+		public void AlarmListGoToShowsTheFirstFrameOfTheRunInThePlaybackWindow()
+		{
+			Record();
+			StaticData.InitCustomINISettings();
+			using (IPSurveillance.Forms.frmPlayBack f = new IPSurveillance.Forms.frmPlayBack())
+			{
+				Type t = typeof(IPSurveillance.Forms.frmPlayBack);
+				Func<string, object> field = n => t.GetField(n, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f);
+				f.Show();
+				System.Windows.Forms.Application.DoEvents();
+				System.Windows.Forms.TreeView tv = (System.Windows.Forms.TreeView)field("tvRecList");
+				tv.SelectedNode = tv.Nodes[0].Nodes[0].Nodes[0];
+				// Inside the list's modal loop: search, then go to the first run found
+				System.Windows.Forms.Timer user = new System.Windows.Forms.Timer();
+				user.Interval = 100;
+				user.Tick += delegate
+				{
+					foreach (System.Windows.Forms.Form box in System.Windows.Forms.Application.OpenForms)
+						if (box is IPSurveillance.Forms.frmAlarmList)
+						{
+							Func<string, object> lf = n => typeof(IPSurveillance.Forms.frmAlarmList).GetField(n, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box);
+							System.Windows.Forms.ListView list = (System.Windows.Forms.ListView)lf("printableListView1");
+							if (list.Items.Count == 0 && !(bool)lf("bSearching"))
+								((System.Windows.Forms.Button)lf("btnOptList")).PerformClick();
+							else if (list.Items.Count > 0)
+							{
+								user.Stop();
+								list.Items[0].Selected = true;
+								((System.Windows.Forms.Button)lf("btnGoTo")).PerformClick();
+							}
+							return;
+						}
+				};
+				user.Start();
+				((System.Windows.Forms.ToolStripButton)field("tsbAlarmList")).PerformClick();
+				user.Stop();
+				uint thumb = (uint)((ulong)((System.Windows.Forms.TrackBar)field("tbPlayLocation")).Value - 0x8000000080000000);
+				Assert.Equal(session.StartRecordID + 3, thumb);
+				Assert.Equal(T0.AddSeconds(1), ((SessionPlayer)field("m_Player")).GetLastCaptureDateTime());
+				f.Close();
+			}
+		}
 	}
 }
