@@ -1,4 +1,3 @@
-using IPSurveillance.Controls;
 namespace IPSurveillance.Forms.Controls
 {
     partial class ctlSeqTypeSet
@@ -34,25 +33,25 @@ namespace IPSurveillance.Forms.Controls
             this.Seq4_Layout = new System.Windows.Forms.TableLayoutPanel();
             this.Seq6_Layout = new System.Windows.Forms.TableLayoutPanel();
             this.Seq8_Layout = new System.Windows.Forms.TableLayoutPanel();
-            this.tp11 = new IPSurveillance.Controls.TextPanel();
-            this.tp44 = new IPSurveillance.Controls.TextPanel();
-            this.tp43 = new IPSurveillance.Controls.TextPanel();
-            this.tp42 = new IPSurveillance.Controls.TextPanel();
-            this.tp41 = new IPSurveillance.Controls.TextPanel();
-            this.tp64 = new IPSurveillance.Controls.TextPanel();
-            this.tp66 = new IPSurveillance.Controls.TextPanel();
-            this.tp65 = new IPSurveillance.Controls.TextPanel();
-            this.tp61 = new IPSurveillance.Controls.TextPanel();
-            this.tp63 = new IPSurveillance.Controls.TextPanel();
-            this.tp62 = new IPSurveillance.Controls.TextPanel();
-            this.tp85 = new IPSurveillance.Controls.TextPanel();
-            this.tp86 = new IPSurveillance.Controls.TextPanel();
-            this.tp87 = new IPSurveillance.Controls.TextPanel();
-            this.tp88 = new IPSurveillance.Controls.TextPanel();
-            this.tp83 = new IPSurveillance.Controls.TextPanel();
-            this.tp84 = new IPSurveillance.Controls.TextPanel();
-            this.tp82 = new IPSurveillance.Controls.TextPanel();
-            this.tp81 = new IPSurveillance.Controls.TextPanel();
+            this.tp11 = new IPSurveillance.Forms.Controls.TextPanel();
+            this.tp44 = new IPSurveillance.Forms.Controls.TextPanel();
+            this.tp43 = new IPSurveillance.Forms.Controls.TextPanel();
+            this.tp42 = new IPSurveillance.Forms.Controls.TextPanel();
+            this.tp41 = new IPSurveillance.Forms.Controls.TextPanel();
+            this.tp64 = new IPSurveillance.Forms.Controls.TextPanel();
+            this.tp66 = new IPSurveillance.Forms.Controls.TextPanel();
+            this.tp65 = new IPSurveillance.Forms.Controls.TextPanel();
+            this.tp61 = new IPSurveillance.Forms.Controls.TextPanel();
+            this.tp63 = new IPSurveillance.Forms.Controls.TextPanel();
+            this.tp62 = new IPSurveillance.Forms.Controls.TextPanel();
+            this.tp85 = new IPSurveillance.Forms.Controls.TextPanel();
+            this.tp86 = new IPSurveillance.Forms.Controls.TextPanel();
+            this.tp87 = new IPSurveillance.Forms.Controls.TextPanel();
+            this.tp88 = new IPSurveillance.Forms.Controls.TextPanel();
+            this.tp83 = new IPSurveillance.Forms.Controls.TextPanel();
+            this.tp84 = new IPSurveillance.Forms.Controls.TextPanel();
+            this.tp82 = new IPSurveillance.Forms.Controls.TextPanel();
+            this.tp81 = new IPSurveillance.Forms.Controls.TextPanel();
             this.Seq1_Layout.SuspendLayout();
             this.Seq4_Layout.SuspendLayout();
             this.Seq6_Layout.SuspendLayout();

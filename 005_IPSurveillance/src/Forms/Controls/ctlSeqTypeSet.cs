@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Runtime.CompilerServices;
 using System.Windows.Forms;
-using IPSurveillance.Controls;
 
 namespace IPSurveillance.Forms.Controls
 {

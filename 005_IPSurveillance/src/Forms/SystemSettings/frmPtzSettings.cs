@@ -354,7 +354,7 @@ namespace IPSurveillance.Forms.SystemSettings
 			if (dgvDvsList.Rows.Count > 0)
 			{
 				dgvDvsList.Rows[0].Selected = true;				
-				m_CurrectChannelID			= (int)this.dv[dgvDvsList.CurrentRow.Index]["CHANNEL_ID"];
+				m_CurrectChannelID			= (int)dv[dgvDvsList.CurrentRow.Index]["CHANNEL_ID"];
 			}
 
 			LoadDevicePtzSetting(m_CurrectChannelID);
@@ -408,7 +408,7 @@ namespace IPSurveillance.Forms.SystemSettings
 			int prevChannelID, newChannelID;
 
 			prevChannelID	=	m_CurrectChannelID;
-			newChannelID	=	(int)dv[e.RowIndex]["CHANNEL_ID"];
+			newChannelID	=	(int)((DataView)dgvDvsList.DataSource)[e.RowIndex]["CHANNEL_ID"];
 			m_CurrectChannelID	=	newChannelID;
 
 			if (newChannelID != prevChannelID)
