@@ -16,7 +16,7 @@ namespace CameraSim
 		public static int Port;
 		public static string User = "admin", Password = "admin", StorageDir;
 		public static int Width = 320, Height = 240, Fps = 5;
-		public static readonly Dictionary<string, string> Settings = new Dictionary<string, string>();
+		public static readonly Dictionary<string, string> Settings = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
 		static readonly object alarmLock = new object();
 		static DateTime motionUntil = DateTime.MinValue, sensorUntil = DateTime.MinValue;
 		static uint serial;
