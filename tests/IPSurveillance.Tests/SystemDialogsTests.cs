@@ -18,7 +18,6 @@ namespace IPSurveillance.Tests
 			typeof(DeviceManager).GetField("mInstance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		}
 
-		// A fresh copy of the database the build makes, logged in as the seeded admin.
 		static string Root(string path)
 		{
 			string dir = Path.GetDirectoryName(typeof(SystemDialogsTests).Assembly.Location);
@@ -27,6 +26,7 @@ namespace IPSurveillance.Tests
 			return Path.Combine(dir, path);
 		}
 
+		// A fresh copy of the database the build makes, logged in as the seeded admin.
 		static string Login()
 		{
 			string db = Path.Combine(Path.GetTempPath(), "sysdlg" + Guid.NewGuid().ToString("N") + ".db");
@@ -141,7 +141,7 @@ namespace IPSurveillance.Tests
 		[Fact]
 		public void SequenceSavedInSeqSettingIsTheTourTheLiveViewerLoads()
 		{
-			string connStr = Login();
+			Login();
 			DeviceManager dvsManager = NewDeviceManager();
 			dsSetting ds = dvsManager.GetDataSet();
 			ds.DEVICE_GROUP.Rows.Add("G1", 1);
@@ -149,7 +149,6 @@ namespace IPSurveillance.Tests
 			{
 				DataRow r = ds.WORK_DEVICE.NewRow();
 				r["GROUP_NAME"] = "G1";
-				r["IP_ADDR"] = "127.0.0.1";
 				r["DEVICE_TITLE"] = title;
 				ds.WORK_DEVICE.Rows.Add(r);
 			}
@@ -204,6 +203,7 @@ namespace IPSurveillance.Tests
 			StaticData.InitStaticData("oper1", StaticData.AuthorityType.Operator, DateTime.Now, connStr);
 			Assert.True(StaticData.IsSequenceDivisionMode());
 		}
+
 		[Fact]
 		public void PtzSettingsAreSavedForTheCameraOfTheChosenRow()
 		{
@@ -270,7 +270,7 @@ namespace IPSurveillance.Tests
 				frm.Close();
 
 				frm = new frmPtzDeviceConfigure(info, true);
-				frm.Show();
+				WithDialogs(frm.Show, CloseDialog);
 				Assert.Equal("2400", Get<ComboBox>(frm, "cboBaudRate").Text);
 				Assert.Equal(2, Get<ComboBox>(frm, "cboDataFormat").SelectedIndex);
 				Assert.Equal(12, Get<NumericUpDown>(frm, "udID").Value);
