@@ -302,7 +302,7 @@ namespace IPSurveillance.Forms.SystemSettings
 			this.gbxCpu.Controls.Add(this.udLowestCpu);
 			this.gbxCpu.Location = new System.Drawing.Point(12, 238);
 			this.gbxCpu.Name = "gbxCpu";
-			this.gbxCpu.Size = new System.Drawing.Size(396, 52);
+			this.gbxCpu.Size = new System.Drawing.Size(396, 76);
 			this.gbxCpu.TabIndex = 14;
 			this.gbxCpu.TabStop = false;
 			this.gbxCpu.Text = "CPU Usage";
@@ -311,28 +311,28 @@ namespace IPSurveillance.Forms.SystemSettings
 			// 
 			this.lblHighestCpu.Location = new System.Drawing.Point(12, 22);
 			this.lblHighestCpu.Name = "lblHighestCpu";
-			this.lblHighestCpu.Size = new System.Drawing.Size(124, 18);
+			this.lblHighestCpu.Size = new System.Drawing.Size(200, 18);
 			this.lblHighestCpu.TabIndex = 0;
 			this.lblHighestCpu.Text = "Highest CPU usage (%) :";
 			// 
 			// udHighestCpu
 			// 
-			this.udHighestCpu.Location = new System.Drawing.Point(138, 20);
+			this.udHighestCpu.Location = new System.Drawing.Point(220, 20);
 			this.udHighestCpu.Name = "udHighestCpu";
 			this.udHighestCpu.Size = new System.Drawing.Size(50, 21);
 			this.udHighestCpu.TabIndex = 1;
 			// 
 			// lblLowestCpu
 			// 
-			this.lblLowestCpu.Location = new System.Drawing.Point(200, 22);
+			this.lblLowestCpu.Location = new System.Drawing.Point(12, 48);
 			this.lblLowestCpu.Name = "lblLowestCpu";
-			this.lblLowestCpu.Size = new System.Drawing.Size(130, 18);
+			this.lblLowestCpu.Size = new System.Drawing.Size(200, 18);
 			this.lblLowestCpu.TabIndex = 2;
 			this.lblLowestCpu.Text = "Lowest CPU usage (%) :";
 			// 
 			// udLowestCpu
 			// 
-			this.udLowestCpu.Location = new System.Drawing.Point(336, 20);
+			this.udLowestCpu.Location = new System.Drawing.Point(220, 46);
 			this.udLowestCpu.Name = "udLowestCpu";
 			this.udLowestCpu.Size = new System.Drawing.Size(50, 21);
 			this.udLowestCpu.TabIndex = 3;
@@ -345,7 +345,7 @@ namespace IPSurveillance.Forms.SystemSettings
 			this.gbxProxy.Controls.Add(this.lblProxyPort);
 			this.gbxProxy.Controls.Add(this.txtProxyPort);
 			this.gbxProxy.Controls.Add(this.btnAdvanced);
-			this.gbxProxy.Location = new System.Drawing.Point(12, 296);
+			this.gbxProxy.Location = new System.Drawing.Point(12, 320);
 			this.gbxProxy.Name = "gbxProxy";
 			this.gbxProxy.Size = new System.Drawing.Size(396, 104);
 			this.gbxProxy.TabIndex = 15;
@@ -403,7 +403,7 @@ namespace IPSurveillance.Forms.SystemSettings
 			// 
 			// btnOK
 			// 
-			this.btnOK.Location = new System.Drawing.Point(232, 410);
+			this.btnOK.Location = new System.Drawing.Point(232, 434);
 			this.btnOK.Name = "btnOK";
 			this.btnOK.Size = new System.Drawing.Size(85, 25);
 			this.btnOK.TabIndex = 16;
@@ -413,7 +413,7 @@ namespace IPSurveillance.Forms.SystemSettings
 			// btnCancel
 			// 
 			this.btnCancel.DialogResult = System.Windows.Forms.DialogResult.Cancel;
-			this.btnCancel.Location = new System.Drawing.Point(323, 410);
+			this.btnCancel.Location = new System.Drawing.Point(323, 434);
 			this.btnCancel.Name = "btnCancel";
 			this.btnCancel.Size = new System.Drawing.Size(85, 25);
 			this.btnCancel.TabIndex = 17;
@@ -425,7 +425,7 @@ namespace IPSurveillance.Forms.SystemSettings
 			this.AutoScaleBaseSize = new System.Drawing.Size(6, 14);
 			this.BackColor = System.Drawing.Color.LightBlue;
 			this.CancelButton = this.btnCancel;
-			this.ClientSize = new System.Drawing.Size(420, 445);
+			this.ClientSize = new System.Drawing.Size(420, 469);
 			this.Controls.Add(this.lblDateFormat);
 			this.Controls.Add(this.cboDateFormat);
 			this.Controls.Add(this.lblTimeFormat);
