@@ -13,9 +13,12 @@ namespace IPSurveillance.Tests
 {
 	public class SystemDialogsTests : IDisposable
 	{
+		readonly string db = Path.Combine(Path.GetTempPath(), "sysdlg" + Guid.NewGuid().ToString("N") + ".db");
+
 		public void Dispose()
 		{
-			typeof(DeviceManager).GetField("mInstance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+			DropDeviceManager();
+			File.Delete(db);
 		}
 
 		static string Root(string path)
@@ -27,9 +30,8 @@ namespace IPSurveillance.Tests
 		}
 
 		// A fresh copy of the database the build makes, logged in as the seeded admin.
-		static string Login()
+		string Login()
 		{
-			string db = Path.Combine(Path.GetTempPath(), "sysdlg" + Guid.NewGuid().ToString("N") + ".db");
 			File.Copy(Root("bin/IPSurveillance.db"), db);
 			string connStr = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + db;
 			StaticData.InitCustomINISettings();
@@ -40,8 +42,17 @@ namespace IPSurveillance.Tests
 		// DeviceManager loads the database once; a new one loads what is saved now.
 		static DeviceManager NewDeviceManager()
 		{
-			typeof(DeviceManager).GetField("mInstance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+			DropDeviceManager();
 			return DeviceManager.GetInstance();
+		}
+
+		// Its cameras (started as it loads) are stopped and removed, so no other test meets them.
+		static void DropDeviceManager()
+		{
+			FieldInfo instance = typeof(DeviceManager).GetField("mInstance", BindingFlags.NonPublic | BindingFlags.Static);
+			if (instance.GetValue(null) != null)
+				((DeviceManager)instance.GetValue(null)).DestoryLocalDevices();
+			instance.SetValue(null, null);
 		}
 
 		static T Get<T>(object form, string name)
