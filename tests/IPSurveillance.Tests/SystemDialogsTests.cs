@@ -46,13 +46,11 @@ namespace IPSurveillance.Tests
 			return DeviceManager.GetInstance();
 		}
 
-		// Its cameras (started as it loads) are stopped and removed, so no other test meets them.
+		// The cameras it started as it loaded are stopped and removed, so that no other test meets them.
 		static void DropDeviceManager()
 		{
-			FieldInfo instance = typeof(DeviceManager).GetField("mInstance", BindingFlags.NonPublic | BindingFlags.Static);
-			if (instance.GetValue(null) != null)
-				((DeviceManager)instance.GetValue(null)).DestoryLocalDevices();
-			instance.SetValue(null, null);
+			typeof(DeviceManager).GetField("mInstance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+			DevicesProxy.LiveDevices.Clear();
 		}
 
 		static T Get<T>(object form, string name)
@@ -160,6 +158,8 @@ namespace IPSurveillance.Tests
 			{
 				DataRow r = ds.WORK_DEVICE.NewRow();
 				r["GROUP_NAME"] = "G1";
+				r["IP_ADDR"] = "127.0.0.1";
+				r["PORT"] = (short)1;
 				r["DEVICE_TITLE"] = title;
 				ds.WORK_DEVICE.Rows.Add(r);
 			}
@@ -233,6 +233,8 @@ namespace IPSurveillance.Tests
 			{
 				DataRow r = ds.WORK_DEVICE.NewRow();
 				r["GROUP_NAME"] = title == "CAM-A" ? "G2" : "G1";
+				r["IP_ADDR"] = "127.0.0.1";
+				r["PORT"] = (short)1;
 				r["DEVICE_TITLE"] = title;
 				ds.WORK_DEVICE.Rows.Add(r);
 			}
@@ -240,14 +242,14 @@ namespace IPSurveillance.Tests
 
 			frmPtzSettings frm = new frmPtzSettings();
 			frm.Show();
-			Assert.Contains("CAM-B", Get<GroupBox>(frm, "gbxSet").Text);
+			Assert.Equal("127.0.0.1 - CAM-B", Get<GroupBox>(frm, "gbxSet").Text);
 			Get<ComboBox>(frm, "cboPtzModel").SelectedIndex = 1;
 			Get<CheckBox>(frm, "chkPtzEnabled").Checked = true;
 			Get<ComboBox>(frm, "cboPtzID").SelectedItem = "7";
 			Get<RadioButton>(frm, "rdoRS485").Checked = true;
 			DataGridView grid = Get<DataGridView>(frm, "dgvDvsList");
 			grid.CurrentCell = grid.Rows[1].Cells[0];
-			Assert.Contains("CAM-A", Get<GroupBox>(frm, "gbxSet").Text);
+			Assert.Equal("127.0.0.1 - CAM-A", Get<GroupBox>(frm, "gbxSet").Text);
 			WithDialogs(Get<Button>(frm, "btnSave").PerformClick, CloseDialog);
 			frm.Close();
 
