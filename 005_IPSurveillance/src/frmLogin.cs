@@ -1,4 +1,5 @@
 using System;
+using System.Configuration;
 using System.Data;
 using System.Data.OleDb;
 using System.Drawing;
@@ -14,9 +15,6 @@ namespace IPSurveillance
 	/// </summary>
 	public class frmLogin : System.Windows.Forms.Form
 	{
-		// The database file lies beside the program.
-		private const string DB_CONNECT_STRING = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=IPSurveillance.db";
-
 		private OleDbConnection conn;
 		private StaticData.AuthorityType mAuthority = StaticData.AuthorityType.None;
 		protected string msErrorMsg;
@@ -34,7 +32,7 @@ namespace IPSurveillance
 			InitializeComponent();
 			InitializeRes();
 			this.AutoScaleMode = AutoScaleMode.None;
-			conn = new OleDbConnection(DB_CONNECT_STRING);
+			conn = new OleDbConnection(ConfigurationManager.ConnectionStrings["IPSurveillance"].ConnectionString);
 		}
 
 		private void InitializeRes()

@@ -21,7 +21,7 @@ namespace IPSurveillance.Tests
 			StaticData.InitCustomINISettings();
 		}
 
-		static string R(string name)
+		internal static string R(string name)
 		{
 			return (string)typeof(frmLogin).Assembly.GetType("IPSurveillance.ISResource").GetProperty(name, BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
 		}
