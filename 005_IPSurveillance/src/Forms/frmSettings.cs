@@ -6,7 +6,6 @@ using System.Management;
 using System.Net.Sockets;
 using System.Threading;
 using System.Windows.Forms;
-using LancamSettingsComponent;
 
 using IPSurveillance.Utils;
 using IPSurveillance.DeviceNodeClass;
@@ -134,14 +133,9 @@ namespace IPSurveillance.Forms
 		/// </summary>
 		private ushort mCpuAlertHighCount = 0, mMemAlertHighCount = 0, mCpuAlertLowCount = 0;
 		/// <summary>
-		/// The values are explicit from 0, so casting the enum to int gives 0, 1 and 2 in
-		/// declaration order.
-		/// </summary>
-		enum PerfAlertType { CpuHighAlert = 0, MemoryHighAlert, CpuLowNormal };
-		/// <summary>
 		/// Starts as the CPU high alert until another type is assigned.
 		/// </summary>
-		private PerfAlertType maType = PerfAlertType.CpuHighAlert;
+		private PerfAlertType maType = PerfAlertType.TooHeight;
 		private System.Windows.Forms.GroupBox groupBox3;
 		private System.Windows.Forms.GroupBox groupBox4;
         private System.Windows.Forms.CheckBox chkDisableSchedule;
