@@ -15,6 +15,7 @@ using Xunit;
 
 namespace IPSurveillance.Tests
 {
+	[Collection("LanScan")]
 	public class DevicesTests
 	{
 		[Fact]

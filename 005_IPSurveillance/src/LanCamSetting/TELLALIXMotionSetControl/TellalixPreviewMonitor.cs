@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.Net;
+using System.Threading;
 using System.Windows.Forms;
 using DorlaVo;
 using RenroRen;
@@ -100,7 +101,8 @@ namespace TELLALIXMotionSetControl
 			{
 				old.ReceiveData -= new LancamStream.ReceiveDataCallBack(ls_ReceiveData);
 				old.ConnectFailure -= new LancamStream.ConnectFailureCallBack(ls_ConnectFailure);
-				old.Disconnect();
+				// Closing waits for the stream's reader, which may be drawing here: not on the UI thread.
+				ThreadPool.QueueUserWorkItem(delegate { old.Disconnect(); });
 			}
 			this.Invalidate();
 		}
@@ -158,11 +160,14 @@ namespace TELLALIXMotionSetControl
 			if (disposing)
 			{
 				Disconnect();
-				lock (syncDecode)
+				ThreadPool.QueueUserWorkItem(delegate
 				{
-					jpeg.Dispose();
-					xvid.Dispose();
-				}
+					lock (syncDecode)
+					{
+						jpeg.Dispose();
+						xvid.Dispose();
+					}
+				});
 			}
 			base.Dispose(disposing);
 		}
