@@ -15,6 +15,7 @@ using Xunit;
 
 namespace IPSurveillance.Tests
 {
+	[Collection("LanScan")]
 	public class DevicesTests
 	{
 		[Fact]
@@ -322,6 +323,9 @@ namespace IPSurveillance.Tests
 		[Fact]
 		public void LanScanAtTheSettingAddressReportsTheCamera()
 		{
+			// A stand-in of an earlier test may hold UDP 8992 for a moment after it ends
+			for (int i = 0; i < 150 && System.IO.File.ReadAllText("/proc/net/udp").Contains(":2320 "); i++)
+				Thread.Sleep(100);
 			using (CameraSimHost sim = new CameraSimHost())
 			{
 				BlockingCollection<DevicePacket> found = new BlockingCollection<DevicePacket>();

@@ -23,6 +23,7 @@ namespace IPSurveillance.Tests
 				File.Copy(f, dir + f.Substring(src.Length));
 			}
 			File.Copy(Path.Combine(here, "StartProbe.exe"), Path.Combine(dir, "StartProbe.exe"));
+			File.Copy(Path.Combine(dir, "IPSurveillance.exe.config"), Path.Combine(dir, "StartProbe.exe.config"));
 			ProcessStartInfo psi = new ProcessStartInfo("mono", "StartProbe.exe");
 			psi.WorkingDirectory = dir;
 			psi.UseShellExecute = false;

@@ -15,7 +15,7 @@ namespace IPSurveillance.Tests
 			string here = Path.GetDirectoryName(typeof(UtilsTests).Assembly.Location);
 			string dir = Path.Combine(Path.GetTempPath(), "ini" + Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(dir);
-			foreach (string f in new string[] { "IniProbe.exe", "IPSurveillance.dll", "IPSurveillance.dll.config", "SolviRex.dll", "libkernel32.so" })
+			foreach (string f in new string[] { "IniProbe.exe", "IPSurveillance.exe", "IPSurveillance.exe.config", "SolviRex.dll", "libkernel32.so" })
 				File.Copy(Path.Combine(here, f), Path.Combine(dir, f));
 			File.WriteAllText(Path.Combine(dir, "ProductDef.ini"), "; product\r\n[customdefine]\r\nAppProductLongName = Test Long Name \r\n" +
 				"AppProductShortName=\"TLN\"\r\n[DisplaySettings]\r\nDisplayPerformance=YES\r\nDisplayMultiLngUI=no\r\n");
