@@ -328,6 +328,8 @@ namespace IPSurveillance.Tests
 				Thread.Sleep(100);
 			using (CameraSimHost sim = new CameraSimHost())
 			{
+				for (int i = 0; i < 100 && !System.IO.File.ReadAllText("/proc/net/udp").Contains(":2320 "); i++)
+					Thread.Sleep(100);
 				BlockingCollection<DevicePacket> found = new BlockingCollection<DevicePacket>();
 				ScanNetDevices scan = new ScanNetDevices();
 				scan.OnDeviceFound += delegate(object s, DevicePacket p) { found.Add(p); };
