@@ -174,7 +174,7 @@ namespace IPSurveillance
         /// <summary>
         /// May be raised off the UI thread. The call is re-posted with BeginInvoke so that form
         /// fields and the popup handler are touched only on the UI thread. The steps then run in
-        /// order: log entry, e-mail, popup.
+        /// order: log entry, e-mail, popup, buzzer.
         /// </summary>
         private void eventListener_onEventTrigger(object sender, EventListener.TriggerStateEventArgs e)
         {
@@ -196,6 +196,14 @@ namespace IPSurveillance
             this.EmailNoticeProcess(localDevice, e.TriggerType);
 
             this.PopupMessageProcess(localDevice, e.TriggerType);
+
+            // The buzzer sounds for the alarm types the camera has it set for.
+            DeviceInfo di = localDevice.GetDeviceInfo();
+            if ((di.MotionBuzzer && e.TriggerType == NoticeEventType.MotionAlarm)
+                || (di.SensorBuzzer && e.TriggerType == NoticeEventType.SensorAlarm))
+            {
+                IPSurveillance.AudioPlayer.AudioPlayerProxy.PlayAlarm();
+            }
 
         }
 

@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Mail;
 using System.Net.Sockets;
@@ -118,47 +119,42 @@ namespace IPSurveillance.Tests
 				typeof(DataGridView).GetMethod(on, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(grid, new object[] { m });
 		}
 
+		// The note windows frmMain's pop-up handler shows
+		static Form[] Popups()
+		{
+			return Application.OpenForms.Cast<Form>().Where(f => f.Text == ISResource.frmMainI2).ToArray();
+		}
+
 		[Fact]
-		public void MotionAlarmIsLoggedListedAndMailedWithSnapshots()
+		public void MotionAlarmIsLoggedListedMailedWithSnapshotsAndPoppedUp()
 		{
 			using (SmtpServer smtp = new SmtpServer())
-			using (Form main = new Form())
+			using (Form host = new Form())
 			{
 				string file, cs = DataTests.FreshDb(out file);
+				ISResource.Culture = System.Globalization.CultureInfo.CurrentUICulture;
 				StaticData.InitCustomINISettings();
 				StaticData.InitStaticData("admin", StaticData.AuthorityType.Admin, DateTime.Now, cs);
 				StaticData.SaveSystemSetData("127.0.0.1:" + smtp.Port, "alarm@localhost", 2, false, "", "");
+				// motion alarms pop up while no window is open, sensor alarms do not
+				StaticData.SaveSystemSetData((short)3, (short)0, true, false, false, false, false, false, false, false, false);
 				int ch = AddCamera((short)sim.Port, true).CHANNEL_ID;
 				NewDeviceManager();
-				DeviceManager dm = DeviceManager.GetInstance();
-				EventContainer.GetInstance().ClearAllEvents();
+				typeof(EventContainer).GetField("mInstance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+				// the program's tray form: it loads the cameras, hands them to the event listener and handles their alarms
+				frmMain main = new frmMain();
+				IntPtr handle = main.Handle;
 				AlarmMsgCtrl list = new AlarmMsgCtrl();
-				main.Controls.Add(list);
-				main.Show();
+				host.Controls.Add(list);
+				host.Show();
 				list.StartReceive();
 				NoticeCompletedEventArgs sent = null;
 				EmailNoticeWork mailer = GlobalEmailNoticeWork.GetInstance();
 				NoticeCompletedEventHandler done = delegate(object s, NoticeCompletedEventArgs e) { sent = e; };
 				mailer.NoticeCompleted += done;
-				// frmMain's part: log the event, mail it when the camera's e-mail is on.
-				EventListener.EventTriggerCallBack h = delegate(object s, EventListener.TriggerStateEventArgs e)
-				{
-					EventContainer.GetInstance().PutData(new EventContect(e.ChannelID, e.TriggerType, e.EventImageTime, false));
-					DeviceInfo di = DevicesProxy.LiveDevices[e.ChannelID].GetDeviceInfo();
-					if (di.EmailMotion && e.TriggerType == NoticeEventType.MotionAlarm)
-					{
-						MailMessage m = new MailMessage(StaticData.EventEmailAddr, StaticData.EventEmailAddr);
-						m.Subject = di.IpAddress + " Motion Alarm";
-						m.Body = "The event occurs in the [" + di.DeviceTitle + "] device.";
-						mailer.MaxAttatchmentCount = StaticData.EventAttatchedFileNumbers;
-						mailer.EmailNoticeAsync(StaticData.EventSmtpServer, null, m, e.TriggerType, e.ChannelID, ch + "-" + e.TriggerType, null);
-					}
-				};
 				EventListener listener = EventListener.GetInstance();
-				listener.AddOnEventTrigger(h);
 				try
 				{
-					Assert.True(listener.Add(ch, DevicesProxy.LiveDevices[ch]));
 					Assert.True(Until(() => DevicesProxy.LiveDevices[ch].GetConnectStatus() == DevicesProxy.ConnectStatus.Connected, 30));
 					sim.Input("motion");
 					Assert.True(Until(() => sent != null, 60));
@@ -168,19 +164,25 @@ namespace IPSurveillance.Tests
 					string mail = smtp.Mails()[0];
 					Assert.Contains("Subject: 127.0.0.1 Motion Alarm", mail);
 					Assert.InRange(Regex.Matches(mail, "content-type: image/jpeg", RegexOptions.IgnoreCase).Count, 1, 2);
+					Assert.Contains("[Motion Alarm]", Assert.Single(Popups()).Controls[0].Text);
 					// A sensor alarm is listed too (its own type mark), and mails nothing: the camera mails motion only.
 					sim.Input("sensor");
 					Assert.True(Until(() => list.GetEventsCount() == 2, 30));
 					Assert.Equal("S", Find<ListView>(list, "lstAlarms").Items[0].Text);
 					Assert.Single(smtp.Mails());
+					Assert.Single(Popups());
 				}
 				finally
 				{
 					sim.Input("reset");
-					listener.RemoveOnEventTrigger(h);
-					listener.Clear();
 					mailer.NoticeCompleted -= done;
-					dm.DestoryLocalDevices();
+					// frmMain's shutdown when the program ends
+					main.GetType().GetMethod("frmMain_FormClosing", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(main, new object[] { main, new FormClosingEventArgs(CloseReason.None, false) });
+					listener.onEventTrigger -= (EventListener.EventTriggerCallBack)Delegate.CreateDelegate(typeof(EventListener.EventTriggerCallBack), main, "eventListener_onEventTrigger");
+					CrossNotify.GetInstance().onFuncChanged -= (CrossNotify.FuncChangedCallBack)Delegate.CreateDelegate(typeof(CrossNotify.FuncChangedCallBack), main, "notifyNewFunc_onFuncChanged");
+					foreach (Form popup in Popups())
+						popup.Close();
+					main.Dispose();
 					NewDeviceManager();
 					// The container's size is fixed by its first GetInstance: leave that to the next user.
 					typeof(EventContainer).GetField("mInstance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
