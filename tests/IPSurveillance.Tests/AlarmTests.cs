@@ -81,15 +81,9 @@ namespace IPSurveillance.Tests
 			return true;
 		}
 
-		// DeviceManager is a singleton: the next GetInstance loads the database StaticData points at.
-		static void NewDeviceManager()
-		{
-			typeof(DeviceManager).GetField("mInstance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-		}
-
 		static dsSetting.WORK_DEVICERow AddCamera(short port, bool emailMotion)
 		{
-			NewDeviceManager();
+			DataTests.Drop(typeof(DeviceManager));
 			DeviceManager dm = DeviceManager.GetInstance();
 			dsSetting ds = dm.GetDataSet();
 			ds.DEVICE_GROUP.Rows.Add("G1", 0);
@@ -139,8 +133,8 @@ namespace IPSurveillance.Tests
 				// motion alarms pop up while no window is open, sensor alarms do not
 				StaticData.SaveSystemSetData((short)3, (short)0, true, false, false, false, false, false, false, false, false);
 				int ch = AddCamera((short)sim.Port, true).CHANNEL_ID;
-				NewDeviceManager();
-				typeof(EventContainer).GetField("mInstance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+				DataTests.Drop(typeof(DeviceManager));
+				DataTests.Drop(typeof(EventContainer));
 				// the program's tray form: it loads the cameras, hands them to the event listener and handles their alarms
 				frmMain main = new frmMain();
 				IntPtr handle = main.Handle;
@@ -183,9 +177,9 @@ namespace IPSurveillance.Tests
 					foreach (Form popup in Popups())
 						popup.Close();
 					main.Dispose();
-					NewDeviceManager();
+					DataTests.Drop(typeof(DeviceManager));
 					// The container's size is fixed by its first GetInstance: leave that to the next user.
-					typeof(EventContainer).GetField("mInstance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+					DataTests.Drop(typeof(EventContainer));
 				}
 			}
 		}
@@ -213,7 +207,7 @@ namespace IPSurveillance.Tests
 				ClickCheck(Find<DataGridView>(frm, "dgvEmailEvent"), "colMotionBuzzer");
 				Find<Button>(frm, "btnOk").PerformClick();
 			}
-			NewDeviceManager();
+			DataTests.Drop(typeof(DeviceManager));
 			StaticData.InitStaticData("admin", StaticData.AuthorityType.Admin, DateTime.Now, cs);
 			Assert.True(StaticData.POP_SF_DF);
 			Assert.False(StaticData.POP_MW_MA);
@@ -265,7 +259,7 @@ namespace IPSurveillance.Tests
 		{
 			StaticData.InitCustomINISettings();
 			StaticData.InitStaticData("admin", StaticData.AuthorityType.Admin, DateTime.Now, DataTests.FreshDb(out string file));
-			NewDeviceManager();
+			DataTests.Drop(typeof(DeviceManager));
 			using (SmtpServer smtp = new SmtpServer())
 			{
 				Assert.Equal(ISResource.frmTestSettingsU02, TestSettings("127.0.0.1:" + smtp.Port));

@@ -21,6 +21,19 @@ namespace IPSurveillance.Tests
 			return "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + file;
 		}
 
+		// A singleton (DeviceManager, EventContainer) made again by its next GetInstance
+		internal static void Drop(Type singleton)
+		{
+			singleton.GetField("mInstance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+		}
+
+		// DeviceManager made again, loading the database StaticData points at
+		internal static DeviceManager NewDeviceManager()
+		{
+			Drop(typeof(DeviceManager));
+			return DeviceManager.GetInstance();
+		}
+
 		internal static string Sql(string file, string query)
 		{
 			Process p = Process.Start(new ProcessStartInfo("sqlite3", "\"" + file + "\" \"" + query + "\"") { RedirectStandardOutput = true, UseShellExecute = false });

@@ -49,7 +49,7 @@ namespace IPSurveillance.Tests
 		// The recorder made the DeviceManager on this test's database: leave none behind for other tests
 		public void Dispose()
 		{
-			typeof(DeviceManager).GetField("mInstance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+			DataTests.Drop(typeof(DeviceManager));
 			if (Directory.Exists(root))
 				Directory.Delete(root, true);
 			File.Delete(root + ".db");

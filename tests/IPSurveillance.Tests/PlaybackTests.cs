@@ -36,8 +36,8 @@ namespace IPSurveillance.Tests
 		{
 			foreach (DevicesRecorder.NetRecWriter w in writers)
 				w.RegFullDiskHandle.Unregister(null);
-			typeof(IPSurveillance.Notice.EventContainer).GetField("mInstance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-			typeof(DeviceManager).GetField("mInstance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+			DataTests.Drop(typeof(IPSurveillance.Notice.EventContainer));
+			DataTests.Drop(typeof(DeviceManager));
 			if (Directory.Exists(root))
 				Directory.Delete(root, true);
 			File.Delete(root + ".db");

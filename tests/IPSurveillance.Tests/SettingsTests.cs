@@ -95,17 +95,12 @@ namespace IPSurveillance.Tests
 			ISResource.Culture = System.Globalization.CultureInfo.CurrentUICulture;
 			StaticData.InitCustomINISettings();
 			StaticData.InitStaticData("admin", StaticData.AuthorityType.Admin, DateTime.Now, cs);
-			DropDeviceManager();
+			DataTests.Drop(typeof(DeviceManager));
 			dsSetting ds = DeviceManager.GetInstance().GetDataSet();
 			for (int i = 0; i < names.Length; i++)
 				ds.DEVICE_GROUP.Rows.Add(names[i], i);
 			DeviceManager.GetInstance().SaveDevices(true);
 			return ds;
-		}
-
-		static void DropDeviceManager()
-		{
-			typeof(DeviceManager).GetField("mInstance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		}
 
 		static frmSettings Open(out TreeView tv)
@@ -211,7 +206,7 @@ namespace IPSurveillance.Tests
 			{
 				DevicesRecorder.ReleaseRecordersFromCollection();
 				DeviceManager.GetInstance().DestoryLocalDevices();
-				DropDeviceManager();
+				DataTests.Drop(typeof(DeviceManager));
 				File.Delete(file);
 			}
 			Until(DiscoveryPortFree);
@@ -249,7 +244,7 @@ namespace IPSurveillance.Tests
 			}
 			finally
 			{
-				DropDeviceManager();
+				DataTests.Drop(typeof(DeviceManager));
 				File.Delete(file);
 			}
 		}

@@ -49,7 +49,7 @@ namespace IPSurveillance.Tests
 		// The cameras it started as it loaded are stopped and removed, so that no other test meets them.
 		static void DropDeviceManager()
 		{
-			typeof(DeviceManager).GetField("mInstance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+			DataTests.Drop(typeof(DeviceManager));
 			DevicesProxy.LiveDevices.Clear();
 		}
 

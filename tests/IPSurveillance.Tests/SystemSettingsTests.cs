@@ -25,18 +25,6 @@ namespace IPSurveillance.Tests
 			o.GetType().GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(o, args);
 		}
 
-		// DeviceManager is a singleton: dropping it makes the next GetInstance load the database again
-		static DeviceManager NewDeviceManager()
-		{
-			DropDeviceManager();
-			return DeviceManager.GetInstance();
-		}
-
-		static void DropDeviceManager()
-		{
-			typeof(DeviceManager).GetField("mInstance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-		}
-
 		// clicks a button whose handler shows a message box or dialog, and answers it with OK
 		static Form ClickThroughMessageBox(Form f, string handler)
 		{
@@ -66,7 +54,7 @@ namespace IPSurveillance.Tests
 			string cs = DataTests.FreshDb(out file);
 			StaticData.InitCustomINISettings();
 			StaticData.InitStaticData("admin", StaticData.AuthorityType.Admin, DateTime.Now, cs);
-			dsSetting ds = NewDeviceManager().GetDataSet();
+			dsSetting ds = DataTests.NewDeviceManager().GetDataSet();
 			ds.DEVICE_GROUP.Rows.Add("G1", 0);
 			dsSetting.WORK_DEVICERow w = (dsSetting.WORK_DEVICERow)ds.WORK_DEVICE.NewRow();
 			w.GROUP_NAME = "G1";
@@ -84,7 +72,7 @@ namespace IPSurveillance.Tests
 			string file, dir = Path.Combine(Path.GetTempPath(), "rs" + Guid.NewGuid().ToString("N"));
 			int ch = OneDevice(out file);
 			StaticData.SaveSystemSetData(Path.Combine(dir, "a"), 500, true, (short)3);
-			DevicesRecorder.LoadRecordersFromDb(NewDeviceManager().GetDataSet().WORK_DEVICE);
+			DevicesRecorder.LoadRecordersFromDb(DataTests.NewDeviceManager().GetDataSet().WORK_DEVICE);
 			DevicesRecorder.NetRecWriter w = DevicesRecorder.NetRecWriterCollection[ch];
 			try
 			{
@@ -107,7 +95,7 @@ namespace IPSurveillance.Tests
 			{
 				DevicesRecorder.ReleaseRecordersFromCollection();
 				DeviceManager.GetInstance().DestoryLocalDevices();
-				DropDeviceManager();
+				DataTests.Drop(typeof(DeviceManager));
 				Directory.Delete(dir, true);
 				File.Delete(file);
 			}
@@ -139,7 +127,7 @@ namespace IPSurveillance.Tests
 			Assert.Equal(string.Format("{0}|{1}|{2}|{0}|24|0", (int)at.DayOfWeek, at.Hour, at.Minute),
 				DataTests.Sql(file, "select BEGIN_DAY, BEGIN_HOUR, BEGIN_MINUTE, END_DAY, END_HOUR, END_MINUTE from SCHEDULER where CHANNEL_ID=" + ch));
 
-			NewDeviceManager();
+			DataTests.NewDeviceManager();
 			ScheduleScaner.ScheduleEventArgs got = null;
 			ScheduleScaner.ScheduleTrigerCallBack h = delegate(object s, ScheduleScaner.ScheduleEventArgs e)
 			{
@@ -162,7 +150,7 @@ namespace IPSurveillance.Tests
 				sc.StopScan();
 				sc.RemoveOnScheduleTriger(h);
 				DeviceManager.GetInstance().DestoryLocalDevices();
-				DropDeviceManager();
+				DataTests.Drop(typeof(DeviceManager));
 				File.Delete(file);
 			}
 			Assert.NotNull(got);
