@@ -149,11 +149,12 @@ namespace IPSurveillance.Tests
 				EventListener listener = EventListener.GetInstance();
 				try
 				{
-					Assert.True(Until(() => DevicesProxy.LiveDevices[ch].GetConnectStatus() == DevicesProxy.ConnectStatus.Connected, 30));
+					Assert.True(Until(() => DevicesProxy.LiveDevices[ch].GetConnectStatus() == DevicesProxy.ConnectStatus.Connected, 30), "camera not connected");
 					sim.Input("motion");
-					Assert.True(Until(() => sent != null, 60));
+					Assert.True(Until(() => sent != null, 60), "no mail sent");
 					Assert.Null(sent.Error);
-					Assert.Equal(1, list.GetEventsCount());
+					// the list takes the event from the container on its own thread
+					Assert.True(Until(() => list.GetEventsCount() == 1, 30), "events listed: " + list.GetEventsCount());
 					Assert.Equal(NoticeEventType.MotionAlarm, EventContainer.GetInstance().GetHistoryData()[0].DeviceEventType);
 					string mail = smtp.Mails()[0];
 					Assert.Contains("Subject: 127.0.0.1 Motion Alarm", mail);
@@ -161,7 +162,7 @@ namespace IPSurveillance.Tests
 					Assert.Contains("[Motion Alarm]", Assert.Single(Popups()).Controls[0].Text);
 					// A sensor alarm is listed too (its own type mark), and mails nothing: the camera mails motion only.
 					sim.Input("sensor");
-					Assert.True(Until(() => list.GetEventsCount() == 2, 30));
+					Assert.True(Until(() => list.GetEventsCount() == 2, 30), "events listed: " + list.GetEventsCount());
 					Assert.Equal("S", Find<ListView>(list, "lstAlarms").Items[0].Text);
 					Assert.Single(smtp.Mails());
 					Assert.Single(Popups());

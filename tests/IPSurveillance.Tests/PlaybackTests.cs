@@ -358,12 +358,14 @@ namespace IPSurveillance.Tests
 					false, false, false, DeviceInfo.DeviceRecordMode.Continuous, true, false, 100, null, DeviceInfo.ConnectMode.LAN, 0,
 					false, "", 0, DeviceInfo.PtzProtocolType.RS485, false, false, false);
 				DevicesProxy.LocalDevice cam = new DevicesProxy.LocalDevice(di);
+				DeviceDataContainer ddc = cam.CreateDeviceDataContainer(DeviceDataContainer.AcceptDataType.All);
 				cam.Connect();
 				object sync = null;
 				w = new DevicesRecorder.NetRecWriter(cam, ref sync);
 				writers.Add(w);
 				w.StartRecord();
-				WaitUntil(() => cam.GetConnectStatus() == DevicesProxy.ConnectStatus.Connected);
+				// the stand-in's stream may be slow to start on a busy machine: record 3 s from its first frame
+				Assert.NotNull(ddc.GetData(30000));
 				Thread.Sleep(3000);
 				w.StopRecord();
 				cam.Disconnect();

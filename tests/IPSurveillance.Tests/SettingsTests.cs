@@ -89,18 +89,16 @@ namespace IPSurveillance.Tests
 		}
 
 		// A fresh database with the groups given, read by a new DeviceManager
-		static dsSetting Groups(out string file, params string[] names)
+		static void Groups(out string file, params string[] names)
 		{
 			string cs = DataTests.FreshDb(out file);
 			ISResource.Culture = System.Globalization.CultureInfo.CurrentUICulture;
 			StaticData.InitCustomINISettings();
 			StaticData.InitStaticData("admin", StaticData.AuthorityType.Admin, DateTime.Now, cs);
-			DataTests.Drop(typeof(DeviceManager));
-			dsSetting ds = DeviceManager.GetInstance().GetDataSet();
+			DeviceManager dm = DataTests.NewDeviceManager();
 			for (int i = 0; i < names.Length; i++)
-				ds.DEVICE_GROUP.Rows.Add(names[i], i);
-			DeviceManager.GetInstance().SaveDevices(true);
-			return ds;
+				dm.GetDataSet().DEVICE_GROUP.Rows.Add(names[i], i);
+			dm.SaveDevices(true);
 		}
 
 		static frmSettings Open(out TreeView tv)
@@ -144,7 +142,7 @@ namespace IPSurveillance.Tests
 		{
 			Until(DiscoveryPortFree);
 			string file;
-			dsSetting ds = Groups(out file, "Hall", "Yard");
+			Groups(out file, "Hall", "Yard");
 			TreeView tv;
 			using (CameraSimHost sim = new CameraSimHost())
 			try
