@@ -604,6 +604,7 @@ namespace IPSurveillance
             this.panel1.SuspendLayout();
             this.menuOptions.SuspendLayout();
             this.SuspendLayout();
+            this.notifyIcon1.Icon = ((System.Drawing.Icon)(resources.GetObject("notifyIcon1.Icon")));
             this.notifyIcon1.Text = "notifyIcon1";
             this.notifyIcon1.Visible = true;
             this.notifyIcon1.MouseUp += new System.Windows.Forms.MouseEventHandler(this.notifyIcon1_MouseUp);

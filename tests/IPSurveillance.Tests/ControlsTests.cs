@@ -32,6 +32,37 @@ namespace IPSurveillance.Tests
 		}
 
 		[Fact]
+		public void AlarmResetButtonEndsTheRaisedAlarmOfTheCamera()
+		{
+			using (CameraSimHost sim = new CameraSimHost())
+			using (Form form = new Form())
+			{
+				sim.Input("motion");
+				Assert.True(LinePrinted(sim, "alarm raised"));
+				// as frmLiveViewer's designer and SetSelectedUI set it up for the selected camera
+				HttpButton.HttpButton btn = new HttpButton.HttpButton();
+				btn.HttpString = "/vb.htm?digitalalarmreset=1";
+				form.Controls.Add(btn);
+				form.Show();
+				btn.InitHttpInfo("127.0.0.1", sim.Port, null, CameraSimHost.User, CameraSimHost.Password);
+				btn.PerformClick();
+				Assert.True(LinePrinted(sim, "alarm reset"));
+			}
+		}
+
+		static bool LinePrinted(CameraSimHost sim, string line)
+		{
+			for (int t = 0; t < 10000; t += 50)
+			{
+				lock (sim.Lines)
+					if (sim.Lines.Exists(l => l.StartsWith(line)))
+						return true;
+				System.Threading.Thread.Sleep(50);
+			}
+			return false;
+		}
+
+		[Fact]
 		public void PopupMessageHandlerStacksAtMostMaxBoxesDroppingTheOldest()
 		{
 			using (Container container = new Container())

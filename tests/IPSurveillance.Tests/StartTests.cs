@@ -36,7 +36,7 @@ namespace IPSurveillance.Tests
 				p.WaitForExit();
 			}
 			Directory.Delete(dir, true);
-			Assert.Equal(string.Join("|", "message " + LoginTests.R("commonWord_Alert"), "live admin Admin", "locked False", "unlocked",
+			Assert.Equal(string.Join("|", "message " + LoginTests.R("commonWord_Alert"), "live admin Admin icon True", "locked False", "unlocked",
 				"message " + LoginTests.R("frmChangePasswordU1"), "logout None", "live Admin", "message " + LoginTests.R("commonWord_Warning"), "kept",
 				"message " + LoginTests.R("commonWord_Warning"), "ended"), output);
 		}

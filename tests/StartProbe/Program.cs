@@ -49,7 +49,7 @@ static class Program
 			case 2:
 				if (live != null && live.Visible)
 				{
-					Console.WriteLine("live " + StaticData.USER_ID + " " + StaticData.UserAuthority);
+					Console.WriteLine("live " + StaticData.USER_ID + " " + StaticData.UserAuthority + " icon " + (((NotifyIcon)Field(main, "notifyIcon1")).Icon != null));
 					Post(main, "miLock_Click");
 				}
 				break;

@@ -96,8 +96,9 @@ namespace IPSurveillance.DeviceNodeClass
                     StreamContentType type = dd.GetDataType();
                     if (type == StreamContentType.MPEGAudio)
                     {
-                        if (IsPlayWave && !dd.IsHeaderMULaw())
-                            AudioPlayerProxy.PlayWave(buffer, ApoWaveFormat.APOWF_8KHz8Bit);
+                        // The JPEG camera's /wav.wav packets carry a RIFF header: the samples follow it.
+                        if (IsPlayWave)
+                            AudioPlayerProxy.PlayWave(dd.IsHeaderMULaw() ? Disk.DevicesRecorder.NetRecWriter.FilterMULawHeader(buffer) : buffer, ApoWaveFormat.APOWF_8KHz8Bit);
                         continue;
                     }
                     mCounter.AddFrameBytes(buffer.Length);

@@ -2608,7 +2608,7 @@ namespace IPSurveillance.Disk
             /// tag and size. Example: "data" at byte 40 means samples start at byte 48. If no chunk
             /// is found by byte 100 or near the end, the buffer is returned unchanged.
             /// </summary>
-            private byte[] FilterMULawHeader(byte[] buffer)
+            internal static byte[] FilterMULawHeader(byte[] buffer)
             {
                 byte[] tmpBuf = null;
                 // Reads 4 bytes, so buffers shorter than 4 bytes throw here.
