@@ -53,11 +53,14 @@ namespace PrintableListView
 
 		public void PrintPreview()
 		{
+			// The preview leaves its own controller on the document: the one before is put back, so that Print prints.
+			PrintController controller = this.printDoc.PrintController;
 			using (PrintPreviewDialog dlg = new PrintPreviewDialog())
 			{
 				dlg.Document = this.printDoc;
 				dlg.ShowDialog(this);
 			}
+			this.printDoc.PrintController = controller;
 		}
 
 		public void Print()
@@ -72,22 +75,35 @@ namespace PrintableListView
 
 		private void printDoc_PrintPage(object sender, PrintPageEventArgs e)
 		{
+			// Laid out in the device's own unit, points on the printer and hundredths of an inch in the preview, with fonts
+			// sized in it and line heights measured: Mono's graphics place and size text in that unit whatever the page
+			// unit and Font.GetHeight say. The margins and the column widths, hundredths of an inch, are converted.
 			Graphics g = e.Graphics;
-			Rectangle margin = e.MarginBounds;
+			float k = 1f;
+			if (!this.printDoc.PrintController.IsPreview)
+			{
+				g.PageUnit = GraphicsUnit.Point;
+				k = 0.72f;
+			}
+			RectangleF margin = new RectangleF(e.MarginBounds.X * k, e.MarginBounds.Y * k, e.MarginBounds.Width * k, e.MarginBounds.Height * k);
+			float size = this.Font.SizeInPoints / 0.72f * k;
 			float y = margin.Top;
 			if (this.nextItem == 0)
 			{
-				using (Font titleFont = new Font(this.Font.FontFamily, this.Font.Size * 1.5f, FontStyle.Bold))
+				using (Font titleFont = new Font(this.Font.FontFamily, size * 1.5f, FontStyle.Bold, GraphicsUnit.World))
 				{
 					g.DrawString(this.title, titleFont, Brushes.Black, margin.Left, y);
-					y += titleFont.GetHeight(g) + 4;
+					y += g.MeasureString(this.title, titleFont).Height + 4;
 				}
 				if (this.subTitles != null)
 				{
-					foreach (string line in this.subTitles)
+					using (Font font = new Font(this.Font.FontFamily, size, FontStyle.Regular, GraphicsUnit.World))
 					{
-						g.DrawString(line, this.Font, Brushes.Black, margin.Left, y);
-						y += this.Font.GetHeight(g);
+						foreach (string line in this.subTitles)
+						{
+							g.DrawString(line, font, Brushes.Black, margin.Left, y);
+							y += g.MeasureString(line, font).Height;
+						}
 					}
 				}
 				y += 8;
@@ -95,47 +111,47 @@ namespace PrintableListView
 			int total = 0;
 			foreach (ColumnHeader column in this.Columns)
 				total += column.Width;
-			float scale = this.fitToPage && total > 0 ? (float)margin.Width / total : 1f;
-			float rowHeight = this.Font.GetHeight(g) + 4;
-			float bottom = (margin.Bottom - y) / scale;
-			g.TranslateTransform(margin.Left, y);
-			g.ScaleTransform(scale, scale);
-			using (Font bold = new Font(this.Font, FontStyle.Bold))
+			// Columns side by side at their widths and the text at its size, both scaled to the page width with FitToPage
+			float scale = this.fitToPage && total > 0 ? (float)e.MarginBounds.Width / total : 1f;
+			using (Font font = new Font(this.Font.FontFamily, size * scale, FontStyle.Regular, GraphicsUnit.World))
+			using (Font bold = new Font(font, FontStyle.Bold))
 			{
+				float rowHeight = g.MeasureString("Ag", bold).Height + 2;
 				string[] heads = new string[this.Columns.Count];
 				for (int i = 0; i < heads.Length; i++)
 					heads[i] = this.Columns[i].Text;
-				this.PrintRow(g, heads, bold, 0);
+				this.PrintRow(g, heads, bold, margin.Left, y, rowHeight, k * scale);
+				y += rowHeight;
+				g.DrawLine(Pens.Black, margin.Left, y, margin.Left + total * k * scale, y);
+				y += 2;
+				int rows = 0;
+				while (this.nextItem < this.Items.Count && (rows == 0 || y + rowHeight <= margin.Bottom))
+				{
+					ListViewItem item = this.Items[this.nextItem];
+					string[] cells = new string[this.Columns.Count];
+					for (int i = 0; i < cells.Length && i < item.SubItems.Count; i++)
+						cells[i] = item.SubItems[i].Text;
+					this.PrintRow(g, cells, font, margin.Left, y, rowHeight, k * scale);
+					y += rowHeight;
+					rows++;
+					this.nextItem++;
+				}
 			}
-			g.DrawLine(Pens.Black, 0, rowHeight, total, rowHeight);
-			float rowTop = rowHeight + 2;
-			int rows = 0;
-			while (this.nextItem < this.Items.Count && (rows == 0 || rowTop + rowHeight <= bottom))
-			{
-				ListViewItem item = this.Items[this.nextItem];
-				string[] cells = new string[this.Columns.Count];
-				for (int i = 0; i < cells.Length && i < item.SubItems.Count; i++)
-					cells[i] = item.SubItems[i].Text;
-				this.PrintRow(g, cells, this.Font, rowTop);
-				rowTop += rowHeight;
-				rows++;
-				this.nextItem++;
-			}
-			g.ResetTransform();
 			e.HasMorePages = this.nextItem < this.Items.Count;
 		}
 
-		private void PrintRow(Graphics g, string[] cells, Font font, float top)
+		private void PrintRow(Graphics g, string[] cells, Font font, float left, float top, float height, float widthScale)
 		{
 			using (StringFormat format = new StringFormat(StringFormatFlags.NoWrap))
 			{
 				format.Trimming = StringTrimming.EllipsisCharacter;
-				float x = 0;
+				float x = left;
 				for (int i = 0; i < cells.Length; i++)
 				{
-					float width = this.Columns[i].Width;
-					if (cells[i] != null)
-						g.DrawString(cells[i], font, Brushes.Black, new RectangleF(x, top, width, font.GetHeight(g) + 4), format);
+					float width = this.Columns[i].Width * widthScale;
+					// a zero-width column is hidden (a layout width of 0 would not limit the text)
+					if (cells[i] != null && width > 0)
+						g.DrawString(cells[i], font, Brushes.Black, new RectangleF(x, top, width, height), format);
 					x += width;
 				}
 			}

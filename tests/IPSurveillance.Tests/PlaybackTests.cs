@@ -478,6 +478,20 @@ namespace IPSurveillance.Tests
 				uint thumb = (uint)((ulong)((System.Windows.Forms.TrackBar)field("tbPlayLocation")).Value - 0x8000000080000000);
 				Assert.Equal(session.StartRecordID + 3, thumb);
 				Assert.Equal(T0.AddSeconds(1), ((SessionPlayer)field("m_Player")).GetLastCaptureDateTime());
+				// The screen shows that frame (red) after the window has painted; another test's window may cover it for a while
+				System.Windows.Forms.PictureBox pb = ((SolviRex.DivisionMonitor)field("dm1")).Channels[1].ScreenBox.GetImageControl();
+				using (Bitmap screen = new Bitmap(64, 48))
+				{
+					for (int i = 0; i < 20 && (i < 5 || screen.GetPixel(32, 24).R < 200); i++)
+					{
+						f.BringToFront();
+						System.Windows.Forms.Application.DoEvents();
+						Thread.Sleep(100);
+						using (Graphics g = Graphics.FromImage(screen))
+							g.CopyFromScreen(pb.PointToScreen(new Point(pb.Width / 2 - 32, pb.Height / 2 - 24)), Point.Empty, screen.Size);
+					}
+					AssertColor(Colors[0], screen);
+				}
 				f.Close();
 			}
 		}

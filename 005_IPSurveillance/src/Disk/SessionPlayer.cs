@@ -83,6 +83,7 @@ namespace IPSurveillance.Disk
 			m_ImageWidth = imageWidth;
 			m_ImageHeight = imageHeight;
 			m_Reader = NewReader();
+			m_ScreenBox.GetImageControl().Paint += new PaintEventHandler(this.ImageControl_Paint);
 		}
 
 		private GOPReader NewReader()
@@ -251,6 +252,7 @@ namespace IPSurveillance.Disk
 			{
 				Stop();
 			}
+			m_ScreenBox.GetImageControl().Paint -= new PaintEventHandler(this.ImageControl_Paint);
 			lock (m_Sync)
 			{
 				if (m_Reader != null)
@@ -419,6 +421,22 @@ namespace IPSurveillance.Disk
 				catch (Exception)
 				{
 					// no sound device
+				}
+			}
+		}
+
+		/// <summary>
+		/// A repaint of the picture box (uncovered, resized) draws the last shown frame again, so
+		/// it stays on screen while stopped or paused.
+		/// </summary>
+		private void ImageControl_Paint(object sender, PaintEventArgs e)
+		{
+			PictureBox pb = (PictureBox)sender;
+			lock (m_Sync)
+			{
+				if (m_CaptureImage != null)
+				{
+					e.Graphics.DrawImage(m_CaptureImage, new Rectangle(0, 0, pb.Width, pb.Height), 0, 0, m_CaptureImage.Width, m_CaptureImage.Height, GraphicsUnit.Pixel);
 				}
 			}
 		}
