@@ -5,7 +5,6 @@ using Xunit;
 
 namespace IPSurveillance.Tests
 {
-	// Left out of the build (tests csproj) while frmMain and Program are: 005 is not yet IPSurveillance.exe
 	public class StartTests
 	{
 		[Fact]
