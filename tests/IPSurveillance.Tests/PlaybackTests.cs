@@ -344,8 +344,8 @@ namespace IPSurveillance.Tests
 				f.Close();
 			}
 		}
-			[Fact]
-		public void ExportAviWritesARecordedMpeg4SessionWithKeyFramesMarked()
+		// Three seconds of the stand-in's MPEG-4 stream recorded by a NetRecWriter on channel Ch + 1
+		RecSegment RecordMpeg4(out RecSession ses)
 		{
 			Record();
 			DevicesRecorder.NetRecWriter w;
@@ -372,8 +372,16 @@ namespace IPSurveillance.Tests
 			}
 			RecChannel ch = new ListReader(root).Channels[(Ch + 1).ToString()];
 			RecSegment seg = ch.Segments[ch.Segments.Count - 1];
-			RecSession ses = seg.Sessions[0];
+			ses = seg.Sessions[0];
 			Assert.Equal(SessionFormat.Mpeg4, ses.SessionImageFormat);
+			return seg;
+		}
+
+			[Fact]
+		public void ExportAviWritesARecordedMpeg4SessionWithKeyFramesMarked()
+		{
+			RecSession ses;
+			RecSegment seg = RecordMpeg4(out ses);
 			uint last = seg.RecordsCount - 1;
 			string avi = Path.Combine(root, "m4.avi");
 			List<ExportResultType> results = new List<ExportResultType>();
@@ -401,6 +409,29 @@ namespace IPSurveillance.Tests
 			Assert.Equal(new byte[] { 0, 0, 1 }, new[] { b[data[0].Key + 8], b[data[0].Key + 9], b[data[0].Key + 10] });
 			for (int i = 0; i < n; i++)
 				Assert.Equal(data[i].Key, BitConverter.ToInt32(b, idx + i * 16 + 8));
+		}
+			[Fact]
+		public void AJumpIntoAnMpeg4SecondStartsItsGroupAtAKeyFrame()
+		{
+			RecSession ses;
+			RecSegment seg = RecordMpeg4(out ses);
+			// the first P frame recorded in the same second as the frame before it
+			byte[] inx = File.ReadAllBytes(Path.Combine(root, "Rec" + (Ch + 1), (Ch + 1) + "-" + seg.SegmentID + ".inx"));
+			Func<uint, IndexFileFieldsParser> rec = r => new IndexFileFieldsParser(inx.Skip((int)r * 33).Take(33).ToArray());
+			uint mid = ses.StartRecordID + 1;
+			while (rec(mid).GetInxRecMpeg4FrameType() != (byte)Mpeg4FrameType.P || rec(mid).GetInxRecDateTime() != rec(mid - 1).GetInxRecDateTime())
+				mid++;
+			GOPReader reader = new GOPReader(root, Ch + 1, seg.SegmentID, ses.SessionID, ses.SessionImageFormat, ses.StartRecordID, ses.ImageWidth, ses.ImageHeight);
+			try
+			{
+				RecGOP gop = reader.GetGOPByRecordID(mid);
+				Assert.Contains(gop[0].FrameType, new[] { Mpeg4FrameType.Mpeg4GovIFrame, Mpeg4FrameType.Mpeg4IFrame });
+				Assert.InRange(gop[0].RecordID, ses.StartRecordID, mid);
+			}
+			finally
+			{
+				reader.Close();
+			}
 		}
 			[Fact]
 		public void DeletingTheSegmentAfterConfirmationRemovesItsFilesAndListEntry()

@@ -263,7 +263,7 @@ namespace IPSurveillance.Disk
 					}
 
 					Mpeg4FrameType frameType = (Mpeg4FrameType)inxParser.GetInxRecMpeg4FrameType();
-					if ( frameType == Mpeg4FrameType.Mpeg4GovIFrame || frameType == Mpeg4FrameType.P )
+					if ( frameType == Mpeg4FrameType.Mpeg4GovIFrame || frameType == Mpeg4FrameType.Mpeg4IFrame )
 					{
 						gopStartRecID = indexfileRecordId;
 						break;
