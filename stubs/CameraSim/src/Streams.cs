@@ -50,7 +50,7 @@ namespace CameraSim
 		}
 
 		/// <summary>
-		/// First a header packet (00 00 01 01, the VOL, the I-VOP), then an I-VOP every 2 s (every frame with ifrmonly=1)
+		/// First a header packet (00 00 01 01, the VOL, the I-VOP), then an I-VOP every second (every frame with ifrmonly=1)
 		/// and P-VOPs between. X-Tag counts up; X-Time, X-Framerate, X-Resolution W*H and X-Alarm go with each part.
 		/// </summary>
 		public static void Mpeg4(Stream ns, bool audio, bool iOnly)
@@ -65,7 +65,7 @@ namespace CameraSim
 					byte alarm = Program.AlarmBits();
 					byte[] frame;
 					using (Bitmap bmp = Frames.Draw(now, serial, alarm))
-						frame = enc.Encode(bmp, iOnly || n % (2 * Program.Fps) == 0, n == 0);
+						frame = enc.Encode(bmp, iOnly || n % Program.Fps == 0, n == 0);
 					Part(ns, "image/mpeg4", "X-Tag: " + serial + "\r\nX-Time: " + now.ToString("yyyy-MM-dd HH:mm:ss") +
 						"\r\nX-Framerate: " + Program.Fps + "\r\nX-Resolution: " + Program.Width + "*" + Program.Height +
 						"\r\nX-Alarm: " + alarm + "\r\n", frame);
