@@ -147,6 +147,11 @@ namespace IPSurveillance.Tests
 				NoticeCompletedEventHandler done = delegate(object s, NoticeCompletedEventArgs e) { sent = e; };
 				mailer.NoticeCompleted += done;
 				EventListener listener = EventListener.GetInstance();
+				// The camera's reads and the mail's wait for its snapshots run on the thread pool, beside this test's own
+				// thread and the stand-ins' readers; a pool that has to grow first holds the frames back past the mail.
+				int workers, ports;
+				ThreadPool.GetMinThreads(out workers, out ports);
+				ThreadPool.SetMinThreads(Math.Max(workers, 16), Math.Max(ports, 16));
 				try
 				{
 					Assert.True(Until(() => DevicesProxy.LiveDevices[ch].GetConnectStatus() == DevicesProxy.ConnectStatus.Connected, 30), "camera not connected");
@@ -169,6 +174,7 @@ namespace IPSurveillance.Tests
 				}
 				finally
 				{
+					ThreadPool.SetMinThreads(workers, ports);
 					sim.Input("reset");
 					mailer.NoticeCompleted -= done;
 					// frmMain's shutdown when the program ends
