@@ -822,6 +822,13 @@ namespace ImageViewer
 					fs.Close();
 				}
 			}
+			finally
+			{
+				if(fs != null)
+				{
+					fs.Close();
+				}
+			}
 
 			return retImg;
 		}
@@ -939,8 +946,8 @@ namespace ImageViewer
 
 				try
 				{
-					// GDI+ throws OutOfMemoryException for files it cannot decode, and that ends
-					// the whole load.
+					// GDI+ throws OutOfMemoryException for files it cannot decode, and such a
+					// file gets the error thumbnail.
 					imgOriginal = Image.FromFile(filePath_temp);
 					imgThumbnail = ThumbnailConverter(imgOriginal, intImgWidth, intImgHeight);
 					// release the file so it can be deleted later
@@ -948,7 +955,7 @@ namespace ImageViewer
 				}
 				catch(System.OutOfMemoryException)
 				{
-					break;
+					imgThumbnail = null;
 				}
 				// Invoke runs AddImageInvoke on the UI thread, which owns the list and the image
 				// list.

@@ -110,6 +110,10 @@ namespace IPSurveillance.Tests
 				Assert.Equal(2, list.Items.Count);
 				Assert.Equal(Path.Combine(dir, "b.png"), list.Items[1].SubItems[1].Text);
 			}
+			// A picture that cannot be decoded gets the error thumbnail, and the load goes on.
+			File.WriteAllText(Path.Combine(dir, "a.JPG"), "text");
+			using(frmImageViewer viewer = new frmImageViewer())
+				Assert.Equal(2, Load(viewer, dir).Items.Count);
 			Directory.Delete(dir, true);
 		}
 
