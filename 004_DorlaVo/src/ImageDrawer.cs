@@ -103,7 +103,7 @@ namespace DorlaVo
             /// Marshalled inline as four pointer slots followed by four strides. The array must
             /// hold exactly four elements when passed.
             /// </summary>
-            [MarshalAs(UnmanagedType.ByValArray, SizeConst = 4, ArraySubType = UnmanagedType.U1)]
+            [MarshalAs(UnmanagedType.ByValArray, SizeConst = 4, ArraySubType = UnmanagedType.SysInt)]
             public IntPtr[] plane;
             [MarshalAs(UnmanagedType.ByValArray, SizeConst = 4, ArraySubType = UnmanagedType.U4)]
             public int[] stride;
