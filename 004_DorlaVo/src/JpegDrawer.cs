@@ -444,8 +444,8 @@ namespace DorlaVo
 					if(hdcFinal != IntPtr.Zero)		gsCtrl.ReleaseHdc(hdcFinal);
 					//释放资源
 					if(gsCtrl	!= null )			gsCtrl.Dispose();
-					if(hBitmap!= IntPtr.Zero)		Win32Support.DeleteObject(hBitmap);
 					if(hdcTmp != IntPtr.Zero)		Win32Support.DeleteDC(hdcTmp);
+					if(hBitmap!= IntPtr.Zero)		Win32Support.DeleteObject(hBitmap);
 					//释放内存
 					if ( ostream != IntPtr.Zero ) 
 						Marshal.FreeCoTaskMem(ostream);
