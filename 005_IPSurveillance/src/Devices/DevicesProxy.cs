@@ -433,10 +433,16 @@ namespace IPSurveillance.Devices
 		public void Disconnect()
 		{
 			// After ConnectFailed the failure path has already dropped ls and stopped the audio
-			// thread. For that status only the status itself is reset.
+			// thread. For that status only the pending reconnect timer and the status are reset.
 			if(ConnectStatus.None == m_ConnStatus)
 			{
 				return;
+			}
+
+			if(tmrReconnect != null)
+			{
+				tmrReconnect.Dispose();
+				tmrReconnect = null;
 			}
 
 			if(ConnectStatus.ConnectFailed != m_ConnStatus)
@@ -904,7 +910,7 @@ namespace IPSurveillance.Devices
 			ts.tmr.Dispose();
 			ts.tmr = null;
 
-			if (IsDisposed)
+			if (IsDisposed || ConnectStatus.None == m_ConnStatus)
 			{
 				return;
 			}
