@@ -240,14 +240,17 @@ namespace IPSurveillance.Devices
         }
 
         /// <summary>
-        /// Must be called from the callback passed to BeginCheckAudio. Nothing sets
-        /// WaitAbortCheckAudio, so any pending CancelCheckAudio wait is not released from here.
+        /// Must be called from the callback passed to BeginCheckAudio. As in EndCheckDevice,
+        /// scCmd is cleared so a later Cancel sees nothing to abort, and setting
+        /// WaitAbortCheckAudio releases any pending CancelCheckAudio wait.
         /// </summary>
         public void EndCheckAudio(out bool bAudioEnable, IAsyncResult ar)
         {
             GetAudioEnableDelegate getAudioEnableDelegate =
                 (GetAudioEnableDelegate)((AsyncResult)ar).AsyncDelegate;
             getAudioEnableDelegate.EndInvoke(out bAudioEnable, ar);          
+            scCmd = null;
+            WaitAbortCheckAudio.Set();
         }
 
         //Return: true:Has Canceled.
@@ -282,13 +285,15 @@ namespace IPSurveillance.Devices
         }
 
         /// <summary>
-        /// Like EndCheckAudio, this never sets WaitAbortGetMacAddr.
+        /// Like EndCheckAudio, this clears scCmd and sets WaitAbortGetMacAddr to release a pending cancel.
         /// </summary>
         public void EndGetMacAddr(out string strMACAddr, IAsyncResult ar)
         {
             GetMacAddrDelegate getMacAddrDelegate =
                 (GetMacAddrDelegate)((AsyncResult)ar).AsyncDelegate;
             getMacAddrDelegate.EndInvoke(out strMACAddr, ar); 
+            scCmd = null;
+            WaitAbortGetMacAddr.Set();
         }
 
         //Return: true:Has Canceled.
