@@ -57,16 +57,15 @@ namespace IPSurveillance.Disk
 		private AutoResetEvent autoREvent;
 		private FsStateObject staFs = new FsStateObject();
 		/// <summary>
-		/// Static and shared by every reader, so two readers reading at once can see each other's
-		/// byte counts.
+		/// Byte count of this reader's last completed read.
 		/// </summary>
-		static int readLength=0;
+		int readLength=0;
 
 		/// <summary>
 		/// Completion for every BeginRead here: stores the byte count, then wakes the thread
 		/// waiting on the event in the state object.
 		/// </summary>
-		private static void ReadFileCallback(IAsyncResult asyncResult)
+		private void ReadFileCallback(IAsyncResult asyncResult)
 		{
 			FsStateObject castAsyncStateToIAsyncResult = (FsStateObject)asyncResult.AsyncState;
 			readLength=castAsyncStateToIAsyncResult.fs.EndRead(asyncResult);
