@@ -73,8 +73,19 @@ namespace IPSurveillance.Disk
         private static void ReadFileCallback(System.IAsyncResult asyncResult)
         {
             FsStateObject staFsModel=(FsStateObject)asyncResult.AsyncState;
-            readLength=staFsModel.fs.EndRead(asyncResult);
-            staFsModel.ev.Set();
+            try
+            {
+                readLength=staFsModel.fs.EndRead(asyncResult);
+            }
+            catch (Exception)
+            {
+                // A failed read counts as zero bytes read, which ends the list.
+                readLength=0;
+            }
+            finally
+            {
+                staFsModel.ev.Set();
+            }
         }
         /// <summary>
         /// 函数：刷新录像列表。
