@@ -71,7 +71,7 @@ namespace IPSurveillance.Export{
         }
         
         public void WriteToIdxStream(idx1ChunkWriter writer,Stream idxStream,bool needResetIndexsForFps){
-            if(!needResetIndexsForFps){
+            if(!needResetIndexsForFps || videoCount==0){
                 foreach(AVIIndexItem item in items){
                     writer.WriteIndexData(idxStream,item);       
                 }
