@@ -538,9 +538,9 @@ namespace IPSurveillance.Export
             }
             if ((strRecordTime != null) && (strRecordTime != ""))
             {
-                // The time line sits near the bottom, placed by the measured height of the title
-                // string, measured even when no title is drawn.
-                PointF ef5 = new PointF(5f, (orgBitmap.Height - ef2.Height) + (ef2.Height / 4f));
+                // The time line sits near the bottom, placed by the measured height of the time
+                // string.
+                PointF ef5 = new PointF(5f, (orgBitmap.Height - ef3.Height) + (ef3.Height / 4f));
                 GraphicsPath path2 = new GraphicsPath();
                 path2.AddString(strRecordTime, font.FontFamily, (int) font.Style, font.Size, ef5, format);
                 graphics.FillPath(brush, path2);
