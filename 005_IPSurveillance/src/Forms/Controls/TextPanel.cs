@@ -123,7 +123,7 @@ namespace IPSurveillance.Forms.Controls
 						posY = (ClientRectangle.Bottom - (int)theSizeF.Height);
 						break;
 				}
-				g.DrawString(Text, this.Font, theBrush, posX, posY);
+				g.DrawString(Text, this.Font, theBrush, new RectangleF(posX, posY, theSizeF.Width, theSizeF.Height));
 			} //if (Text != null && Text.Trim() != "") 
 		}
 	}
