@@ -924,9 +924,11 @@ namespace IPSurveillance.Forms.SystemSettings
 				return;
 			}
 
+			bool bLocked=false;
 			try
 			{
 				DevicesRecorder.Lock();
+				bLocked=true;
 				IDictionaryEnumerator ie=objQuotaCtrls.GetEnumerator();
 				// Gathered before anything is stopped, so the list reflects which channels were
 				// recording. Channels with a zero share are not restarted.
@@ -987,6 +989,7 @@ namespace IPSurveillance.Forms.SystemSettings
 				dvsManager.SaveDevices(false);
 				// Restarts take place only after the recorder is unlocked.
 				DevicesRecorder.Unlock();
+				bLocked=false;
 				// A restart failure is shown, but the saved settings stay in place.
 				try
 				{
@@ -1009,10 +1012,12 @@ namespace IPSurveillance.Forms.SystemSettings
 			}
 			catch (OleDbException e)
 			{
+				if (bLocked) DevicesRecorder.Unlock();
 				throw e;
 			}
 			catch (System.Exception e)
 			{
+				if (bLocked) DevicesRecorder.Unlock();
 				throw e;
 			}			
 		}
