@@ -326,69 +326,106 @@ namespace IPSurveillance.Forms
                 // Segments without a recording are skipped without opening any file.
                 if (RecDiskInfo.CheckRecExist(recSubPath, searchChannelID, segID))
                 {
-                    if (nrw != null)
+                    DevicesRecorder.NetRecWriter lockedNrw = nrw;
+                    if (lockedNrw != null)
                     {
                         // Paired with UnlockOverWrite after the file is closed; nrw is null when
                         // the searched channel has no writer in NetRecWriterCollection.
-                        nrw.LockOverWrite();
+                        lockedNrw.LockOverWrite();
                     }
 
-                    string recPath = Path.Combine(recSubPath, searchChannelID.ToString() + "-" + segID.ToString() + ".inx");
-                    // FileShare.ReadWrite lets another handle keep writing this index while it is
-                    // being scanned.
-                    FileStream fs = new FileStream(recPath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
-                    fs.Seek(0, SeekOrigin.Begin);
-                    int lastAlarmType = 0;
-                    DataRow dr = null;
-                    DateTime dt = DateTime.MinValue;
-                    ushort lastSessionID = 0;
-                    uint curTotalFrames = 0;
-                    bool bOpenFirst = false;
-
-                    while (true)
+                    FileStream fs = null;
+                    try
                     {
-                        byte[] buffer = new byte[IDX_FILE_RECORD_LENGTH];
-                        bool bSensorAlarm = false;
-                        bool bMotionAlarm = false;
-                        // A return of 0 means end of file and takes the else branch, which ends
-                        // this segment.
-                        if (fs.Read(buffer, 0, IDX_FILE_RECORD_LENGTH) != 0)
+                        string recPath = Path.Combine(recSubPath, searchChannelID.ToString() + "-" + segID.ToString() + ".inx");
+                        // FileShare.ReadWrite lets another handle keep writing this index while it is
+                        // being scanned.
+                        fs = new FileStream(recPath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
+                        fs.Seek(0, SeekOrigin.Begin);
+                        int lastAlarmType = 0;
+                        DataRow dr = null;
+                        DateTime dt = DateTime.MinValue;
+                        ushort lastSessionID = 0;
+                        uint curTotalFrames = 0;
+                        bool bOpenFirst = false;
+
+                        while (true)
                         {
-                            IndexFileFieldsParser indexParser = new IndexFileFieldsParser(buffer);
-                            bSensorAlarm = indexParser.GetInxRecIsSensorAlarm();
-                            bMotionAlarm = indexParser.GetInxRecIsMotionAlarm();
-                            ushort curSessionID = indexParser.GetInxRecSessionID();
-                            // 0 means no alarm, 1 sensor only, 2 motion only, 3 both. A switch
-                            // between 1, 2 and 3 counts as a type change, so it closes one event
-                            // and opens another.
-                            int curAlarmType = getAlarmTypeValue(bSensorAlarm, bMotionAlarm);
-
-                            // frame count; this record is counted before the checks below, so a
-                            // run closed by it leaves it out (curTotalFrames - 1)
-                            if (bOpenFirst)
+                            byte[] buffer = new byte[IDX_FILE_RECORD_LENGTH];
+                            bool bSensorAlarm = false;
+                            bool bMotionAlarm = false;
+                            // A return of 0 means end of file and takes the else branch, which ends
+                            // this segment.
+                            if (fs.Read(buffer, 0, IDX_FILE_RECORD_LENGTH) != 0)
                             {
-                                try { curTotalFrames++; }
-                                catch { };
-                            }
+                                IndexFileFieldsParser indexParser = new IndexFileFieldsParser(buffer);
+                                bSensorAlarm = indexParser.GetInxRecIsSensorAlarm();
+                                bMotionAlarm = indexParser.GetInxRecIsMotionAlarm();
+                                ushort curSessionID = indexParser.GetInxRecSessionID();
+                                // 0 means no alarm, 1 sensor only, 2 motion only, 3 both. A switch
+                                // between 1, 2 and 3 counts as a type change, so it closes one event
+                                // and opens another.
+                                int curAlarmType = getAlarmTypeValue(bSensorAlarm, bMotionAlarm);
 
-                            // check alarm mode
-                            if (curAlarmType != lastAlarmType)
-                            {
-                                if (lastAlarmType == 0)
+                                // frame count; this record is counted before the checks below, so a
+                                // run closed by it leaves it out (curTotalFrames - 1)
+                                if (bOpenFirst)
                                 {
-                                    curTotalFrames = 1;
-                                    bOpenFirst = true;
-
-                                    alarmCount++;
-                                    dr = dtList.NewRow();
-                                    dr["SegmentID"] = segID;
-                                    dr["SessionID"] = indexParser.GetInxRecSessionID();
-                                    dr["StartRecordID"] = indexParser.GetInxRecRecordID();
-                                    dr["NO"] = alarmCount;
-                                    dr["AlarmType"] = getAlarmTypeName(curAlarmType);
-                                    dr["BeginTime"] = indexParser.GetInxRecDateTime();
+                                    try { curTotalFrames++; }
+                                    catch { };
                                 }
-                                else
+
+                                // check alarm mode
+                                if (curAlarmType != lastAlarmType)
+                                {
+                                    if (lastAlarmType == 0)
+                                    {
+                                        curTotalFrames = 1;
+                                        bOpenFirst = true;
+
+                                        alarmCount++;
+                                        dr = dtList.NewRow();
+                                        dr["SegmentID"] = segID;
+                                        dr["SessionID"] = indexParser.GetInxRecSessionID();
+                                        dr["StartRecordID"] = indexParser.GetInxRecRecordID();
+                                        dr["NO"] = alarmCount;
+                                        dr["AlarmType"] = getAlarmTypeName(curAlarmType);
+                                        dr["BeginTime"] = indexParser.GetInxRecDateTime();
+                                    }
+                                    else
+                                    {
+                                        if (dr != null)
+                                        {
+                                            dr["EndTime"] = dt;
+                                            TimeSpan diff = dt.Subtract((DateTime)dr["BeginTime"]);
+                                            dr["Duration"] = getConvertTime(diff);
+                                            dr["Frames"] = curTotalFrames - 1;
+                                            dtList.Rows.Add(dr);
+                                            dr = null;
+                                            bOpenFirst = false;
+                                            curTotalFrames = 0;
+                                        }
+
+                                        if (curAlarmType > 0)
+                                        {
+                                            curTotalFrames = 1;
+                                            bOpenFirst = true;
+
+                                            alarmCount++;
+                                            dr = dtList.NewRow();
+                                            dr["SegmentID"] = segID;
+                                            dr["SessionID"] = indexParser.GetInxRecSessionID();
+                                            dr["StartRecordID"] = indexParser.GetInxRecRecordID();
+                                            dr["NO"] = alarmCount;
+                                            dr["AlarmType"] = getAlarmTypeName(curAlarmType);
+                                            dr["BeginTime"] = indexParser.GetInxRecDateTime();
+                                        }
+                                    }
+
+                                    lastAlarmType = curAlarmType;
+                                    lastSessionID = curSessionID;
+                                }
+                                else if (curSessionID != lastSessionID)
                                 {
                                     if (dr != null)
                                     {
@@ -416,87 +453,62 @@ namespace IPSurveillance.Forms
                                         dr["AlarmType"] = getAlarmTypeName(curAlarmType);
                                         dr["BeginTime"] = indexParser.GetInxRecDateTime();
                                     }
+
+                                    lastSessionID = curSessionID;
                                 }
 
-                                lastAlarmType = curAlarmType;
+                                // Updated only after the change checks, so when a record closes an
+                                // event, dt still holds the previous record's time. That time becomes
+                                // EndTime.
+                                dt = indexParser.GetInxRecDateTime();
+
+                                // Outside an event the counter is held at 0, so the next event starts
+                                // from the 1 set when it opens.
+                                if (curAlarmType == 0)
+                                {
+                                    curTotalFrames = 0;
+                                }
                             }
-                            else if (curSessionID != lastSessionID)
+                            else
                             {
-                                if (dr != null)
+                                // End of file: an event still open is closed with the time of the last
+                                // record read.
+                                if (lastAlarmType > 0 && dr != null)
                                 {
                                     dr["EndTime"] = dt;
                                     TimeSpan diff = dt.Subtract((DateTime)dr["BeginTime"]);
                                     dr["Duration"] = getConvertTime(diff);
-                                    dr["Frames"] = curTotalFrames - 1;
+                                    dr["Frames"] = curTotalFrames;
                                     dtList.Rows.Add(dr);
                                     dr = null;
                                     bOpenFirst = false;
                                     curTotalFrames = 0;
                                 }
-
-                                if (curAlarmType > 0)
-                                {
-                                    curTotalFrames = 1;
-                                    bOpenFirst = true;
-
-                                    alarmCount++;
-                                    dr = dtList.NewRow();
-                                    dr["SegmentID"] = segID;
-                                    dr["SessionID"] = indexParser.GetInxRecSessionID();
-                                    dr["StartRecordID"] = indexParser.GetInxRecRecordID();
-                                    dr["NO"] = alarmCount;
-                                    dr["AlarmType"] = getAlarmTypeName(curAlarmType);
-                                    dr["BeginTime"] = indexParser.GetInxRecDateTime();
-                                }
-
-                                lastSessionID = curSessionID;
+                                break;
                             }
 
-                            // Updated only after the change checks, so when a record closes an
-                            // event, dt still holds the previous record's time. That time becomes
-                            // EndTime.
-                            dt = indexParser.GetInxRecDateTime();
-
-                            // Outside an event the counter is held at 0, so the next event starts
-                            // from the 1 set when it opens.
-                            if (curAlarmType == 0)
+                            // Checked once per record. On cancel, an event still open is dropped
+                            // without being added to dtList.
+                            if (worker.CancellationPending)
                             {
-                                curTotalFrames = 0;
+                                e.Cancel = true;
+                                break;
                             }
-                        }
-                        else
-                        {
-                            // End of file: an event still open is closed with the time of the last
-                            // record read.
-                            if (lastAlarmType > 0 && dr != null)
-                            {
-                                dr["EndTime"] = dt;
-                                TimeSpan diff = dt.Subtract((DateTime)dr["BeginTime"]);
-                                dr["Duration"] = getConvertTime(diff);
-                                dr["Frames"] = curTotalFrames;
-                                dtList.Rows.Add(dr);
-                                dr = null;
-                                bOpenFirst = false;
-                                curTotalFrames = 0;
-                            }
-                            break;
-                        }
-
-                        // Checked once per record. On cancel, an event still open is dropped
-                        // without being added to dtList.
-                        if (worker.CancellationPending)
-                        {
-                            e.Cancel = true;
-                            break;
                         }
                     }
-                    fs.Close();
-                    fs.Dispose();
-                    fs = null;
-
-                    if (nrw != null)
+                    finally
                     {
-                        nrw.UnlockOverWrite();
+                        if (fs != null)
+                        {
+                            fs.Close();
+                            fs.Dispose();
+                            fs = null;
+                        }
+
+                        if (lockedNrw != null)
+                        {
+                            lockedNrw.UnlockOverWrite();
+                        }
                     }
 
                     // The break comes after the file is closed and UnlockOverWrite is called, so a
