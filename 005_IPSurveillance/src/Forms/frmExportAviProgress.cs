@@ -70,6 +70,9 @@ namespace IPSurveillance.Forms
 			objExportAvi.AddOnExportAviError(new ExportAviErrorEventHandler(this.objExportAvi_onExportAviError));
 			objExportAvi.AddOnExportAviOutput(new ExportAviOutputEventHandler(this.objExportAvi_onExportAviOutput));
 
+			// The window handle is created here, on the UI thread, so events from the export can be
+			// marshalled back even before the form is shown.
+			IntPtr formHandle = this.Handle;
 			// EndExport is called on another thread when the export finishes.
 			ar = objExportAvi.BeginExport(aviFilePath, frameRate, includeAudio, new AsyncCallback(this.EndExport), null);
 			cancel = false;
