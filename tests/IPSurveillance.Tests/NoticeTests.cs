@@ -1,4 +1,6 @@
 using System;
+using System.Net.Mail;
+using System.Threading;
 using IPSurveillance.Devices;
 using IPSurveillance.Notice;
 using Xunit;
@@ -33,6 +35,23 @@ namespace IPSurveillance.Tests
 			Assert.Null(c.GetData(200));
 			Assert.True((DateTime.Now - t).TotalMilliseconds >= 150);
 			Assert.Throws<QueueTimeoutException>(() => new BlockingQueue(1).Dequeue(50));
+		}
+
+		[Fact]
+		public void MailForACameraThatIsGoneReportsItsErrorAndFreesItsTaskID()
+		{
+			EmailNoticeWork mailer = new EmailNoticeWork();
+			NoticeCompletedEventArgs sent = null;
+			mailer.NoticeCompleted += delegate(object s, NoticeCompletedEventArgs e) { sent = e; };
+			for (int i = 0; i < 2; i++)
+			{
+				sent = null;
+				mailer.EmailNoticeAsync("127.0.0.1:1", null, new MailMessage("a@localhost", "b@localhost"), NoticeEventType.MotionAlarm, 987654, "987654-MotionAlarm", null);
+				for (int wait = 0; sent == null && wait < 100; wait++)
+					Thread.Sleep(100);
+				Assert.NotNull(sent);
+				Assert.IsType<NullReferenceException>(sent.Error);
+			}
 		}
 	}
 }

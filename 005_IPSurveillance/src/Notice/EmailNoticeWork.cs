@@ -158,7 +158,7 @@ namespace IPSurveillance.Notice
 			workerDelegate = new EmailNoticeWorkerEventHandler(this.EmailNoticeWorker);
 			// Runs EmailNoticeWorker on a thread-pool thread; the caller returns at once and
 			// learns the result through NoticeCompleted.
-			workerDelegate.BeginInvoke(state, null, null);
+			workerDelegate.BeginInvoke(state, new AsyncCallback(this.EmailNoticeWorkerEnded), state);
 
 		}
 		/// <summary>
@@ -412,6 +412,28 @@ namespace IPSurveillance.Notice
 				disposition.Inline = true;
 			}
 			return returnValue;
+		}
+
+		private void EmailNoticeWorkerEnded(IAsyncResult ar)
+		{
+			EmailNoticeWorkerState workerState = (EmailNoticeWorkerState)ar.AsyncState;
+			try
+			{
+				((EmailNoticeWorkerEventHandler)((System.Runtime.Remoting.Messaging.AsyncResult)ar).AsyncDelegate).EndInvoke(ar);
+			}
+			catch (Exception ex)
+			{
+				// The worker threw before it reported, or while reporting: the failure is reported
+				// here, and a report that fails again is dropped as before.
+				workerState.ex = ex;
+				try
+				{
+					CompletionEmailNoticeWorker(workerState);
+				}
+				catch (Exception)
+				{
+				}
+			}
 		}
 
 		private void CompletionEmailNoticeWorker(object state)
