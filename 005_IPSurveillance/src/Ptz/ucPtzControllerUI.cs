@@ -754,7 +754,7 @@ namespace IPSurveillance.Ptz
 
         private void btnGoto_Click(object sender, EventArgs e)
         {
-            if (this.checkInitPtzInfo())
+            if (this.checkInitPtzInfo() && (this.mPresetCbox.SelectedIndex >= 0))
             {
                 // The preset number comes from the item's text, not from its index. DV840's list
                 // has gaps, so index and preset number differ there.
@@ -822,7 +822,7 @@ namespace IPSurveillance.Ptz
 
         private void btnPresetDel_MouseDown(object sender, MouseEventArgs e)
         {
-            if (this.checkInitPtzInfo())
+            if (this.checkInitPtzInfo() && (this.mPresetCbox.SelectedIndex >= 0))
             {
                 // This fires on press rather than Click. The preset is cleared as soon as the
                 // mouse button goes down.
@@ -832,7 +832,7 @@ namespace IPSurveillance.Ptz
 
         private void btnSet_Click(object sender, EventArgs e)
         {
-            if (this.checkInitPtzInfo())
+            if (this.checkInitPtzInfo() && (this.mPresetCbox.SelectedIndex >= 0))
             {
                 // Unlike the other preset handlers, this one uses ushort.Parse, which throws
                 // rather than falling back to 0. The listed presets (1–99) all fit in a ushort.
