@@ -31,6 +31,9 @@ namespace IPSurveillance.Tests
 			}
 			Directory.Delete(dir, true);
 			Assert.Equal("Test Long Name|TLN|admin|admin||True|False|False|False", output);
+			// The tests' App.config has no MaxDivision or MaxRecFileMgSize: their defaults stay.
+			Assert.Equal(4, new AppConfigSettings().MaxDivision);
+			Assert.Equal(500, new AppConfigSettings().MaxRecFileMgSize);
 		}
 
 		[Fact]

@@ -45,10 +45,9 @@ namespace IPSurveillance.Utils
                 int result = 4;
                 try
                 {
-                    // A missing key gives null, which Convert.ToInt32 turns into 0 without
-                    // throwing, so the result is 0 rather than the default of 4; only unparsable
-                    // text keeps 4.
-                    result = System.Convert.ToInt32(ConfigurationManager.AppSettings["MaxDivision"]);
+                    // A missing key or unparsable text makes Parse throw, so the result keeps the
+                    // default of 4.
+                    result = System.Int32.Parse(ConfigurationManager.AppSettings["MaxDivision"]);
                 }
                 catch (Exception) { }
 
@@ -67,8 +66,8 @@ namespace IPSurveillance.Utils
                 int result = 16;
                 try
                 {
-                    // As with MaxDivision, a missing key yields 0 rather than 16.
-                    result = System.Convert.ToInt32(ConfigurationManager.AppSettings["MaxChannelCount"]);
+                    // As with MaxDivision, a missing key keeps the default of 16.
+                    result = System.Int32.Parse(ConfigurationManager.AppSettings["MaxChannelCount"]);
                 }
                 catch (Exception) { }
 
@@ -92,8 +91,8 @@ namespace IPSurveillance.Utils
                 try
                 {
                     // Math.Abs turns a negative setting positive, e.g. "-300" becomes 300; a
-                    // missing key gives 0, not 500.
-                    result = Math.Abs(System.Convert.ToInt32(ConfigurationManager.AppSettings["MaxRecFileMgSize"]));
+                    // missing key keeps 500.
+                    result = Math.Abs(System.Int32.Parse(ConfigurationManager.AppSettings["MaxRecFileMgSize"]));
                 }
                 catch (Exception) { }
 
@@ -116,8 +115,8 @@ namespace IPSurveillance.Utils
 
                 try
                 {
-                    // Math.Abs makes "-20" read as 20; a missing key yields 0.
-                    result = Math.Abs(System.Convert.ToInt32(ConfigurationManager.AppSettings["EventBufferSize"]));
+                    // Math.Abs makes "-20" read as 20; a missing key keeps 50.
+                    result = Math.Abs(System.Int32.Parse(ConfigurationManager.AppSettings["EventBufferSize"]));
                 }
                 catch (Exception) { }
 
