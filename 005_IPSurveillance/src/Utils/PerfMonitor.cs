@@ -71,6 +71,7 @@ namespace IPSurveillance.Utils {
 
             // Clearing the fields lets IsConnecting report false and Connect create fresh counters
             // afterwards.
+            mcNowDiskDeviceName = '0';
             pcCPU = null;
             pcMem = null;
             pcDisk = null; 
