@@ -32,8 +32,8 @@ namespace IPSurveillance.Utils
 			}
 		}
 		private event DelegateDeviceFound bt;
-		private static IPAddress m_ip;
-		private static IPEndPoint m_endp;
+		private IPAddress m_ip;
+		private IPEndPoint m_endp;
 		private int miUDP_PORT;
 		private string FirewallUdpName;
 
