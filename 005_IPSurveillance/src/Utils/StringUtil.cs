@@ -140,10 +140,10 @@ namespace Utils
                     if (isIP)
                     {
                         // Only '0' to '9' reach this point, so the value is never negative; a part
-                        // with more than ten digits makes Parse throw an OverflowException, which
-                        // is not caught here. Leading zeros are accepted, so "010" counts as 10.
-                        int value = System.Int32.Parse(ipSeg[i].ToString());
-                        if (value < 0 || value > 255)
+                        // too large for an int fails TryParse and so fails the check.
+                        // Leading zeros are accepted, so "010" counts as 10.
+                        int value;
+                        if (!System.Int32.TryParse(ipSeg[i].ToString(), out value) || value < 0 || value > 255)
                         {
                             isIP = false;
                             break;
