@@ -801,6 +801,10 @@ namespace IPSurveillance
             // The recorder is restarted only when its current state differs from the scheduled
             // one. Repeated triggers for the same mode therefore leave recording untouched.
             DevicesRecorder.NetRecWriter recorder = DevicesRecorder.NetRecWriterCollection[e.ChannelID];
+            if (recorder == null)
+            {
+                return;
+            }
 
             switch (e.ReceiveNewRecActionCommand)
             {
