@@ -193,72 +193,79 @@ namespace ZalleRix.NoneSetting.MelralinLanCamFileManager
             // Paired with EndUpdate at the end, so the tree repaints once after all nodes are
             // added.
             treeFileList.BeginUpdate();
-
-            Cursor = Cursors.WaitCursor;
-
-            treeFileList.Nodes.Clear();
-
-            var rootItem = new LanCamFileItem();
-            rootItem.fileName = RootNodeName;
-            rootItem.type = LanCamFileItemType.TYPE_UNKNOW;           
-
-            rootTreeNode = new LanCamFileItemNode(rootItem);
-
-            // The second list format is tried first. An exception or an empty stream leaves
-            // isCompleted false and falls back to the first format. Exceptions are swallowed here.
-            var isCompleted = false;
             try
             {
-                using (Stream stream = receiveFileList2(strFilter, storageType))
+                Cursor = Cursors.WaitCursor;
+
+                treeFileList.Nodes.Clear();
+
+                var rootItem = new LanCamFileItem();
+                rootItem.fileName = RootNodeName;
+                rootItem.type = LanCamFileItemType.TYPE_UNKNOW;           
+
+                rootTreeNode = new LanCamFileItemNode(rootItem);
+
+                // The second list format is tried first. An exception or an empty stream leaves
+                // isCompleted false and falls back to the first format. Exceptions are swallowed here.
+                var isCompleted = false;
+                try
                 {
-                    if (stream.Length > 0)
+                    using (Stream stream = receiveFileList2(strFilter, storageType))
+                    {
+                        if (stream.Length > 0)
+                        {
+                            if (type == LanCamFileItemType.TYPE_TAG)
+                            {
+                                itemList = fileListParserTag2(stream);
+                            }
+                            else if (type == LanCamFileItemType.TYPE_AVI)
+                            {
+                                itemList = fileListParserAvi2(stream);
+                            }
+
+                            isCompleted = true;
+                        }
+                    }
+                }
+                catch (Exception)
+                {
+                }
+
+                if (!isCompleted)
+                {
+                    // The fallback call is not inside a try, so its exceptions reach the caller.
+                    using (Stream stream = receiveFileList(strFilter, storageType))
                     {
                         if (type == LanCamFileItemType.TYPE_TAG)
                         {
-                            itemList = fileListParserTag2(stream);
+                            itemList = fileListParserTag(stream);
                         }
                         else if (type == LanCamFileItemType.TYPE_AVI)
                         {
-                            itemList = fileListParserAvi2(stream);
+                            itemList = fileListParserAvi(stream);
                         }
-
-                        isCompleted = true;
                     }
                 }
-            }
-            catch (Exception)
-            {
-            }
 
-            if (!isCompleted)
-            {
-                // The fallback call is not inside a try, so its exceptions reach the caller.
-                using (Stream stream = receiveFileList(strFilter, storageType))
+                if (itemList != null)
                 {
-                    if (type == LanCamFileItemType.TYPE_TAG)
+                    foreach (LanCamFileItem item in itemList)
                     {
-                        itemList = fileListParserTag(stream);
-                    }
-                    else if (type == LanCamFileItemType.TYPE_AVI)
-                    {
-                        itemList = fileListParserAvi(stream);
+                        rootTreeNode.Nodes.Add(new LanCamFileItemNode(item));
                     }
                 }
-            }
+                rootTreeNode.Expand();
+                treeFileList.Nodes.Add(rootTreeNode);
 
-            foreach (LanCamFileItem item in itemList)
+                //refresh storage capacity
+                UpdateStorageCapacity();
+            }
+            finally
             {
-                rootTreeNode.Nodes.Add(new LanCamFileItemNode(item));
+                Cursor = Cursors.Default;
+
+                treeFileList.EndUpdate();
             }
-            rootTreeNode.Expand();
-            treeFileList.Nodes.Add(rootTreeNode);
-
-            //refresh storage capacity
-            UpdateStorageCapacity();
-
-            Cursor = Cursors.Default;
-
-            treeFileList.EndUpdate();
         }
         public void CreateJpegNode(LanCamFileItemNode tagNode)
         {
@@ -423,8 +430,14 @@ namespace ZalleRix.NoneSetting.MelralinLanCamFileManager
         {
             // Disabling the whole control blocks clicks while the save dialog and transfer run.
             this.Enabled = false;
-            DownloadProcess(treeFileList.SelectedNode as LanCamFileItemNode);
-            this.Enabled = true;
+            try
+            {
+                DownloadProcess(treeFileList.SelectedNode as LanCamFileItemNode);
+            }
+            finally
+            {
+                this.Enabled = true;
+            }
         }
         private void DownloadProcess(LanCamFileItemNode itemNode)
         {
