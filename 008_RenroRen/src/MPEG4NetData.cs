@@ -104,10 +104,10 @@ namespace RenroRen
 					//I-Frame
 					if(buffer[0] == 0 && buffer[1] == 0 && buffer[2] == 1 && buffer[3] == 0xB6)
 					{
-						//判断紧跟开始码后的第一个byte的2bit == ‘01’
-						//如果为‘01’,那么是PBFrame
+						//判断紧跟开始码后的第一个byte的高2bit是否为‘00’
+						//如果不为‘00’,那么是PBFrame
 						//否则是IFrame
-                        if((buffer[4] & 0x40)>0)
+                        if((buffer[4] & 0xC0)>0)
                             m_FrameType = MPEG4FrameType.PBFrame;
                         else
 							m_FrameType = MPEG4FrameType.IFrame;
