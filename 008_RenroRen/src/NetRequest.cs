@@ -96,7 +96,6 @@ namespace RenroRen
 
 			private bool				bProxyAuthenticationRequired = false;
 
-			private ManualResetEvent	WaitReadHandle;
 			#endregion
 
 			/// <summary>
@@ -123,8 +122,6 @@ namespace RenroRen
 					miTimeOut = timeout;
 
 					m_WebProxy = wp;
-
-					WaitReadHandle = new ManualResetEvent(false);
 				}
 				catch (WebException webEx)
 				{
@@ -220,7 +217,7 @@ namespace RenroRen
 				{
 					m_response = (HttpWebResponse)m_request.EndGetResponse(rs);
 
-					m_contentType = m_response.ContentType;
+					m_contentType = m_response.ContentType.Split(';')[0].Trim();
 				}
 				catch (WebException webEx)
 				{
@@ -238,6 +235,8 @@ namespace RenroRen
 						{
 							bProxyAuthenticationRequired = true;
 						}
+
+						errorResponse.Close();
 					}
 
 					throw webEx;
@@ -263,15 +262,12 @@ namespace RenroRen
 				{
 					m_streamResponse = m_response.GetResponseStream();
 				
-					m_streamResponse.BeginRead(m_buffer, 0, m_buffer.Length, cb, this);  // 將作用中的非同步讀取作業開始
+					IAsyncResult readResult = m_streamResponse.BeginRead(m_buffer, 0, m_buffer.Length, cb, this);  // 將作用中的非同步讀取作業開始
 
-					// Blocks the thread running the callback until EndRead signals or the timeout
+					// Blocks the thread running the callback until this read completes or the timeout
 					// runs out. On timeout both streams are closed, which ends the pending read.
-					if (!WaitReadHandle.WaitOne(miTimeOut, false))
+					if (!readResult.AsyncWaitHandle.WaitOne(miTimeOut, false))
                     {
-						// Reset so the next BeginRead waits again from an unsignaled state.
-						WaitReadHandle.Reset();
-
 						// caller of EndRead触发close m_streamResponse stream
 						if (m_streamResponse != null)
 							m_streamResponse.Close();
@@ -303,10 +299,6 @@ namespace RenroRen
 			/// </summary>
 			public int EndRead(IAsyncResult rs)
 			{
-				// Signal first so the thread waiting in BeginRead is released even if EndRead
-				// throws.
-				WaitReadHandle.Set();
-
 				try
 				{
 					int size = m_streamResponse.EndRead(rs);
@@ -582,6 +574,8 @@ namespace RenroRen
 
 				RState.SpecifiedRespType = SpecifiedRespType;
 
+				CompleteSignal.Reset();
+
 				RState.BeginGetResponse(new AsyncCallback(respCallback), new WaitOrTimerCallback(RspTimeoutCallback));
 
 				// Blocks until OnComplete sets the signal. A request that finishes neither by
@@ -633,6 +627,8 @@ namespace RenroRen
 					RState = new RequestState(m_hostname, m_port, m_AbsolutePath, strRequest, m_timeout, m_WebProxy, m_UserName, m_Password);
 
 				RState.SpecifiedRespType = SpecifiedRespType;
+
+				CompleteSignal.Reset();
 
 				RState.BeginGetResponse(new AsyncCallback(respCallback), new WaitOrTimerCallback(RspTimeoutCallback));
 
@@ -688,13 +684,14 @@ namespace RenroRen
 
 				RState.SpecifiedRespType = SpecifiedRespType;
 
+				CompleteSignal.Reset();
+
 				RState.BeginGetResponse(new AsyncCallback(respCallback), new WaitOrTimerCallback(RspTimeoutCallback));
 
 				CompleteSignal.WaitOne();
 
-				// This returns the last 1028-byte read buffer, not the whole body; the bytes past
-				// the final read length are left from earlier reads.
-				buffer = RState.GetBuffer();
+				// This returns a copy of every byte received for the whole body.
+				buffer = RState.ResponseMemoryStream.ToArray();
 
 				return RState.ResponseMessage;
 			}
