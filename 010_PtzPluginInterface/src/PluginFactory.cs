@@ -35,14 +35,13 @@ namespace PtzPluginInterface
 		public static IPtzInfo CreatePtzInfo(string dllName)
 		{
 			Assembly dll = Assembly.LoadFrom(dllName);
-			// The first type in the assembly that implements IPtzInfo wins, so with several plugin
-			// classes in one dll the order of GetTypes decides which one is created.
+			// The first concrete class in the assembly that implements IPtzInfo wins, so with several
+			// plugin classes in one dll the order of GetTypes decides which one is created.
 			Type ptzInfoType = FindInterface(dll, "IPtzInfo");
 			if (ptzInfoType == null)
 				throw new NotImplementedException("The IPtzInfo interface is not implemented.");
 
-			// Needs a public parameterless constructor; an abstract class or interface type found
-			// here makes this throw.
+			// Needs a public parameterless constructor.
 			object obj = Activator.CreateInstance(ptzInfoType);
 			IPtzInfo pi = (IPtzInfo)obj;
 
@@ -61,7 +60,7 @@ namespace PtzPluginInterface
 			Assembly dll = Assembly.LoadFrom(dllName);
 			Type ptzInfoType = null;
 			// A dot means a full name, looked up case-insensitively; a bare name goes through
-			// FindClass's looser substring match.
+			// FindClass's match on the short name.
 			if (className.IndexOf('.') >= 0)
 				ptzInfoType = dll.GetType(className, false, true);
 			else
@@ -93,9 +92,8 @@ namespace PtzPluginInterface
 			Type[] types = asm.GetTypes();
 			foreach (Type t in types)
 			{
-				// Matches when the type's short name occurs anywhere inside className, so a short
-				// name such as a nested helper can be returned before the intended class.
-				if (className.IndexOf(t.Name) >= 0)
+				// Matches only when the type's short name equals className.
+				if (t.Name == className)
 					return t;
 			}
 			return null;
@@ -113,8 +111,9 @@ namespace PtzPluginInterface
 			Type[] types = asm.GetTypes();
 			foreach(Type t in types)
 			{
-				// Also returns interfaces that extend IPtzInfo, not only classes, since
-				// GetInterface works on any type.
+				// Only concrete classes are returned; interfaces and abstract classes are skipped.
+				if (t.IsInterface || t.IsAbstract)
+					continue;
 				Type pt = t.GetInterface(interfaceName, true);
 				if (pt != null)
 					return t;
