@@ -86,6 +86,7 @@ namespace ZalviTec
       //		case 1.1: EndDayOfWeek == specifyDayOfWeek == BeginDayOfWeek then DailySet{BeginTime ~ EndTime}
       //		case 1.2: EndDayOfWeek < specifyDayOfWeek == BeginDayOfWeek then DailySet{BeginTime ~ 24:0}
       //		case 1.3: EndDayOfWeek == specifyDayOfWeek && BeginDayOfWeek>specifyDayOfWeek then DailySet{0:0 ~ EndTime}
+      //		case 1.4: BeginDayOfWeek < specifyDayOfWeek || EndDayOfWeek > specifyDayOfWeek then DailySet{0:0 ~ 24:0}
 
       //  2.  BeginTime <= EndTime
       //		case 2.1: BeginDayOfWeek == specifyDayOfWeek== EndDayOfWeek then DailySet{BeginTime ~ EndTime}
@@ -124,6 +125,10 @@ namespace ZalviTec
         else if (ws.EndDayOfWeek == specifyDayOfWeek && ws.BeginDayOfWeek > specifyDayOfWeek){
           // The end day runs from midnight to its end time.
           result = new DailySet(0, 0, ws.EndHour, ws.EndMinute);
+        }
+        else if (ws.BeginDayOfWeek < specifyDayOfWeek || ws.EndDayOfWeek > specifyDayOfWeek){
+          // Days after the begin day or before the end day are fully covered.
+          result = new DailySet(0, 0, 24, 0);
         }
       }
       return result;

@@ -32,6 +32,11 @@ namespace IPSurveillance.Tests
 			WeeklySet[] sets = ws.GetAllWeeklySets();
 			Assert.Equal(2, sets.Length);
 			Assert.Equal("Monday 20:00-Monday 23:59", Text(sets[1]));
+			// A set that runs on past Saturday covers the days inside it whole.
+			WeeklySet wrap = new WeeklySet(DayOfWeek.Friday, 20, 0, DayOfWeek.Monday, 8, 0);
+			DailySet sunday = WeeklySet.GetDailySetFromWeeklySet(wrap, DayOfWeek.Sunday);
+			Assert.Equal("0:0-24:0", sunday.BeginHour + ":" + sunday.BeginMinute + "-" + sunday.EndHour + ":" + sunday.EndMinute);
+			Assert.Null(WeeklySet.GetDailySetFromWeeklySet(wrap, DayOfWeek.Wednesday));
 		}
 
 		[Fact]
