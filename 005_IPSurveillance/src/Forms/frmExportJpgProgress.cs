@@ -51,6 +51,9 @@ namespace IPSurveillance.Forms
 			objExportJpeg.AddOnExportJpegCompleted(new ExportJpegCompletedEventHandler(this.objExportJpeg_onExportJpegCompleted));
 			objExportJpeg.AddOnExportJpegError(new ExportJpegErrorEventHandler(this.objExportJpeg_onExportJpegError));
 			objExportJpeg.AddOnExportJpegOutput(new ExportJpegOutputEventHandler(this.objExportJpeg_onExportJpegOutput));
+			// The window handle is created here, on the UI thread, so events from the export can be
+			// marshalled back even before the form is shown.
+			IntPtr formHandle = this.Handle;
 			ar = objExportJpeg.BeginExport(jpegFilePath, markDateTime, markTitle, markAlarm, new AsyncCallback(this.EndExport), null);
 			this.Height = this.Height - lstExportHistory.Height - 10;
 
