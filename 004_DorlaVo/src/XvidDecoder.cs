@@ -382,13 +382,13 @@ namespace DorlaVo
 				{
 					tempG.Dispose();
 				}
-				if(tempBitmap != IntPtr.Zero)
-				{
-					Win32Support.DeleteObject(tempBitmap);
-				}
 				if(tempDC != IntPtr.Zero)
 				{
 					Win32Support.DeleteDC(tempDC);
+				}
+				if(tempBitmap != IntPtr.Zero)
+				{
+					Win32Support.DeleteObject(tempBitmap);
 				}
 				if(poBuffer != IntPtr.Zero)
 				{
