@@ -256,33 +256,33 @@ namespace IPSurveillance.Export
             // Moves the start back to the nearest key frame at or before the requested record, so
             // decoding can begin cleanly. A negative result means no usable start was found, and
             // nothing is exported or reported.
-            long index = this.SearchGOPStartRecID(this.m_StartRecordID);
-            if (index >= 0L)
+            long gopStartRecordID = this.SearchGOPStartRecID(this.m_StartRecordID);
+            if (gopStartRecordID >= 0L)
             {
-                string path = Path.Combine(this.m_RecordSubPath, this.m_ChannelID.ToString() + ".exl");
-                string jpegIndxFileName = Path.Combine(this.m_RecordSubPath, this.m_ChannelID.ToString() + "-" + this.m_SegmentID.ToString() + ".inx");
-                string jpegRecFileName = Path.Combine(this.m_RecordSubPath, this.m_ChannelID.ToString() + "-" + this.m_SegmentID.ToString() + ".rec");
+                string listFilePath = Path.Combine(this.m_RecordSubPath, this.m_ChannelID.ToString() + ".exl");
+                string indexFileName = Path.Combine(this.m_RecordSubPath, this.m_ChannelID.ToString() + "-" + this.m_SegmentID.ToString() + ".inx");
+                string recFileName = Path.Combine(this.m_RecordSubPath, this.m_ChannelID.ToString() + "-" + this.m_SegmentID.ToString() + ".rec");
                 string avwRecFileName = Path.Combine(this.m_RecordSubPath, this.m_ChannelID.ToString() + "-" + this.m_SegmentID.ToString() + ".awv");
-                FileStream stream = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
-                FileStream stream2 = new FileStream(jpegIndxFileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
-                FileStream stream3 = new FileStream(jpegRecFileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
-                FileStream stream4 = new FileStream(avwRecFileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
+                FileStream listStream = new FileStream(listFilePath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
+                FileStream indexStream = new FileStream(indexFileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
+                FileStream recStream = new FileStream(recFileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
+                FileStream audioStream = new FileStream(avwRecFileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
                 // Index records are fixed at 33 bytes each, so a record ID times 33 gives its byte
                 // offset. For example, record 100 starts at byte 3300.
-                long offset = index * 33L;
-                stream2.Seek(offset, SeekOrigin.Begin);
-                int num3 = 0;
-                ushort num5 = 0;
+                long offset = gopStartRecordID * IDX_FILE_RECORD_LENGTH;
+                indexStream.Seek(offset, SeekOrigin.Begin);
+                int recordsRead = 0;
+                ushort currentSessionID = 0;
                 Size size = new Size(0, 0);
-                byte num6 = 2;
-                int num7 = 1;
-                string str3 = aviFilePath;
+                byte sessionFormat = 2;
+                int fileNumber = 1;
+                string currentAviPath = aviFilePath;
                 ExportResultType completedResult = ExportResultType.OK;
-                byte[] buffer = new byte[33];
+                byte[] indexBuffer = new byte[IDX_FILE_RECORD_LENGTH];
                 // Until the first record is read, this holds the key-frame index. Both the error
                 // report and the completion report clamp it into the range from start ID to end
                 // ID.
-                uint outputRecordID = (uint)index;
+                uint outputRecordID = (uint)gopStartRecordID;
                 ushort inxRecSessionID = 0;
                 Mpeg4FrameType inxRecMpeg4FrameType = Mpeg4FrameType.None;
                 DateTime inxRecDateTime = DateTime.MinValue;
@@ -291,7 +291,7 @@ namespace IPSurveillance.Export
                 bool inxRecSyncAudio = false;
                 uint inxRecAudioStartPos = 0;
                 int inxRecAudioLength = 0;
-                RiffAviListWriter aviWriter = new RiffAviListWriter(str3);
+                RiffAviListWriter aviWriter = new RiffAviListWriter(currentAviPath);
                 while (true)
                 {
                     if (this.m_Cancel)
@@ -303,41 +303,41 @@ namespace IPSurveillance.Export
                     {
                         try
                         {
-                            if (stream2.Read(buffer, 0, 33) == 0)
+                            if (indexStream.Read(indexBuffer, 0, IDX_FILE_RECORD_LENGTH) == 0)
                             {
                                 break;
                             }
-                            num3++;
-                            IndexFileFieldsParser parser = new IndexFileFieldsParser(buffer);
-                            outputRecordID = parser.GetInxRecRecordID();
-                            inxRecSessionID = parser.GetInxRecSessionID();
-                            inxRecMpeg4FrameType = (Mpeg4FrameType)parser.GetInxRecMpeg4FrameType();
-                            inxRecDateTime = parser.GetInxRecDateTime();
-                            inxRecFrameStartPos = parser.GetInxRecFrameStartPos();
-                            inxRecFrameLength = parser.GetInxRecFrameLength();
-                            inxRecSyncAudio = parser.GetInxRecSyncAudio();
-                            inxRecAudioStartPos = parser.GetInxRecAudioStartPos();
-                            inxRecAudioLength = parser.GetInxRecAudioLength();
+                            recordsRead++;
+                            IndexFileFieldsParser indexParser = new IndexFileFieldsParser(indexBuffer);
+                            outputRecordID = indexParser.GetInxRecRecordID();
+                            inxRecSessionID = indexParser.GetInxRecSessionID();
+                            inxRecMpeg4FrameType = (Mpeg4FrameType)indexParser.GetInxRecMpeg4FrameType();
+                            inxRecDateTime = indexParser.GetInxRecDateTime();
+                            inxRecFrameStartPos = indexParser.GetInxRecFrameStartPos();
+                            inxRecFrameLength = indexParser.GetInxRecFrameLength();
+                            inxRecSyncAudio = indexParser.GetInxRecSyncAudio();
+                            inxRecAudioStartPos = indexParser.GetInxRecAudioStartPos();
+                            inxRecAudioLength = indexParser.GetInxRecAudioLength();
                             // Runs for the first record of each output file. It takes the picture
                             // format and size from the list entry for the record's session.
                             if (!aviWriter.isStart() && !aviWriter.isEnd())
                             {
-                                ListFileFieldsParser parser2 = this.FindListRec(stream, this.m_SegmentID, inxRecSessionID);
-                                if (parser2 == null)
+                                ListFileFieldsParser listParser = this.FindListRec(listStream, this.m_SegmentID, inxRecSessionID);
+                                if (listParser == null)
                                 {
                                     throw new Exception("Export Error: list file position error(1)!");
                                 }
-                                short num9 = 0x18;
-                                int imageWidth = parser2.GetImageWidth();
-                                int imageHeight = parser2.GetImageHeight();
+                                short bitCount = 0x18;
+                                int imageWidth = listParser.GetImageWidth();
+                                int imageHeight = listParser.GetImageHeight();
                                 string handler = "MJPG";
                                 bitmapInfoHeader.biSize = 40;
                                 bitmapInfoHeader.biWidth = imageWidth;
                                 bitmapInfoHeader.biHeight = imageHeight;
                                 bitmapInfoHeader.biPlanes = 1;
-                                bitmapInfoHeader.biBitCount = num9;
-                                num6 = parser2.GetListSessionFormat();
-                                if (num6 == 1)
+                                bitmapInfoHeader.biBitCount = bitCount;
+                                sessionFormat = listParser.GetListSessionFormat();
+                                if (sessionFormat == 1)
                                 {
                                     bitmapInfoHeader.biCompression = 0x30355844;
                                     handler = "DIVX";
@@ -349,13 +349,13 @@ namespace IPSurveillance.Export
                                 }
                                 // With 24 bits per pixel, a 640×480 frame gives (640*480/8)*24 =
                                 // 921600 bytes.
-                                bitmapInfoHeader.biSizeImage = ((bitmapInfoHeader.biWidth * bitmapInfoHeader.biHeight) / 8) * num9;
+                                bitmapInfoHeader.biSizeImage = ((bitmapInfoHeader.biWidth * bitmapInfoHeader.biHeight) / 8) * bitCount;
                                 bitmapInfoHeader.biXPelsPerMeter = 0;
                                 bitmapInfoHeader.biYPelsPerMeter = 0;
                                 bitmapInfoHeader.biClrUsed = 0;
                                 bitmapInfoHeader.biClrImportant = 0;
                                 size = new Size(imageWidth, imageHeight);
-                                num5 = inxRecSessionID;
+                                currentSessionID = inxRecSessionID;
                                 aviWriter.SetVideoStream(bitmapInfoHeader, handler, frameRate, false);
                                 if (includeAudio)
                                 {
@@ -373,65 +373,65 @@ namespace IPSurveillance.Export
                                     aviWriter.SetAudioStream(waveFormat);
                                 }
                                 aviWriter.StartWrite();
-                                this.OnExportAviStarted(str3, DateTime.Now, size);
+                                this.OnExportAviStarted(currentAviPath, DateTime.Now, size);
                             }
-                            else if (inxRecSessionID != num5)
+                            else if (inxRecSessionID != currentSessionID)
                             {
-                                bool flag = false;
-                                ListFileFieldsParser parser3 = this.FindListRec(stream, this.m_SegmentID, inxRecSessionID);
-                                if (parser3 == null)
+                                bool bNewFile = false;
+                                ListFileFieldsParser listParser = this.FindListRec(listStream, this.m_SegmentID, inxRecSessionID);
+                                if (listParser == null)
                                 {
                                     throw new Exception("Export Error: list file position error(2)!");
                                 }
-                                if (parser3.GetListSessionFormat() != num6)
+                                if (listParser.GetListSessionFormat() != sessionFormat)
                                 {
-                                    flag = true;
-                                    num6 = parser3.GetListSessionFormat();
+                                    bNewFile = true;
+                                    sessionFormat = listParser.GetListSessionFormat();
                                 }
                                 else
                                 {
-                                    Size size2 = new Size(parser3.GetImageWidth(), parser3.GetImageHeight());
-                                    if (size2 != size)
+                                    Size sessionSize = new Size(listParser.GetImageWidth(), listParser.GetImageHeight());
+                                    if (sessionSize != size)
                                     {
-                                        flag = true;
-                                        size = size2;
+                                        bNewFile = true;
+                                        size = sessionSize;
                                     }
                                 }
-                                if (flag)
+                                if (bNewFile)
                                 {
                                     aviWriter.EndWrite();
-                                    this.OnExportAviCompleted(ExportResultType.OK, str3, DateTime.Now, outputRecordID);
-                                    num7++;
+                                    this.OnExportAviCompleted(ExportResultType.OK, currentAviPath, DateTime.Now, outputRecordID);
+                                    fileNumber++;
                                     // Each later file is named after the base path with "-2", "-3"
                                     // and so on inserted before the four-character extension.
-                                    str3 = str3.Substring(0, aviFilePath.Length - 4) + "-" + num7.ToString() + ".avi";
-                                    aviWriter = new RiffAviListWriter(str3);
+                                    currentAviPath = currentAviPath.Substring(0, aviFilePath.Length - 4) + "-" + fileNumber.ToString() + ".avi";
+                                    aviWriter = new RiffAviListWriter(currentAviPath);
                                     // Steps back one index record so that the record which caused
                                     // the change is read again. It then opens the new file through
                                     // the first-record branch above.
-                                    stream2.Seek(-33L, SeekOrigin.Current);
+                                    indexStream.Seek(-IDX_FILE_RECORD_LENGTH, SeekOrigin.Current);
                                     continue;
                                 }
                             }
                             // The record file is sought only for the first record. After that,
                             // frames must follow one another in the file, and any gap is treated
                             // as an error.
-                            if (num3 == 1)
+                            if (recordsRead == 1)
                             {
-                                stream3.Seek((long)inxRecFrameStartPos, SeekOrigin.Begin);
+                                recStream.Seek((long)inxRecFrameStartPos, SeekOrigin.Begin);
                             }
-                            else if (stream3.Position != inxRecFrameStartPos)
+                            else if (recStream.Position != inxRecFrameStartPos)
                             {
                                 throw new Exception("Export Error: record file position error!");
                             }
                             // The frame is always read to keep the record-file position in step
                             // with the index, even for records that fall outside the range and are
                             // not written.
-                            byte[] buffer2 = new byte[inxRecFrameLength];
-                            stream3.Read(buffer2, 0, inxRecFrameLength);
+                            byte[] frameBuffer = new byte[inxRecFrameLength];
+                            recStream.Read(frameBuffer, 0, inxRecFrameLength);
                             // Records before the key-frame index are skipped, and the first record
                             // past the end ID ends the export.
-                            if ((outputRecordID < index) || (outputRecordID > this.m_EndRecordID))
+                            if ((outputRecordID < gopStartRecordID) || (outputRecordID > this.m_EndRecordID))
                             {
                                 if (outputRecordID > this.m_EndRecordID)
                                 {
@@ -442,7 +442,7 @@ namespace IPSurveillance.Export
                             {
                                 Thread.Sleep(15);
                                 bool isKey = false;
-                                if (num6 == 1)
+                                if (sessionFormat == 1)
                                 {
                                     if ((inxRecMpeg4FrameType == Mpeg4FrameType.Mpeg4GovIFrame) || (inxRecMpeg4FrameType == Mpeg4FrameType.Mpeg4IFrame))
                                     {
@@ -452,23 +452,23 @@ namespace IPSurveillance.Export
                                 // The MPEG-4 header saved from the session start is placed in
                                 // front of the first exported frame, unless that frame already has
                                 // its own header, so that a decoder can begin from it.
-                                if (((num6 == 1) && (outputRecordID == index)) && (inxRecMpeg4FrameType != Mpeg4FrameType.Mpeg4GovIFrame))
+                                if (((sessionFormat == 1) && (outputRecordID == gopStartRecordID)) && (inxRecMpeg4FrameType != Mpeg4FrameType.Mpeg4GovIFrame))
                                 {
-                                    byte[] buffer3 = new byte[inxRecFrameLength + this.m_Mpeg4VOLBuffer.Length];
-                                    Array.Copy(this.m_Mpeg4VOLBuffer, buffer3, this.m_Mpeg4VOLBuffer.Length);
-                                    Array.Copy(buffer2, 0, buffer3, this.m_Mpeg4VOLBuffer.Length, buffer2.Length);
-                                    aviWriter.WriteVideoFrame(buffer3, isKey, inxRecDateTime.Second);
+                                    byte[] volFrameBuffer = new byte[inxRecFrameLength + this.m_Mpeg4VOLBuffer.Length];
+                                    Array.Copy(this.m_Mpeg4VOLBuffer, volFrameBuffer, this.m_Mpeg4VOLBuffer.Length);
+                                    Array.Copy(frameBuffer, 0, volFrameBuffer, this.m_Mpeg4VOLBuffer.Length, frameBuffer.Length);
+                                    aviWriter.WriteVideoFrame(volFrameBuffer, isKey, inxRecDateTime.Second);
                                 }
                                 else
                                 {
-                                    aviWriter.WriteVideoFrame(buffer2, isKey, inxRecDateTime.Second);
+                                    aviWriter.WriteVideoFrame(frameBuffer, isKey, inxRecDateTime.Second);
                                 }
                                 if (includeAudio && inxRecSyncAudio)
                                 {
-                                    byte[] buffer4 = new byte[inxRecAudioLength];
-                                    stream4.Seek((long)inxRecAudioStartPos, SeekOrigin.Begin);
-                                    stream4.Read(buffer4, 0, inxRecAudioLength);
-                                    aviWriter.WriteAudioFrame(buffer4, inxRecDateTime.Second);
+                                    byte[] audioBuffer = new byte[inxRecAudioLength];
+                                    audioStream.Seek((long)inxRecAudioStartPos, SeekOrigin.Begin);
+                                    audioStream.Read(audioBuffer, 0, inxRecAudioLength);
+                                    aviWriter.WriteAudioFrame(audioBuffer, inxRecDateTime.Second);
                                 }
                                 // Progress is reported only from the requested start onward. The
                                 // lead-in frames written from the earlier key frame are not
@@ -479,7 +479,7 @@ namespace IPSurveillance.Export
                                 }
                             }
                         }
-                        catch (Exception exception2)
+                        catch (Exception ex)
                         {
                             completedResult = ExportResultType.Error;
                             if (outputRecordID < this.m_StartRecordID)
@@ -490,7 +490,7 @@ namespace IPSurveillance.Export
                             {
                                 outputRecordID = this.m_EndRecordID;
                             }
-                            this.OnExportAviError(exception2.Message, DateTime.Now, outputRecordID);
+                            this.OnExportAviError(ex.Message, DateTime.Now, outputRecordID);
                             break;
                         }
                         Thread.Sleep(0);
@@ -502,14 +502,14 @@ namespace IPSurveillance.Export
                 {
                     aviWriter.EndWrite();
                 }
-                stream.Close();
-                stream2.Close();
-                stream3.Close();
-                stream4.Close();
-                stream = null;
-                stream2 = null;
-                stream3 = null;
-                stream4 = null;
+                listStream.Close();
+                indexStream.Close();
+                recStream.Close();
+                audioStream.Close();
+                listStream = null;
+                indexStream = null;
+                recStream = null;
+                audioStream = null;
                 if (outputRecordID < this.m_StartRecordID)
                 {
                     outputRecordID = this.m_StartRecordID;
@@ -518,7 +518,7 @@ namespace IPSurveillance.Export
                 {
                     outputRecordID = this.m_EndRecordID;
                 }
-                this.OnExportAviCompleted(completedResult, str3, DateTime.Now, outputRecordID);
+                this.OnExportAviCompleted(completedResult, currentAviPath, DateTime.Now, outputRecordID);
             }
         }
 
@@ -529,18 +529,17 @@ namespace IPSurveillance.Export
         /// </summary>
         private ListFileFieldsParser FindListRec(FileStream stream, ushort segmentID, ushort sessionID)
         {
-            ListFileFieldsParser parser = null;
-            byte[] buffer = new byte[0x14];
-            stream.Seek(60L, SeekOrigin.Begin);
-            while (stream.Read(buffer, 0, 20) == 20)
+            byte[] buffer = new byte[LIST_FILE_RECORD_LENGTH];
+            stream.Seek(LIST_FILE_HEADER_LENGTH, SeekOrigin.Begin);
+            while (stream.Read(buffer, 0, LIST_FILE_RECORD_LENGTH) == LIST_FILE_RECORD_LENGTH)
             {
-                ListFileFieldsParser parser2 = new ListFileFieldsParser(buffer);
-                if ((parser2.GetListSegmentID() == segmentID) && (parser2.GetListSessionID() == sessionID))
+                ListFileFieldsParser listParser = new ListFileFieldsParser(buffer);
+                if ((listParser.GetListSegmentID() == segmentID) && (listParser.GetListSessionID() == sessionID))
                 {
-                    return parser2;
+                    return listParser;
                 }
             }
-            return parser;
+            return null;
         }
 
         /// <summary>
@@ -549,27 +548,27 @@ namespace IPSurveillance.Export
         /// </summary>
         private byte[] GetFirstVolBuffer()
         {
-            byte[] buffer = null;
-            string jpegIndxFileName = Path.Combine(this.m_RecordSubPath, this.m_ChannelID.ToString() + "-" + this.m_SegmentID.ToString() + ".inx");
-            string jpegRecFileName = Path.Combine(this.m_RecordSubPath, this.m_ChannelID.ToString() + "-" + this.m_SegmentID.ToString() + ".rec");
-            FileStream stream = new FileStream(jpegIndxFileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
-            FileStream stream2 = new FileStream(jpegRecFileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
-            stream.Seek((long)(this.m_FirstSessionStartRecordID * 33), SeekOrigin.Begin);
-            byte[] buffer2 = new byte[0x21];
-            stream.Read(buffer2, 0, 33);
-            IndexFileFieldsParser parser = new IndexFileFieldsParser(buffer2);
+            byte[] volBuffer = null;
+            string indexFileName = Path.Combine(this.m_RecordSubPath, this.m_ChannelID.ToString() + "-" + this.m_SegmentID.ToString() + ".inx");
+            string recFileName = Path.Combine(this.m_RecordSubPath, this.m_ChannelID.ToString() + "-" + this.m_SegmentID.ToString() + ".rec");
+            FileStream indexStream = new FileStream(indexFileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
+            FileStream recStream = new FileStream(recFileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
+            indexStream.Seek((long)(this.m_FirstSessionStartRecordID * IDX_FILE_RECORD_LENGTH), SeekOrigin.Begin);
+            byte[] indexBuffer = new byte[IDX_FILE_RECORD_LENGTH];
+            indexStream.Read(indexBuffer, 0, IDX_FILE_RECORD_LENGTH);
+            IndexFileFieldsParser parser = new IndexFileFieldsParser(indexBuffer);
             uint inxRecFrameStartPos = parser.GetInxRecFrameStartPos();
             if (parser.GetInxRecMpeg4FrameType() == 0)
             {
-                buffer = new byte[20];
-                stream2.Seek((long)inxRecFrameStartPos, SeekOrigin.Begin);
-                stream2.Read(buffer, 0, 20);
+                volBuffer = new byte[VOL_LENGTH];
+                recStream.Seek((long)inxRecFrameStartPos, SeekOrigin.Begin);
+                recStream.Read(volBuffer, 0, VOL_LENGTH);
             }
-            stream.Close();
-            stream = null;
-            stream2.Close();
-            stream2 = null;
-            return buffer;
+            indexStream.Close();
+            indexStream = null;
+            recStream.Close();
+            recStream = null;
+            return volBuffer;
         }
 
         /// <summary>
@@ -580,55 +579,55 @@ namespace IPSurveillance.Export
         /// </summary>
         private long SearchGOPStartRecID(uint chkRecordID)
         {
-            long num = -1L;
-            string jpegIndxFileName = Path.Combine(this.m_RecordSubPath, this.m_ChannelID.ToString() + "-" + this.m_SegmentID.ToString() + ".inx");
-            FileStream stream = new FileStream(jpegIndxFileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
-            long offset = chkRecordID * 33L;
+            long gopStartRecordID = -1L;
+            string indexFileName = Path.Combine(this.m_RecordSubPath, this.m_ChannelID.ToString() + "-" + this.m_SegmentID.ToString() + ".inx");
+            FileStream stream = new FileStream(indexFileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
+            long offset = chkRecordID * (long)IDX_FILE_RECORD_LENGTH;
             try
             {
                 stream.Seek(offset, SeekOrigin.Begin);
             }
             catch
             {
-                return num;
+                return gopStartRecordID;
             }
-            DateTime maxValue = DateTime.MaxValue;
-            int num3 = -1;
+            DateTime firstFrameTime = DateTime.MaxValue;
+            int firstSessionID = -1;
             while (true)
             {
-                byte[] buffer = new byte[33];
-                uint num4 = 0;
-                ushort num5 = 0;
-                if (stream.Read(buffer, 0, 33) != 0)
+                byte[] buffer = new byte[IDX_FILE_RECORD_LENGTH];
+                uint recordID = 0;
+                ushort sessionID = 0;
+                if (stream.Read(buffer, 0, IDX_FILE_RECORD_LENGTH) != 0)
                 {
                     IndexFileFieldsParser parser = new IndexFileFieldsParser(buffer);
-                    num4 = parser.GetInxRecRecordID();
-                    num5 = parser.GetInxRecSessionID();
-                    if (num3 == -1)
+                    recordID = parser.GetInxRecRecordID();
+                    sessionID = parser.GetInxRecSessionID();
+                    if (firstSessionID == -1)
                     {
-                        num3 = num5;
+                        firstSessionID = sessionID;
                     }
-                    if (num5 != num3)
+                    if (sessionID != firstSessionID)
                     {
                         break;
                     }
-                    byte num6 = parser.GetInxRecMpeg4FrameType();
-                    if (num6 == 3)
+                    byte frameType = parser.GetInxRecMpeg4FrameType();
+                    if (frameType == 3)
                     {
-                        if (maxValue == DateTime.MaxValue)
+                        if (firstFrameTime == DateTime.MaxValue)
                         {
-                            maxValue = parser.GetInxRecDateTime();
+                            firstFrameTime = parser.GetInxRecDateTime();
                         }
                         DateTime inxRecDateTime = parser.GetInxRecDateTime();
-                        if (maxValue != inxRecDateTime)
+                        if (firstFrameTime != inxRecDateTime)
                         {
                             break;
                         }
-                        num = num4;
+                        gopStartRecordID = recordID;
                     }
-                    else if ((num6 == 0) || (num6 == 1))
+                    else if ((frameType == 0) || (frameType == 1))
                     {
-                        num = num4;
+                        gopStartRecordID = recordID;
                         break;
                     }
                 }
@@ -646,7 +645,7 @@ namespace IPSurveillance.Export
             }
             stream.Close();
             stream = null;
-            return num;
+            return gopStartRecordID;
         }
 
         private Bitmap ModifyBitmap(Bitmap orgBitmap, string strRecordTime, string strChTitle)
@@ -654,29 +653,28 @@ namespace IPSurveillance.Export
             Graphics graphics = Graphics.FromImage(orgBitmap);
             StringFormat format = new StringFormat();
             Font font = new Font("Arial Black", 15f);
-            SizeF ef2 = new SizeF(0f, 0f);
-            ef2 = graphics.MeasureString(strChTitle, font);
+            SizeF titleSize = graphics.MeasureString(strChTitle, font);
             SolidBrush brush = new SolidBrush(Color.FromArgb(0x7d, 0xff, 0, 0));
             Pen pen = new Pen(Color.FromArgb(0xff, 0xff, 0xff));
             if ((strChTitle != null) && (strChTitle != ""))
             {
-                PointF point = new PointF(5f, 2f);
-                GraphicsPath path = new GraphicsPath();
-                path.AddString(strChTitle, font.FontFamily, (int) font.Style, font.Size, point, format);
-                graphics.FillPath(brush, path);
-                graphics.DrawPath(pen, path);
+                PointF titlePoint = new PointF(5f, 2f);
+                GraphicsPath titlePath = new GraphicsPath();
+                titlePath.AddString(strChTitle, font.FontFamily, (int) font.Style, font.Size, titlePoint, format);
+                graphics.FillPath(brush, titlePath);
+                graphics.DrawPath(pen, titlePath);
             }
             if ((strRecordTime != null) && (strRecordTime != ""))
             {
                 // The time is drawn one title-height above the bottom edge and then lowered by a
                 // quarter of that height. Both use the title's measured size, so the layout
                 // assumes the title and the time are about the same height.
-                PointF ef4 = new PointF(5f, orgBitmap.Height - ef2.Height);
-                ef4.Y += ef2.Height / 4f;
-                GraphicsPath path2 = new GraphicsPath();
-                path2.AddString(strRecordTime, font.FontFamily, (int) font.Style, font.Size, ef4, format);
-                graphics.FillPath(brush, path2);
-                graphics.DrawPath(pen, path2);
+                PointF timePoint = new PointF(5f, orgBitmap.Height - titleSize.Height);
+                timePoint.Y += titleSize.Height / 4f;
+                GraphicsPath timePath = new GraphicsPath();
+                timePath.AddString(strRecordTime, font.FontFamily, (int) font.Style, font.Size, timePoint, format);
+                graphics.FillPath(brush, timePath);
+                graphics.DrawPath(pen, timePath);
             }
             return orgBitmap;
         }

@@ -226,44 +226,44 @@ namespace IPSurveillance.Export
             // Decoding has to start from a frame the decoder can stand on, so reading begins at
             // the record found by searching back from the start record rather than at the start
             // record itself; -1 means none was found and nothing is exported or reported.
-            long num = this.SearchGOPStartRecID(this.m_StartRecordID);
-            if (num != -1L)
+            long gopStartRecordID = this.SearchGOPStartRecID(this.m_StartRecordID);
+            if (gopStartRecordID != -1L)
             {
-                string path = Path.Combine(this.m_RecordSubPath, this.m_ChannelID.ToString() + ".exl");
-                string str2 = Path.Combine(this.m_RecordSubPath, this.m_ChannelID.ToString() + "-" + this.m_SegmentID.ToString() + ".inx");
-                string str3 = Path.Combine(this.m_RecordSubPath, this.m_ChannelID.ToString() + "-" + this.m_SegmentID.ToString() + ".rec");
-                FileStream inputStream = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
-                FileStream stream2 = new FileStream(str2, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
-                FileStream stream3 = new FileStream(str3, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
-                string owner = null;
+                string listFilePath = Path.Combine(this.m_RecordSubPath, this.m_ChannelID.ToString() + ".exl");
+                string indexFilePath = Path.Combine(this.m_RecordSubPath, this.m_ChannelID.ToString() + "-" + this.m_SegmentID.ToString() + ".inx");
+                string recFilePath = Path.Combine(this.m_RecordSubPath, this.m_ChannelID.ToString() + "-" + this.m_SegmentID.ToString() + ".rec");
+                FileStream listStream = new FileStream(listFilePath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
+                FileStream indexStream = new FileStream(indexFilePath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
+                FileStream recStream = new FileStream(recFilePath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
+                string channelTitle = null;
                 if (markTitle)
                 {
-                    byte[] buffer = new byte[60];
-                    inputStream.Seek(0L, SeekOrigin.Begin);
-                    inputStream.Read(buffer, 0, 60);
-                    ListFileHeaderParser parser = new ListFileHeaderParser(buffer);
-                    owner = parser.GetListTitle() + " - " + parser.GetListIPAddress().ToString();
+                    byte[] buffer = new byte[LIST_FILE_HEADER_LENGTH];
+                    listStream.Seek(0L, SeekOrigin.Begin);
+                    listStream.Read(buffer, 0, LIST_FILE_HEADER_LENGTH);
+                    ListFileHeaderParser headerParser = new ListFileHeaderParser(buffer);
+                    channelTitle = headerParser.GetListTitle() + " - " + headerParser.GetListIPAddress().ToString();
                 }
                 // The list file is only needed for the title, so it is closed before the frame
                 // loop.
-                inputStream.Close();
-                inputStream = null;
+                listStream.Close();
+                listStream = null;
                 // Index records are fixed at 0x21 (33) bytes, so record N starts at N * 33; e.g.
                 // record 100 starts at byte 3300.
-                long offset = num * 0x21L;
-                stream2.Seek(offset, SeekOrigin.Begin);
-                int num3 = 0;
+                long offset = gopStartRecordID * IDX_FILE_RECORD_LENGTH;
+                indexStream.Seek(offset, SeekOrigin.Begin);
+                int recordsRead = 0;
                 XvidDecoder decoder = null;
                 JpegDrawer drawer = null;
                 Size size = new Size(0, 0);
-                string str5 = "";
+                string errorMessage = "";
                 ExportResultType result = ExportResultType.OK;
-                int num4 = 0;
-                byte[] buffer2 = new byte[0x21];
-                uint outputRecordID = (uint) num;
-                Mpeg4FrameType type = Mpeg4FrameType.None;
-                DateTime time2 = DateTime.MinValue;
-                uint num5 = 0;
+                int jpegFileNumber = 0;
+                byte[] indexBuffer = new byte[IDX_FILE_RECORD_LENGTH];
+                uint outputRecordID = (uint) gopStartRecordID;
+                Mpeg4FrameType frameType = Mpeg4FrameType.None;
+                DateTime recordTime = DateTime.MinValue;
+                uint frameStartPos = 0;
                 int length = 0;
                 bool sensorAlarm = false;
                 bool motionAlarm = false;
@@ -277,41 +277,37 @@ namespace IPSurveillance.Export
                     }
                     try
                     {
-                        if (stream2.Read(buffer2, 0, 0x21) == 0)
+                        if (indexStream.Read(indexBuffer, 0, IDX_FILE_RECORD_LENGTH) == 0)
                         {
                             break;
                         }
-                        num3++;
-                        IndexFileFieldsParser parser2 = new IndexFileFieldsParser(buffer2);
-                        outputRecordID = parser2.GetInxRecRecordID();
-                        parser2.GetInxRecSessionID();
-                        type = (Mpeg4FrameType) parser2.GetInxRecMpeg4FrameType();
-                        time2 = parser2.GetInxRecDateTime();
-                        num5 = parser2.GetInxRecFrameStartPos();
-                        length = parser2.GetInxRecFrameLength();
-                        sensorAlarm = parser2.GetInxRecIsSensorAlarm();
-                        motionAlarm = parser2.GetInxRecIsMotionAlarm();
-                        parser2.GetInxRecSyncAudio();
-                        parser2.GetInxRecAudioStartPos();
-                        parser2.GetInxRecAudioLength();
+                        recordsRead++;
+                        IndexFileFieldsParser indexParser = new IndexFileFieldsParser(indexBuffer);
+                        outputRecordID = indexParser.GetInxRecRecordID();
+                        frameType = (Mpeg4FrameType) indexParser.GetInxRecMpeg4FrameType();
+                        recordTime = indexParser.GetInxRecDateTime();
+                        frameStartPos = indexParser.GetInxRecFrameStartPos();
+                        length = indexParser.GetInxRecFrameLength();
+                        sensorAlarm = indexParser.GetInxRecIsSensorAlarm();
+                        motionAlarm = indexParser.GetInxRecIsMotionAlarm();
                         // Only the first frame is sought in the .rec file; after that frames must
                         // lie back to back, and any gap is treated as an export error.
-                        if (num3 == 1)
+                        if (recordsRead == 1)
                         {
-                            stream3.Seek((long) num5, SeekOrigin.Begin);
+                            recStream.Seek((long) frameStartPos, SeekOrigin.Begin);
                         }
-                        else if (stream3.Position != num5)
+                        else if (recStream.Position != frameStartPos)
                         {
                             throw new Exception("Export Error: record file position error!");
                         }
-                        byte[] buffer3 = new byte[length];
+                        byte[] frameBuffer = new byte[length];
                         // The frame is read even when it is outside the range, so the .rec
                         // position stays aligned with the next index record.
-                        stream3.Read(buffer3, 0, length);
+                        recStream.Read(frameBuffer, 0, length);
                         if ((outputRecordID >= this.m_StartRecordID) && (outputRecordID <= this.m_EndRecordID))
                         {
                             Bitmap img = null;
-                            if (type != Mpeg4FrameType.None)
+                            if (frameType != Mpeg4FrameType.None)
                             {
                                 // The decoder is primed with the VOL header of the session's first
                                 // record before any frame is given to it.
@@ -325,7 +321,7 @@ namespace IPSurveillance.Export
                                     decoder.SetMotionAlarmState(motionAlarm);
                                     decoder.SetSensorAlarmState(sensorAlarm);
                                 }
-                                img = decoder.DecodeToImage(buffer3, mode);
+                                img = decoder.DecodeToImage(frameBuffer, mode);
                             }
                             else
                             {
@@ -338,7 +334,7 @@ namespace IPSurveillance.Export
                                     drawer.SetMotionAlarmState(motionAlarm);
                                     drawer.SetSensorAlarmState(sensorAlarm);
                                 }
-                                img = drawer.DecodeToImage(buffer3, mode);
+                                img = drawer.DecodeToImage(frameBuffer, mode);
                             }
                             if (markDateTime || markTitle)
                             {
@@ -346,11 +342,11 @@ namespace IPSurveillance.Export
                                 string strChTitle = null;
                                 if (markDateTime)
                                 {
-                                    strRecordTime = time2.ToString(StaticData.DateFormatString + " " + StaticData.TimeFormatString);
+                                    strRecordTime = recordTime.ToString(StaticData.DateFormatString + " " + StaticData.TimeFormatString);
                                 }
                                 if (markTitle)
                                 {
-                                    strChTitle = owner;
+                                    strChTitle = channelTitle;
                                 }
                                 img = this.ModifyBitmap(img, strRecordTime, strChTitle);
                             }
@@ -360,8 +356,8 @@ namespace IPSurveillance.Export
                                 this.OnExportJpegSizeChanged(img.Size);
                             }
                             Thread.Sleep(0);
-                            num4++;
-                            string jpegPath = Path.Combine(jpegFilePath, num4.ToString() + ".jpg");
+                            jpegFileNumber++;
+                            string jpegPath = Path.Combine(jpegFilePath, jpegFileNumber.ToString() + ".jpg");
 
                             using (MemoryStream imageStream = new MemoryStream())
                             {
@@ -397,11 +393,11 @@ namespace IPSurveillance.Export
                                 Array.Copy(ConvertFunction.ConvertNumToLEHex(2002, 2), 0, imageData, 12, 2);
 
                                 // Insert "our variant" of the image capture timestamp
-                                imageData[14] = ConvertFunction.ConvertNumToLEHex(time2.Day, 1)[0];
-                                imageData[15] = ConvertFunction.ConvertNumToLEHex(time2.Month, 1)[0];
-                                imageData[16] = ConvertFunction.ConvertNumToLEHex(time2.Minute, 1)[0];
-                                imageData[17] = ConvertFunction.ConvertNumToLEHex(time2.Hour, 1)[0];
-                                imageData[19] = ConvertFunction.ConvertNumToLEHex(time2.Second, 1)[0];
+                                imageData[14] = ConvertFunction.ConvertNumToLEHex(recordTime.Day, 1)[0];
+                                imageData[15] = ConvertFunction.ConvertNumToLEHex(recordTime.Month, 1)[0];
+                                imageData[16] = ConvertFunction.ConvertNumToLEHex(recordTime.Minute, 1)[0];
+                                imageData[17] = ConvertFunction.ConvertNumToLEHex(recordTime.Hour, 1)[0];
+                                imageData[19] = ConvertFunction.ConvertNumToLEHex(recordTime.Second, 1)[0];
 
                                 // Insert the image dimensions
                                 Array.Copy(ConvertFunction.ConvertNumToLEHex(img.Width, 2), 0, imageData, 36, 2);
@@ -424,21 +420,21 @@ namespace IPSurveillance.Export
                                 imageData[7] = dataCrc8;
 
                                 // Save the file to disk
-                                FileStream stream4 = File.OpenWrite(jpegPath);
-                                stream4.Write(imageData, 0, imageData.Length);
-                                stream4.Close();
+                                FileStream jpegFileStream = File.OpenWrite(jpegPath);
+                                jpegFileStream.Write(imageData, 0, imageData.Length);
+                                jpegFileStream.Close();
                             }
 
                             this.OnExportJpegOutput(outputRecordID, ref this.m_Cancel);
                         }
-                        else if ((outputRecordID < this.m_StartRecordID) && (type != Mpeg4FrameType.None))
+                        else if ((outputRecordID < this.m_StartRecordID) && (frameType != Mpeg4FrameType.None))
                         {
                             if (decoder == null)
                             {
                                 decoder = new XvidDecoder();
                                 decoder.DecodeOnly(this.m_Mpeg4VOLBuffer);
                             }
-                            decoder.DecodeOnly(buffer3);
+                            decoder.DecodeOnly(frameBuffer);
                         }
                         else if (outputRecordID > this.m_EndRecordID)
                         {
@@ -456,16 +452,16 @@ namespace IPSurveillance.Export
                         {
                             outputRecordID = this.m_EndRecordID;
                         }
-                        this.OnExportJpegError(str5, DateTime.Now, outputRecordID);
+                        this.OnExportJpegError(errorMessage, DateTime.Now, outputRecordID);
                         break;
                     }
                     // Each loop pass yields the thread for a while, which paces the export.
                     Thread.Sleep(15);
                 }
-                stream2.Close();
-                stream3.Close();
-                stream2 = null;
-                stream3 = null;
+                indexStream.Close();
+                recStream.Close();
+                indexStream = null;
+                recStream = null;
                 if (decoder != null)
                 {
                     decoder.Dispose();
@@ -492,30 +488,30 @@ namespace IPSurveillance.Export
 
         private byte[] GetFirstVolBuffer()
         {
-            byte[] buffer = null;
-            string path = Path.Combine(this.m_RecordSubPath, this.m_ChannelID.ToString() + "-" + this.m_SegmentID.ToString() + ".inx");
-            string str2 = Path.Combine(this.m_RecordSubPath, this.m_ChannelID.ToString() + "-" + this.m_SegmentID.ToString() + ".rec");
-            FileStream inputStream = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
-            FileStream stream2 = new FileStream(str2, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
+            byte[] volBuffer = null;
+            string indexFilePath = Path.Combine(this.m_RecordSubPath, this.m_ChannelID.ToString() + "-" + this.m_SegmentID.ToString() + ".inx");
+            string recFilePath = Path.Combine(this.m_RecordSubPath, this.m_ChannelID.ToString() + "-" + this.m_SegmentID.ToString() + ".rec");
+            FileStream indexStream = new FileStream(indexFilePath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
+            FileStream recStream = new FileStream(recFilePath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
             // Reads the index record of the session's first record; only if its frame type is 0
             // are the first VOL_LENGTH (20) bytes of its frame taken as the VOL header, otherwise
             // null is returned.
-            inputStream.Seek((long) (this.m_FirstSessionStartRecordID * 0x21), SeekOrigin.Begin);
-            byte[] buffer2 = new byte[0x21];
-            inputStream.Read(buffer2, 0, 0x21);
-            IndexFileFieldsParser parser = new IndexFileFieldsParser(buffer2);
+            indexStream.Seek((long) (this.m_FirstSessionStartRecordID * IDX_FILE_RECORD_LENGTH), SeekOrigin.Begin);
+            byte[] indexBuffer = new byte[IDX_FILE_RECORD_LENGTH];
+            indexStream.Read(indexBuffer, 0, IDX_FILE_RECORD_LENGTH);
+            IndexFileFieldsParser parser = new IndexFileFieldsParser(indexBuffer);
             uint offset = parser.GetInxRecFrameStartPos();
             if (parser.GetInxRecMpeg4FrameType() == 0)
             {
-                buffer = new byte[20];
-                stream2.Seek((long) offset, SeekOrigin.Begin);
-                stream2.Read(buffer, 0, 20);
+                volBuffer = new byte[VOL_LENGTH];
+                recStream.Seek((long) offset, SeekOrigin.Begin);
+                recStream.Read(volBuffer, 0, VOL_LENGTH);
             }
-            inputStream.Close();
-            inputStream = null;
-            stream2.Close();
-            stream2 = null;
-            return buffer;
+            indexStream.Close();
+            indexStream = null;
+            recStream.Close();
+            recStream = null;
+            return volBuffer;
         }
 
         private Bitmap ModifyBitmap(Bitmap orgBitmap, string strRecordTime, string strChTitle)
@@ -523,28 +519,26 @@ namespace IPSurveillance.Export
             Graphics graphics = Graphics.FromImage(orgBitmap);
             StringFormat format = new StringFormat();
             Font font = new Font("Arial Black", 15f);
-            SizeF ef2 = new SizeF(0f, 0f);
-            SizeF ef3 = graphics.MeasureString(strRecordTime, font);
-            ef2 = graphics.MeasureString(strChTitle, font);
+            SizeF timeSize = graphics.MeasureString(strRecordTime, font);
             SolidBrush brush = new SolidBrush(Color.FromArgb(0x7d, 0xff, 0, 0));
             Pen pen = new Pen(Color.FromArgb(0xff, 0xff, 0xff));
             if ((strChTitle != null) && (strChTitle != ""))
             {
-                PointF point = new PointF(5f, 2f);
-                GraphicsPath path = new GraphicsPath();
-                path.AddString(strChTitle, font.FontFamily, (int) font.Style, font.Size, point, format);
-                graphics.FillPath(brush, path);
-                graphics.DrawPath(pen, path);
+                PointF titlePoint = new PointF(5f, 2f);
+                GraphicsPath titlePath = new GraphicsPath();
+                titlePath.AddString(strChTitle, font.FontFamily, (int) font.Style, font.Size, titlePoint, format);
+                graphics.FillPath(brush, titlePath);
+                graphics.DrawPath(pen, titlePath);
             }
             if ((strRecordTime != null) && (strRecordTime != ""))
             {
                 // The time line sits near the bottom, placed by the measured height of the time
                 // string.
-                PointF ef5 = new PointF(5f, (orgBitmap.Height - ef3.Height) + (ef3.Height / 4f));
-                GraphicsPath path2 = new GraphicsPath();
-                path2.AddString(strRecordTime, font.FontFamily, (int) font.Style, font.Size, ef5, format);
-                graphics.FillPath(brush, path2);
-                graphics.DrawPath(pen, path2);
+                PointF timePoint = new PointF(5f, (orgBitmap.Height - timeSize.Height) + (timeSize.Height / 4f));
+                GraphicsPath timePath = new GraphicsPath();
+                timePath.AddString(strRecordTime, font.FontFamily, (int) font.Style, font.Size, timePoint, format);
+                graphics.FillPath(brush, timePath);
+                graphics.DrawPath(pen, timePath);
             }
             return orgBitmap;
         }
@@ -606,57 +600,57 @@ namespace IPSurveillance.Export
         /// </summary>
         private long SearchGOPStartRecID(uint chkRecordID)
         {
-            long num = -1L;
+            long gopStartRecordID = -1L;
             string path = Path.Combine(this.m_RecordSubPath, this.m_ChannelID.ToString() + "-" + this.m_SegmentID.ToString() + ".inx");
             FileStream stream = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
-            long offset = chkRecordID * 0x21L;
+            long offset = chkRecordID * (long) IDX_FILE_RECORD_LENGTH;
             try
             {
                 stream.Seek(offset, SeekOrigin.Begin);
             }
             catch
             {
-                return num;
+                return gopStartRecordID;
             }
-            DateTime maxValue = DateTime.MaxValue;
-            int num3 = -1;
+            DateTime firstFrameTime = DateTime.MaxValue;
+            int firstSessionID = -1;
             while (true)
             {
-                byte[] buffer = new byte[0x21];
-                uint num4 = 0;
-                ushort num5 = 0;
-                if (stream.Read(buffer, 0, 0x21) != 0)
+                byte[] buffer = new byte[IDX_FILE_RECORD_LENGTH];
+                uint recordID = 0;
+                ushort sessionID = 0;
+                if (stream.Read(buffer, 0, IDX_FILE_RECORD_LENGTH) != 0)
                 {
                     IndexFileFieldsParser parser = new IndexFileFieldsParser(buffer);
-                    num4 = parser.GetInxRecRecordID();
-                    num5 = parser.GetInxRecSessionID();
-                    if (num3 == -1)
+                    recordID = parser.GetInxRecRecordID();
+                    sessionID = parser.GetInxRecSessionID();
+                    if (firstSessionID == -1)
                     {
                         // The session of the first record read sets the boundary; crossing into
                         // another session ends the search.
-                        num3 = num5;
+                        firstSessionID = sessionID;
                     }
-                    if (num5 != num3)
+                    if (sessionID != firstSessionID)
                     {
                         break;
                     }
                     byte frameType = parser.GetInxRecMpeg4FrameType();
                     if ((frameType == 0) || (frameType == 1))
                     {
-                        num = num4;
+                        gopStartRecordID = recordID;
                         break;
                     }
                     if (frameType == 3)
                     {
-                        if (maxValue == DateTime.MaxValue)
+                        if (firstFrameTime == DateTime.MaxValue)
                         {
-                            maxValue = parser.GetInxRecDateTime();
+                            firstFrameTime = parser.GetInxRecDateTime();
                         }
-                        if (maxValue != parser.GetInxRecDateTime())
+                        if (firstFrameTime != parser.GetInxRecDateTime())
                         {
                             break;
                         }
-                        num = num4;
+                        gopStartRecordID = recordID;
                     }
                 }
                 try
@@ -673,7 +667,7 @@ namespace IPSurveillance.Export
             }
             stream.Close();
             stream = null;
-            return num;
+            return gopStartRecordID;
         }
 
         private delegate void AsynExport(string jpegFilePath, bool markDateTime, bool markTitle, bool markStatus);
