@@ -277,8 +277,8 @@ namespace IPSurveillance.Disk
         public class NetRecWriter : IDisposable
         {
             /// <summary>
-            /// A list-file record is 20 bytes long. The last record is read back by seeking this
-            /// far from the end.
+            /// Length of the MPEG-4 VOL header: the first 20 bytes of each full I-frame are kept
+            /// and put in front of header-less I-frames.
             /// </summary>
             private const int VOL_LENGTH = 20;
             /// <summary>
@@ -286,14 +286,14 @@ namespace IPSurveillance.Disk
             /// bytes 30-31, title in bytes 32-51, and the final byte set to 1. Records follow the
             /// header.
             /// </summary>
-            private const int LIST_FILE_HEADER_LENGTH = 60;//VOL_LENGTH header
+            private const int LIST_FILE_HEADER_LENGTH = 60;//list file header
             /// <summary>
             /// List-file record layout: segment (2 bytes), session (2), session format (1), first
             /// record ID (4), year (2), month, day, hour, minute, second (1 byte each), width (2),
             /// height (2). Multi-byte fields are little-endian. A file of at least 60 + 20 = 80
             /// bytes holds at least one record.
             /// </summary>
-            private const int LIST_FILE_RECORD_LENGTH = 20;//VOL_LENGTH body
+            private const int LIST_FILE_RECORD_LENGTH = 20;//list file record
             /// <summary>
             /// Index record layout: record ID (4 bytes), session (2), frame type (1), timestamp
             /// (7), offset into the .rec file (4), frame length (4), alarm flags (1), audio flag
@@ -1071,7 +1071,7 @@ namespace IPSurveillance.Disk
                             // segment 4, session 7 resumes at segment 4, session 8.
                             if (fList.Length >= 80)
                             {
-                                fList.Seek(-VOL_LENGTH, SeekOrigin.End);
+                                fList.Seek(-LIST_FILE_RECORD_LENGTH, SeekOrigin.End);
                                 activeSegment = (UInt16)(fList.ReadByte() + (fList.ReadByte() << 8));
                                 activeSession = (UInt16)(fList.ReadByte() + (fList.ReadByte() << 8) + 1);
                                 fmode = FileMode.OpenOrCreate;
@@ -1150,9 +1150,9 @@ namespace IPSurveillance.Disk
                     {
                         // Continues record IDs from the last index record: its first 4 bytes plus
                         // one.
-                        if (fIndex.Length >= 33)
+                        if (fIndex.Length >= IDX_FILE_RECORD_LENGTH)
                         {
-                            fIndex.Seek(-33, SeekOrigin.End);
+                            fIndex.Seek(-IDX_FILE_RECORD_LENGTH, SeekOrigin.End);
                             recordID = (UInt32)(fIndex.ReadByte() + (fIndex.ReadByte() << 8) + (fIndex.ReadByte() << 16) + (fIndex.ReadByte() << 24) + 1);
                         }
 
@@ -1166,7 +1166,7 @@ namespace IPSurveillance.Disk
                     #endregion
 
                     #region //after op begin mouding, that playing
-                    long tmptime = DateTime.Now.Ticks;
+                    long lastSizeCheckTicks = DateTime.Now.Ticks;
                     byte sessionFormat = 0;
                     byte[] mpeg4HeaderBuffer = null;
                     int actImage_width = -1;
@@ -1229,7 +1229,7 @@ namespace IPSurveillance.Disk
                                             // The first 20 bytes of each I-frame are kept as the
                                             // MPEG-4 header, to be put in front of header-less
                                             // I-frames.
-                                            mpeg4HeaderBuffer = new byte[20];
+                                            mpeg4HeaderBuffer = new byte[VOL_LENGTH];
                                             Array.Copy(mp4Data.GetNetBuffer(), mpeg4HeaderBuffer, mpeg4HeaderBuffer.Length);
                                         }
                                         // A session must begin on a decodable frame, so P-frames
@@ -1248,10 +1248,10 @@ namespace IPSurveillance.Disk
                                                 // becomes 5,020 bytes. This needs a full I-frame to
                                                 // have been seen earlier, otherwise
                                                 // mpeg4HeaderBuffer is null.
-                                                byte[] newTmpBuffer = new byte[20 + tmpBuffer.Length];
+                                                byte[] newTmpBuffer = new byte[VOL_LENGTH + tmpBuffer.Length];
                                                 //copy MPEG4 Header From 'mpeg4HeaderBuffer' to newTmpBuffer
-                                                Array.Copy(mpeg4HeaderBuffer, newTmpBuffer, 20);
-                                                Array.Copy(tmpBuffer, 0, newTmpBuffer, 20, tmpBuffer.Length);
+                                                Array.Copy(mpeg4HeaderBuffer, newTmpBuffer, VOL_LENGTH);
+                                                Array.Copy(tmpBuffer, 0, newTmpBuffer, VOL_LENGTH, tmpBuffer.Length);
 
                                                 mp4Data.SetNetBuffer(newTmpBuffer, MPEG4FrameType.MPEG4_I);
                                                 tmpBuffer = null;
@@ -1368,7 +1368,7 @@ namespace IPSurveillance.Disk
                                     #region//judge if to close and create new segment file
                                     // Disk and segment sizes are checked at most every 5 seconds
                                     // of wall-clock time, and only on a GOP-ending frame.
-                                    if (tmptime + 5 * System.TimeSpan.TicksPerSecond <= System.DateTime.Now.Ticks)
+                                    if (lastSizeCheckTicks + 5 * System.TimeSpan.TicksPerSecond <= System.DateTime.Now.Ticks)
                                     {
                                         if (isGopEnd)
                                         {
@@ -1484,7 +1484,7 @@ namespace IPSurveillance.Disk
                                                 adoPosition = fAudio.Position;
                                                 recLastWrittenTime = DateTime.MinValue;
                                             }
-                                            tmptime = System.DateTime.Now.Ticks;
+                                            lastSizeCheckTicks = System.DateTime.Now.Ticks;
                                         }
                                     }
                                     #endregion
@@ -1537,9 +1537,9 @@ namespace IPSurveillance.Disk
                                             // run.
                                             tmpAdoIndexBuffer[0] = lastIdxInxBuf[24]; //copy last format
                                             Array.Copy(lastIdxInxBuf, 25, tmpAdoIndexBuffer, 1, 4); //copy last position
-                                            byte[] tmpBuf22 = new byte[4];
-                                            Array.Copy(lastIdxInxBuf, 29, tmpBuf22, 0, 4);
-                                            Array.Copy(ConvertFunction.ConvertNumToLEHex(audioBuffer.Length + ConvertFunction.ToFourCC(tmpBuf22), 4), 0, tmpAdoIndexBuffer, 5, 4); //length
+                                            byte[] lastAudioLengthBytes = new byte[4];
+                                            Array.Copy(lastIdxInxBuf, 29, lastAudioLengthBytes, 0, 4);
+                                            Array.Copy(ConvertFunction.ConvertNumToLEHex(audioBuffer.Length + ConvertFunction.ToFourCC(lastAudioLengthBytes), 4), 0, tmpAdoIndexBuffer, 5, 4); //length
                                         }
                                     }
 
@@ -1678,7 +1678,7 @@ namespace IPSurveillance.Disk
                         WriteListFileHeader(ref fList, dvs.GetDeviceInfo());
                         if (fList.Length >= 80)
                         {
-                            fList.Seek(-VOL_LENGTH, SeekOrigin.End);
+                            fList.Seek(-LIST_FILE_RECORD_LENGTH, SeekOrigin.End);
                             activeSegment = (UInt16)(fList.ReadByte() + (fList.ReadByte() << 8));
                             activeSession = (UInt16)(fList.ReadByte() + (fList.ReadByte() << 8) + 1);
                             fmode = FileMode.OpenOrCreate;
@@ -1747,9 +1747,9 @@ namespace IPSurveillance.Disk
 
                 if (!stopEvent.WaitOne(0, false))
                 {
-                    if (fIndex.Length >= 33)
+                    if (fIndex.Length >= IDX_FILE_RECORD_LENGTH)
                     {
-                        fIndex.Seek(-33, SeekOrigin.End);
+                        fIndex.Seek(-IDX_FILE_RECORD_LENGTH, SeekOrigin.End);
                         recordID = (UInt32)(fIndex.ReadByte() + (fIndex.ReadByte() << 8) + (fIndex.ReadByte() << 16) + (fIndex.ReadByte() << 24) + 1);
                     }
 
@@ -1761,7 +1761,7 @@ namespace IPSurveillance.Disk
                 #endregion
 
                 #region //after op begin mouding, that playing
-                long tmptime = DateTime.Now.Ticks;
+                long lastSizeCheckTicks = DateTime.Now.Ticks;
                 byte sessionFormat = 0;
                 byte[] mpeg4HeaderBuffer = null;
                 // True once a live alarm frame has been written. It is reset by the next non-alarm
@@ -1829,7 +1829,7 @@ namespace IPSurveillance.Disk
                                     activeSession += 1; //change exec sequence in surveillance
                                     isFirstEntryPoint = true;
                                 }
-                                mpeg4HeaderBuffer = new byte[20];
+                                mpeg4HeaderBuffer = new byte[VOL_LENGTH];
                                 Array.Copy(mp4Data.GetNetBuffer(), mpeg4HeaderBuffer, mpeg4HeaderBuffer.Length);
                             }
                         }
@@ -1907,7 +1907,7 @@ namespace IPSurveillance.Disk
                             if (isFirstEntryPoint)
                             {
                                 //both jpeg and mpeg4 must be handled beginning from here
-                                while (recBufferQueue.Count > 0) //new alarm issue
+                                while (recBufferQueue.Count > 0)
                                 {
                                     DeviceData qdvsData = (DeviceData)recBufferQueue.Dequeue();
                                     StreamContentType qstreamContentType = qdvsData.GetDataType();
@@ -1938,10 +1938,10 @@ namespace IPSurveillance.Disk
                                                 else if (mp4Data.GetFrameType() == MPEG4FrameType.MPEG4_I_NoHeader)
                                                 {
                                                     byte[] tmpBuffer = qdvsData.GetNetData().GetNetBuffer();
-                                                    byte[] newTmpBuffer = new byte[20 + tmpBuffer.Length];
+                                                    byte[] newTmpBuffer = new byte[VOL_LENGTH + tmpBuffer.Length];
                                                     //copy MPEG4 Header From 'mpeg4HeaderBuffer' to newTmpBuffer
-                                                    Array.Copy(mpeg4HeaderBuffer, newTmpBuffer, 20);
-                                                    Array.Copy(tmpBuffer, 0, newTmpBuffer, 20, tmpBuffer.Length);
+                                                    Array.Copy(mpeg4HeaderBuffer, newTmpBuffer, VOL_LENGTH);
+                                                    Array.Copy(tmpBuffer, 0, newTmpBuffer, VOL_LENGTH, tmpBuffer.Length);
 
                                                     mp4Data.SetNetBuffer(newTmpBuffer, MPEG4FrameType.MPEG4_I);
                                                     
@@ -2059,9 +2059,9 @@ namespace IPSurveillance.Disk
                                             {
                                                 tmpAdoIndexBuffer[0] = lastIdxInxBuf[24]; //copy last format
                                                 Array.Copy(lastIdxInxBuf, 25, tmpAdoIndexBuffer, 1, 4); //copy last position
-                                                byte[] tmpBuf22 = new byte[4];
-                                                Array.Copy(lastIdxInxBuf, 29, tmpBuf22, 0, 4);
-                                                Array.Copy(ConvertFunction.ConvertNumToLEHex(audioBuffer.Length + ConvertFunction.ToFourCC(tmpBuf22), 4), 0, tmpAdoIndexBuffer, 5, 4); //length
+                                                byte[] lastAudioLengthBytes = new byte[4];
+                                                Array.Copy(lastIdxInxBuf, 29, lastAudioLengthBytes, 0, 4);
+                                                Array.Copy(ConvertFunction.ConvertNumToLEHex(audioBuffer.Length + ConvertFunction.ToFourCC(lastAudioLengthBytes), 4), 0, tmpAdoIndexBuffer, 5, 4); //length
                                             }
                                         }
 
@@ -2103,10 +2103,10 @@ namespace IPSurveillance.Disk
                                         else if (mp4Data.GetFrameType() == MPEG4FrameType.MPEG4_I_NoHeader)
                                         {
                                             byte[] tmpBuffer = dvsData.GetNetData().GetNetBuffer();
-                                            byte[] newTmpBuffer = new byte[20 + tmpBuffer.Length];
+                                            byte[] newTmpBuffer = new byte[VOL_LENGTH + tmpBuffer.Length];
                                             //copy MPEG4 Header From 'mpeg4HeaderBuffer' to newTmpBuffer
-                                            Array.Copy(mpeg4HeaderBuffer, newTmpBuffer, 20);
-                                            Array.Copy(tmpBuffer, 0, newTmpBuffer, 20, tmpBuffer.Length);
+                                            Array.Copy(mpeg4HeaderBuffer, newTmpBuffer, VOL_LENGTH);
+                                            Array.Copy(tmpBuffer, 0, newTmpBuffer, VOL_LENGTH, tmpBuffer.Length);
 
                                             mp4Data.SetNetBuffer(newTmpBuffer, MPEG4FrameType.MPEG4_I);
 
@@ -2187,7 +2187,7 @@ namespace IPSurveillance.Disk
                                 recordID += 1;
 
                                 #region//judge if to close and create new segment file
-                                if (tmptime + 5 * System.TimeSpan.TicksPerSecond <= System.DateTime.Now.Ticks)
+                                if (lastSizeCheckTicks + 5 * System.TimeSpan.TicksPerSecond <= System.DateTime.Now.Ticks)
                                 {
                                     if (isGopEnd)
                                     {
@@ -2289,7 +2289,7 @@ namespace IPSurveillance.Disk
                                             adoPosition = fAudio.Position;
                                             recLastWrittenTime = DateTime.MinValue;
                                         }
-                                        tmptime = System.DateTime.Now.Ticks;
+                                        lastSizeCheckTicks = System.DateTime.Now.Ticks;
                                     }
                                 }
                                 #endregion
@@ -2328,9 +2328,9 @@ namespace IPSurveillance.Disk
                                     {
                                         tmpAdoIndexBuffer[0] = lastIdxInxBuf[24]; //copy last format
                                         Array.Copy(lastIdxInxBuf, 25, tmpAdoIndexBuffer, 1, 4); //copy last position
-                                        byte[] tmpBuf22 = new byte[4];
-                                        Array.Copy(lastIdxInxBuf, 29, tmpBuf22, 0, 4);
-                                        Array.Copy(ConvertFunction.ConvertNumToLEHex(audioBuffer.Length + ConvertFunction.ToFourCC(tmpBuf22), 4), 0, tmpAdoIndexBuffer, 5, 4); //length
+                                        byte[] lastAudioLengthBytes = new byte[4];
+                                        Array.Copy(lastIdxInxBuf, 29, lastAudioLengthBytes, 0, 4);
+                                        Array.Copy(ConvertFunction.ConvertNumToLEHex(audioBuffer.Length + ConvertFunction.ToFourCC(lastAudioLengthBytes), 4), 0, tmpAdoIndexBuffer, 5, 4); //length
                                     }
                                 }
 
@@ -2416,7 +2416,7 @@ namespace IPSurveillance.Disk
             {
                 bool isRemoved = false;
                 // A header-only file has no records to remove.
-                if (listFileStream.Length <= 60)
+                if (listFileStream.Length <= LIST_FILE_HEADER_LENGTH)
                     return isRemoved;
 
                 byte[] listData;
@@ -2506,13 +2506,13 @@ namespace IPSurveillance.Disk
                 UTF8Encoding utf8 = new UTF8Encoding();
                 listFileStream.Seek(0, SeekOrigin.Begin);
                 byte[] listHeaderData = new byte[LIST_FILE_HEADER_LENGTH];
-                byte[] tmp1 = utf8.GetBytes(di.IpAddress);
-                int ilen1 = tmp1.Length > 30 ? 30 : tmp1.Length;
-                Array.Copy(tmp1, 0, listHeaderData, 0, ilen1);
+                byte[] addressBytes = utf8.GetBytes(di.IpAddress);
+                int addressLength = addressBytes.Length > 30 ? 30 : addressBytes.Length;
+                Array.Copy(addressBytes, 0, listHeaderData, 0, addressLength);
                 Array.Copy(ConvertFunction.ConvertNumToLEHex(di.Port, 2), 0, listHeaderData, 30, 2);
-                byte[] tmp2 = utf8.GetBytes(di.DeviceTitle);
-                int ilen2 = tmp2.Length > 20 ? 20 : tmp2.Length;
-                Array.Copy(tmp2, 0, listHeaderData, 32, ilen2);
+                byte[] titleBytes = utf8.GetBytes(di.DeviceTitle);
+                int titleLength = titleBytes.Length > 20 ? 20 : titleBytes.Length;
+                Array.Copy(titleBytes, 0, listHeaderData, 32, titleLength);
                 listHeaderData[listHeaderData.Length - 1] = 1;
 
                 FsStateObject fsso = new FsStateObject();
@@ -2559,7 +2559,7 @@ namespace IPSurveillance.Disk
             /// with audio data.
             /// </summary>
             private byte[] TransferIndexRecBuffer(UInt32 newRecordID, UInt16 newSession, byte mp4FrameType,
-                DateTime dtImage, long recPosition, int contLength, bool isMationAlarm, bool isSensorAlarm, bool audioEnable)
+                DateTime dtImage, long recPosition, int contLength, bool isMotionAlarm, bool isSensorAlarm, bool audioEnable)
             {
                 byte[] idxRecData = new byte[IDX_FILE_RECORD_LENGTH];
 
@@ -2581,7 +2581,7 @@ namespace IPSurveillance.Disk
                 //write index file to 18-22 byte for contLength
                 Array.Copy(ConvertFunction.ConvertNumToLEHex(contLength, 4), 0, idxRecData, 18, 4);
                 //write index file to 22-23 byte for content content flag
-                idxRecData[22] = ConvertFunction.ConvertBitsToByte(false, false, isMationAlarm, isSensorAlarm);
+                idxRecData[22] = ConvertFunction.ConvertBitsToByte(false, false, isMotionAlarm, isSensorAlarm);
                 //write index file to 23-24 byte for others other flag
                 idxRecData[23] = ConvertFunction.ConvertBitsToByte(false, false, false, audioEnable);
                 //write index file to 24-33 byte for media index reserved

@@ -67,9 +67,9 @@ namespace IPSurveillance.Disk
 		/// </summary>
 		private void ReadFileCallback(IAsyncResult asyncResult)
 		{
-			FsStateObject castAsyncStateToIAsyncResult = (FsStateObject)asyncResult.AsyncState;
-			readLength=castAsyncStateToIAsyncResult.fs.EndRead(asyncResult);
-			castAsyncStateToIAsyncResult.ev.Set();
+			FsStateObject fsso = (FsStateObject)asyncResult.AsyncState;
+			readLength=fsso.fs.EndRead(asyncResult);
+			fsso.ev.Set();
 		}
 		/// <summary>
 		/// Throws FileNotFoundException when the segment's recording is missing, before any file is
@@ -93,12 +93,12 @@ namespace IPSurveillance.Disk
 			autoREvent = new AutoResetEvent(false);
 			staFs.ev = autoREvent;
 
-			string fileName = Path.Combine(mRecordSubPath,channelID.ToString()+"-"+segmentID.ToString()+".inx");
+			string indexFilename = Path.Combine(mRecordSubPath,channelID.ToString()+"-"+segmentID.ToString()+".inx");
 			string recFilename = Path.Combine(mRecordSubPath,channelID.ToString()+"-"+segmentID.ToString()+".rec");
 			string audioFilename = Path.Combine(mRecordSubPath,channelID.ToString()+"-"+segmentID.ToString()+".awv");
 
 			// FileShare.ReadWrite lets playback open files that the recorder may still be writing.
-			fIndex = new FileStream(fileName,FileMode.Open,FileAccess.Read,FileShare.ReadWrite);
+			fIndex = new FileStream(indexFilename,FileMode.Open,FileAccess.Read,FileShare.ReadWrite);
 			fRec = new FileStream(recFilename,FileMode.Open,FileAccess.Read,FileShare.ReadWrite);
 			fAudio = new FileStream(audioFilename,FileMode.Open,FileAccess.Read,FileShare.ReadWrite);
 
@@ -189,7 +189,7 @@ namespace IPSurveillance.Disk
 				m_RecoverStartRecID = m_ForwardGOPStartRecID;
 				// The next GOP begins one past the last frame; a GOP whose last record is 120
 				// makes the next one start at 121.
-				m_ForwardGOPStartRecID = (uint)( m_ForwardGOP[m_ForwardGOP.Count-1].RecordID + 1 );
+				m_ForwardGOPStartRecID = m_ForwardGOP[m_ForwardGOP.Count-1].RecordID + 1;
 				m_ForwardGOP = null;
 				AsyncPrepareGOP(HowToPrepareGOP.ForwardGOP);
 			}
@@ -454,7 +454,7 @@ namespace IPSurveillance.Disk
 							autoREvent.WaitOne();
 						}
 						FrameRec recFrameRec = new FrameRec(indexfileRecordId,
-							(Mpeg4FrameType)frameType,
+							frameType,
 							inxRecIsSetSensorAlarm,
 							inxRecIsSetMotionAlarm,
 							inxRecIsAudioEnable,
@@ -480,8 +480,8 @@ namespace IPSurveillance.Disk
 		/// </summary>
 		private void PrepareGOPCallBack(IAsyncResult ar)
 		{
-			AsyncResult ar2 = (AsyncResult)ar;
-			PrepareGOPDelegate deleg = (PrepareGOPDelegate)ar2.AsyncDelegate;
+			AsyncResult asyncResult = (AsyncResult)ar;
+			PrepareGOPDelegate deleg = (PrepareGOPDelegate)asyncResult.AsyncDelegate;
 			bool isSucessful = deleg.EndInvoke(ar);
 			if ( !isSucessful )
 			{

@@ -291,10 +291,10 @@ namespace IPSurveillance.Disk
                             UInt16 imageWidth = fieldParser.GetImageWidth();
                             UInt16 imageHeight = fieldParser.GetImageHeight();
 
-                            string recFilePath = Path.Combine(chDir, sHead + "-" + uiSegmentID.ToString() + ".inx");
+                            string indexFilePath = Path.Combine(chDir, sHead + "-" + uiSegmentID.ToString() + ".inx");
                             // An entry whose .inx file does not exist is skipped. It adds neither
                             // a segment nor a session.
-                            if (File.Exists(recFilePath))
+                            if (File.Exists(indexFilePath))
                             {
                                 // A new segment is created only when the segment ID differs from
                                 // the previous entry's. Entries for one segment are expected to be
@@ -305,7 +305,7 @@ namespace IPSurveillance.Disk
                                     // 读取片段文件大小
                                     long recFileSize = RecDiskInfo.GetSegmentTotalSize(chDir, uiChannel, uiSegmentID);
 
-                                    FileInfo fi = new FileInfo(recFilePath);
+                                    FileInfo fi = new FileInfo(indexFilePath);
 
                                     // The record count is the .inx length divided by 33 bytes per
                                     // record. For example, a 3300-byte file gives 100 records. The

@@ -9,7 +9,7 @@ namespace IPSurveillance.Disk
     {
         public static bool IsLogicalDevice(string chkPath)
         {
-            bool flag = false;
+            bool bFound = false;
             string[] logicalDrives = Directory.GetLogicalDrives();
             for (int i = 0; i < logicalDrives.Length; i++)
             {
@@ -17,42 +17,42 @@ namespace IPSurveillance.Disk
                 // path has an empty root and never matches.
                 if (Path.GetPathRoot(chkPath).ToUpper() == logicalDrives[i])
                 {
-                    flag = true;
+                    bFound = true;
                     break;
                 }
             }
-            return flag;
+            return bFound;
         }
 
         public static long GetDirectoryFilesSize(string folderPath)
         {
-            long num = 0L;
-            DirectoryInfo info = new DirectoryInfo(folderPath);
-            if (info.Exists)
+            long totalSize = 0L;
+            DirectoryInfo dirInfo = new DirectoryInfo(folderPath);
+            if (dirInfo.Exists)
             {
-                FileInfo[] files = info.GetFiles();
-                foreach (FileInfo info2 in files)
+                FileInfo[] files = dirInfo.GetFiles();
+                foreach (FileInfo file in files)
                 {
                     // A file removed after the listing can make Length throw; such files are
                     // skipped so the total still returns.
                     try
                     {
-                        num += info2.Length;
+                        totalSize += file.Length;
                     }
                     catch (Exception)
                     {
                     }
                 }
             }
-            return num;
+            return totalSize;
         }
 
         public static long GetRecTotalSize(string strRecRootFolder)
         {
-            long num = 0L;
+            long totalSize = 0L;
             if (!Directory.Exists(strRecRootFolder))
             {
-                return num;
+                return totalSize;
             }
             DeviceManager instance = DeviceManager.GetInstance();
             dsSetting dataSet = instance.GetDataSet();
@@ -65,14 +65,14 @@ namespace IPSurveillance.Disk
                     string path = Path.Combine(strRecRootFolder, "Rec" + dataSet.WORK_DEVICE.Rows[i]["CHANNEL_ID"].ToString());
                     if (Directory.Exists(path))
                     {
-                        num += GetDirectoryFilesSize(path);
+                        totalSize += GetDirectoryFilesSize(path);
                     }
                 }
                 catch (Exception)
                 {
                 }
             }
-            return num;
+            return totalSize;
         }
 
         /// <summary>
@@ -80,23 +80,23 @@ namespace IPSurveillance.Disk
         /// </summary>
         public static long GetSegmentTotalSize(string segmentFolderPath, int channelID, ushort segmentID)
         {
-            string path = Path.Combine(segmentFolderPath, channelID.ToString() + "-" + segmentID.ToString() + ".inx");
-            string str2 = Path.Combine(segmentFolderPath, channelID.ToString() + "-" + segmentID.ToString() + ".rec");
-            string str3 = Path.Combine(segmentFolderPath, channelID.ToString() + "-" + segmentID.ToString() + ".awv");
-            long num = 0L;
-            if (File.Exists(path))
+            string inxPath = Path.Combine(segmentFolderPath, channelID.ToString() + "-" + segmentID.ToString() + ".inx");
+            string recPath = Path.Combine(segmentFolderPath, channelID.ToString() + "-" + segmentID.ToString() + ".rec");
+            string awvPath = Path.Combine(segmentFolderPath, channelID.ToString() + "-" + segmentID.ToString() + ".awv");
+            long totalSize = 0L;
+            if (File.Exists(inxPath))
             {
-                num += new FileInfo(path).Length;
+                totalSize += new FileInfo(inxPath).Length;
             }
-            if (File.Exists(str2))
+            if (File.Exists(recPath))
             {
-                num += new FileInfo(str2).Length;
+                totalSize += new FileInfo(recPath).Length;
             }
-            if (File.Exists(str3))
+            if (File.Exists(awvPath))
             {
-                num += new FileInfo(str3).Length;
+                totalSize += new FileInfo(awvPath).Length;
             }
-            return num;
+            return totalSize;
         }
 
         /// <summary>
@@ -104,35 +104,35 @@ namespace IPSurveillance.Disk
         /// </summary>
         public static bool CheckRecExist(string recSubPath, int chkChannelID, ushort chkSegmentID)
         {
-            bool flag = true;
+            bool bAllExist = true;
             if (Directory.Exists(recSubPath))
             {
-                string path = Path.Combine(recSubPath, chkChannelID.ToString() + ".exl");
-                string str2 = Path.Combine(recSubPath, chkChannelID.ToString() + "-" + chkSegmentID.ToString() + ".inx");
-                string str3 = Path.Combine(recSubPath, chkChannelID.ToString() + "-" + chkSegmentID.ToString() + ".rec");
-                string str4 = Path.Combine(recSubPath, chkChannelID.ToString() + "-" + chkSegmentID.ToString() + ".awv");
-                if (flag && !File.Exists(path))
+                string exlPath = Path.Combine(recSubPath, chkChannelID.ToString() + ".exl");
+                string inxPath = Path.Combine(recSubPath, chkChannelID.ToString() + "-" + chkSegmentID.ToString() + ".inx");
+                string recPath = Path.Combine(recSubPath, chkChannelID.ToString() + "-" + chkSegmentID.ToString() + ".rec");
+                string awvPath = Path.Combine(recSubPath, chkChannelID.ToString() + "-" + chkSegmentID.ToString() + ".awv");
+                if (bAllExist && !File.Exists(exlPath))
                 {
-                    flag = false;
+                    bAllExist = false;
                 }
-                if (flag && !File.Exists(str2))
+                if (bAllExist && !File.Exists(inxPath))
                 {
-                    flag = false;
+                    bAllExist = false;
                 }
-                if (flag && !File.Exists(str3))
+                if (bAllExist && !File.Exists(recPath))
                 {
-                    flag = false;
+                    bAllExist = false;
                 }
-                if (flag && !File.Exists(str4))
+                if (bAllExist && !File.Exists(awvPath))
                 {
-                    flag = false;
+                    bAllExist = false;
                 }
             }
             else
             {
-                flag = false;
+                bAllExist = false;
             }
-            return flag;
+            return bAllExist;
         }
     }
 }

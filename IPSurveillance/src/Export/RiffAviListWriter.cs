@@ -74,8 +74,8 @@ namespace IPSurveillance.Export
         private FileStream streamAviInx; //緩衝檔
 
         private int videoTotalFrame;
-        private int totalFramePos1;
-        private int totalFramePos2;
+        private int avihTotalFramePos;
+        private int videoStrhLengthPos;
 
         #endregion
 
@@ -182,7 +182,7 @@ namespace IPSurveillance.Export
             this.hdrl.avih.aviHeader = aviHeader;
 
             // Byte offset of the main header's total-frame field, rewritten in EndWrite.
-            this.totalFramePos1 = 48;
+            this.avihTotalFramePos = 48;
 
             if (this.useVideoStream)
             {
@@ -197,7 +197,7 @@ namespace IPSurveillance.Export
                 this.hdrl.strlVideo.strh.aviStreamHeader = videoStreamHeader;
                 // Byte offset of the video stream header's length field, also rewritten in
                 // EndWrite.
-                this.totalFramePos2 = 140;
+                this.videoStrhLengthPos = 140;
 
                 ((strfVideoChunkWriter)this.hdrl.strlVideo.strf).bmpFormat = this.videoFormat;
 
@@ -338,10 +338,10 @@ namespace IPSurveillance.Export
 
             if (this.useVideoStream)
             {
-                this.streamAviMain.Seek(this.totalFramePos1, SeekOrigin.Begin);
+                this.streamAviMain.Seek(this.avihTotalFramePos, SeekOrigin.Begin);
                 this.streamAviMain.Write(AVIWritersTool.FourCCToByteArray(this.videoTotalFrame), 0, WORDSIZE * 2);
 
-                this.streamAviMain.Seek(this.totalFramePos2, SeekOrigin.Begin);
+                this.streamAviMain.Seek(this.videoStrhLengthPos, SeekOrigin.Begin);
                 this.streamAviMain.Write(AVIWritersTool.FourCCToByteArray(this.videoTotalFrame), 0, WORDSIZE * 2);
             }
 

@@ -337,10 +337,10 @@ namespace IPSurveillance.Forms
                     FileStream fs = null;
                     try
                     {
-                        string recPath = Path.Combine(recSubPath, searchChannelID.ToString() + "-" + segID.ToString() + ".inx");
+                        string indexFilePath = Path.Combine(recSubPath, searchChannelID.ToString() + "-" + segID.ToString() + ".inx");
                         // FileShare.ReadWrite lets another handle keep writing this index while it is
                         // being scanned.
-                        fs = new FileStream(recPath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
+                        fs = new FileStream(indexFilePath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
                         fs.Seek(0, SeekOrigin.Begin);
                         int lastAlarmType = 0;
                         DataRow dr = null;
