@@ -11,14 +11,12 @@ namespace DorlaVo
         {
             // Byte 3 is shifted into the sign bit, so bytes 00 00 00 80 give int.MinValue rather
             // than a positive number.
-            int a = (int)((int)value[startIndex] | (int)value[startIndex + 1] << 8 | (int)value[startIndex + 2] << 16 | (int)value[startIndex + 3] << 24);
-            return a;
+            return (int)value[startIndex] | (int)value[startIndex + 1] << 8 | (int)value[startIndex + 2] << 16 | (int)value[startIndex + 3] << 24;
         }
         public static uint ToUInt32(byte[] value, int startIndex)
         {
             // The same bytes read unsigned, so 00 00 00 80 give 2147483648.
-            uint a = (uint)((uint)value[startIndex] | (uint)value[startIndex + 1] << 8 | (uint)value[startIndex + 2] << 16 | (uint)value[startIndex + 3] << 24);
-            return a;
+            return (uint)value[startIndex] | (uint)value[startIndex + 1] << 8 | (uint)value[startIndex + 2] << 16 | (uint)value[startIndex + 3] << 24;
         }
         /// <summary>
         /// Writes the low byte first, so 0x12345678 becomes 78 56 34 12. Casting to byte keeps only

@@ -33,7 +33,7 @@ namespace DorlaVo
         /// This bit is ORed into a colour space value to ask for the rows in reverse order, bottom
         /// row first.
         /// </summary>
-        public const int XVID_CSP_VFLIP = ((int)1 << 31); /* vertical flip mask */
+        public const int XVID_CSP_VFLIP = (1 << 31); /* vertical flip mask */
         public const int XVID_CSP_NULL = 1 << 14; /* decoder only : nop */
         /// <summary>
         /// xvidcore 1.x has no such flag: it always writes into the caller's planes, top row first.

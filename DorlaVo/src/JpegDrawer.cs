@@ -1085,8 +1085,8 @@ namespace DorlaVo
 				Image img  = pbx.Image;
 				if (( img == null ) || ( img.Width != pbx.Width || img.Height != pbx.Height ))
 				{
-					Graphics gica = pbx.CreateGraphics();
-					Image imgOwn = new Bitmap(pbx.Width, pbx.Height, gica);
+					Graphics pbxGraphics = pbx.CreateGraphics();
+					Image imgOwn = new Bitmap(pbx.Width, pbx.Height, pbxGraphics);
 					pbx.Image = imgOwn;
 				}
 

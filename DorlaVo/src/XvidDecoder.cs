@@ -186,8 +186,8 @@ namespace DorlaVo
 		{
 			int intSize = istream.Length;		// 缓冲区大小
 			// 图像显示大小
-			int intD3 = 0;		// 左偏移像素
-			int intD4 = 0;		// 上偏移像素
+			int intLeftOffset = 0;		// 左偏移像素
+			int intTopOffset = 0;		// 上偏移像素
 			GCHandle handle;
 			IntPtr poBuffer = IntPtr.Zero;
 			int ret;
@@ -249,8 +249,8 @@ namespace DorlaVo
 				// default full size
 				miDrawWidth = ctrl.Width;
 				miDrawHeight = ctrl.Height;
-				intD3 = 0;
-				intD4 = 0;
+				intLeftOffset = 0;
+				intTopOffset = 0;
 				if(sizeMode != SizeMode.FullSize)
 				{
 					// 先计算显示大小
@@ -281,8 +281,8 @@ namespace DorlaVo
 							miDrawHeight = ctrl.Height;
 						miDrawWidth = (int)(miDrawHeight * picRatio);
 					}
-					intD3 = (ctrl.Width - miDrawWidth) / 2;
-					intD4 = (ctrl.Height - miDrawHeight) / 2;
+					intLeftOffset = (ctrl.Width - miDrawWidth) / 2;
+					intTopOffset = (ctrl.Height - miDrawHeight) / 2;
 					if(miOldDrawWidth != miDrawWidth || miOldDrawHeight != miDrawHeight)
 					{
 						ctrl.Invalidate();
@@ -322,44 +322,44 @@ namespace DorlaVo
 
 				int status_Width = 32;
 				int status_Count = 0;
-				int status_DrawY = 0;
+				int status_DrawX = 0;
 				bool needShow = (System.DateTime.Now.Second % 2) == 0;
 
 				if (mbShowRecordState)
 				{
-					status_DrawY = miDrawWidth - (status_Width + 25 * status_Count);
+					status_DrawX = miDrawWidth - (status_Width + 25 * status_Count);
 					if(!needShow)
-						tempG.DrawImageUnscaled(imgRecord, status_DrawY, 0);
+						tempG.DrawImageUnscaled(imgRecord, status_DrawX, 0);
 					else
-						tempG.DrawImageUnscaled(imgEmpty, status_DrawY, 0);
+						tempG.DrawImageUnscaled(imgEmpty, status_DrawX, 0);
 					status_Count ++;
 				}
 				if (mbShowSensorAlarmState)
 				{
-					status_DrawY = miDrawWidth - (status_Width + 25 * status_Count);
+					status_DrawX = miDrawWidth - (status_Width + 25 * status_Count);
 					if(needShow)
-						tempG.DrawImageUnscaled(imgAlarm, status_DrawY, 0);
+						tempG.DrawImageUnscaled(imgAlarm, status_DrawX, 0);
 					else
-						tempG.DrawImageUnscaled(imgEmpty, status_DrawY, 0);
+						tempG.DrawImageUnscaled(imgEmpty, status_DrawX, 0);
 					status_Count ++;
 				}
 				if(mbShowMotionAlarmState)
 				{
-					status_DrawY = miDrawWidth - (status_Width + 25 * status_Count);
+					status_DrawX = miDrawWidth - (status_Width + 25 * status_Count);
 					if(needShow)
-						tempG.DrawImageUnscaled(imgMotion, status_DrawY, 0);
+						tempG.DrawImageUnscaled(imgMotion, status_DrawX, 0);
 					else
-						tempG.DrawImageUnscaled(imgEmpty, status_DrawY, 0);
+						tempG.DrawImageUnscaled(imgEmpty, status_DrawX, 0);
 					status_Count ++;
 				}
 				if (mbShowAudioState)
 				{
-					status_DrawY = miDrawWidth - (status_Width + 25 * status_Count);
-					tempG.DrawImageUnscaled(imgAudio, status_DrawY, 0);
+					status_DrawX = miDrawWidth - (status_Width + 25 * status_Count);
+					tempG.DrawImageUnscaled(imgAudio, status_DrawX, 0);
 					status_Count ++;
 				}
 
-				Win32Support.BitBlt(dc, intD3, intD4, miDrawWidth, miDrawHeight, tempDC, 0, 0, Win32Support.TernaryRasterOperations.SRCCOPY);
+				Win32Support.BitBlt(dc, intLeftOffset, intTopOffset, miDrawWidth, miDrawHeight, tempDC, 0, 0, Win32Support.TernaryRasterOperations.SRCCOPY);
 			}
 			catch (Exception )
 			{
@@ -405,8 +405,8 @@ namespace DorlaVo
 		{
 			int intSize = istream.Length;		// 缓冲区大小
 			// 图像显示大小
-			int intD3 = 0;		// 左偏移像素
-			int intD4 = 0;		// 上偏移像素
+			int intLeftOffset = 0;		// 左偏移像素
+			int intTopOffset = 0;		// 上偏移像素
 			GCHandle handle;
 			IntPtr poBuffer = IntPtr.Zero;
 
@@ -464,8 +464,8 @@ namespace DorlaVo
 				// default full size
 				miDrawWidth = ctrl.Width;
 				miDrawHeight = ctrl.Height;
-				intD3 = 0;
-				intD4 = 0;
+				intLeftOffset = 0;
+				intTopOffset = 0;
 				if(sizeMode != SizeMode.FullSize)
 				{
 					// 先计算显示大小
@@ -492,8 +492,8 @@ namespace DorlaVo
 							miDrawHeight = picScanHeight;					
 						miDrawWidth = (int)(miDrawHeight * picRatio);
 					}
-					intD3 = (ctrl.Width - miDrawWidth) / 2;
-					intD4 = (ctrl.Height - miDrawHeight) / 2;
+					intLeftOffset = (ctrl.Width - miDrawWidth) / 2;
+					intTopOffset = (ctrl.Height - miDrawHeight) / 2;
 					if(miOldDrawWidth != miDrawWidth || miOldDrawHeight != miDrawHeight)
 					{
 						ctrl.Invalidate();
@@ -523,46 +523,46 @@ namespace DorlaVo
 				Marshal.StructureToPtr(bitmapHeader, pdwBitinfo, true);
 
 				// Drawing operation through GDI DrawDib
-				Win32Support.DrawDibDraw(hdd, dc, intD3, intD4, miDrawWidth, miDrawHeight, pdwBitinfo, poBuffer, 
+				Win32Support.DrawDibDraw(hdd, dc, intLeftOffset, intTopOffset, miDrawWidth, miDrawHeight, pdwBitinfo, poBuffer, 
                     0, 0, m_bitmapWidth, m_bitmapHeight, 0);
 
 				int status_Width = 32;
 				int status_Count = 0;
-				int status_DrawY = 0;
+				int status_DrawX = 0;
 				bool needShow = (System.DateTime.Now.Second % 2) == 0;
 
 				// these operations had deep impact on performance
 				if (mbShowRecordState)
 				{
-					status_DrawY = miDrawWidth - (status_Width + 25 * status_Count);
+					status_DrawX = miDrawWidth - (status_Width + 25 * status_Count);
 					if(!needShow)
-						g.DrawImageUnscaled(imgRecord, intD3 + status_DrawY, intD4);
+						g.DrawImageUnscaled(imgRecord, intLeftOffset + status_DrawX, intTopOffset);
 					else
-						g.DrawImageUnscaled(imgEmpty, intD3 + status_DrawY, intD4);
+						g.DrawImageUnscaled(imgEmpty, intLeftOffset + status_DrawX, intTopOffset);
 					status_Count ++;
 				}
 				if (mbShowSensorAlarmState)
 				{
-					status_DrawY = miDrawWidth - (status_Width + 25 * status_Count);
+					status_DrawX = miDrawWidth - (status_Width + 25 * status_Count);
 					if(needShow)
-						g.DrawImageUnscaled(imgAlarm, intD3 + status_DrawY, intD4);
+						g.DrawImageUnscaled(imgAlarm, intLeftOffset + status_DrawX, intTopOffset);
 					else
-						g.DrawImageUnscaled(imgEmpty, intD3 + status_DrawY, intD4);
+						g.DrawImageUnscaled(imgEmpty, intLeftOffset + status_DrawX, intTopOffset);
 					status_Count ++;
 				}
 				if(mbShowMotionAlarmState)
 				{
-					status_DrawY = miDrawWidth - (status_Width + 25 * status_Count);
+					status_DrawX = miDrawWidth - (status_Width + 25 * status_Count);
 					if(needShow)
-						g.DrawImageUnscaled(imgMotion, intD3 + status_DrawY, intD4);
+						g.DrawImageUnscaled(imgMotion, intLeftOffset + status_DrawX, intTopOffset);
 					else
-						g.DrawImageUnscaled(imgEmpty, intD3 + status_DrawY, intD4);
+						g.DrawImageUnscaled(imgEmpty, intLeftOffset + status_DrawX, intTopOffset);
 					status_Count ++;
 				}
 				if (mbShowAudioState)
 				{
-					status_DrawY = miDrawWidth - (status_Width + 25 * status_Count);
-					g.DrawImageUnscaled(imgAudio, intD3 + status_DrawY, intD4);
+					status_DrawX = miDrawWidth - (status_Width + 25 * status_Count);
+					g.DrawImageUnscaled(imgAudio, intLeftOffset + status_DrawX, intTopOffset);
 					status_Count ++;
 				}
 			}
@@ -655,8 +655,8 @@ namespace DorlaVo
 				}
 
 				bitmap = new System.Drawing.Bitmap(miDrawWidth, miDrawHeight);
-				int intD3 = 0;		// 左偏移像素
-				int intD4 = 0;		// 上偏移像素
+				int intLeftOffset = 0;		// 左偏移像素
+				int intTopOffset = 0;		// 上偏移像素
 
 				Win32Support.BITMAPINFOHEADER bitmapHeader;
 				bitmapHeader.biSizeImage = (uint)(m_bitmapWidth * m_bitmapHeight / 8 * m_bitmapBitCounts);
@@ -682,7 +682,7 @@ namespace DorlaVo
 				Marshal.StructureToPtr(bitmapHeader, pdwBitinfo, true);
 
 				// Drawing operation through GDI DrawDib
-				Win32Support.DrawDibDraw(hdd, dc, intD3, intD4, miDrawWidth, miDrawHeight, pdwBitinfo, poBuffer, 
+				Win32Support.DrawDibDraw(hdd, dc, intLeftOffset, intTopOffset, miDrawWidth, miDrawHeight, pdwBitinfo, poBuffer, 
                     0, 0, m_bitmapWidth, m_bitmapHeight, 0);
 
 				if(dc != IntPtr.Zero)
@@ -695,7 +695,7 @@ namespace DorlaVo
 				{
 					int status_Width = 32;
 					int status_Count = 0;
-					int status_DrawY = 0;
+					int status_DrawX = 0;
 					bool needShow;
 					if(mark != StateMark.Mark)
 						needShow = (System.DateTime.Now.Second % 2) == 0;
@@ -706,35 +706,35 @@ namespace DorlaVo
 					// these operations had deep impact on performance
 					if (mbShowRecordState)
 					{
-						status_DrawY = miDrawWidth - (status_Width + 25 * status_Count);
+						status_DrawX = miDrawWidth - (status_Width + 25 * status_Count);
 						if(needShowA)
-							g.DrawImageUnscaled(imgRecord, intD3 + status_DrawY, intD4);
+							g.DrawImageUnscaled(imgRecord, intLeftOffset + status_DrawX, intTopOffset);
 						else
-							g.DrawImageUnscaled(imgEmpty, intD3 + status_DrawY, intD4);
+							g.DrawImageUnscaled(imgEmpty, intLeftOffset + status_DrawX, intTopOffset);
 						status_Count ++;
 					}
 					if (mbShowSensorAlarmState)
 					{
-						status_DrawY = miDrawWidth - (status_Width + 25 * status_Count);
+						status_DrawX = miDrawWidth - (status_Width + 25 * status_Count);
 						if(needShow)
-							g.DrawImageUnscaled(imgAlarm, intD3 + status_DrawY, intD4);
+							g.DrawImageUnscaled(imgAlarm, intLeftOffset + status_DrawX, intTopOffset);
 						else
-							g.DrawImageUnscaled(imgEmpty, intD3 + status_DrawY, intD4);
+							g.DrawImageUnscaled(imgEmpty, intLeftOffset + status_DrawX, intTopOffset);
 						status_Count ++;
 					}
 					if(mbShowMotionAlarmState)
 					{
-						status_DrawY = miDrawWidth - (status_Width + 25 * status_Count);
+						status_DrawX = miDrawWidth - (status_Width + 25 * status_Count);
 						if(needShow)
-							g.DrawImageUnscaled(imgMotion, intD3 + status_DrawY, intD4);
+							g.DrawImageUnscaled(imgMotion, intLeftOffset + status_DrawX, intTopOffset);
 						else
-							g.DrawImageUnscaled(imgEmpty, intD3 + status_DrawY, intD4);
+							g.DrawImageUnscaled(imgEmpty, intLeftOffset + status_DrawX, intTopOffset);
 						status_Count ++;
 					}
 					if (mbShowAudioState)
 					{
-						status_DrawY = miDrawWidth - (status_Width + 25 * status_Count);
-						g.DrawImageUnscaled(imgAudio, intD3 + status_DrawY, intD4);
+						status_DrawX = miDrawWidth - (status_Width + 25 * status_Count);
+						g.DrawImageUnscaled(imgAudio, intLeftOffset + status_DrawX, intTopOffset);
 						status_Count ++;
 					}
 				}
@@ -830,8 +830,8 @@ namespace DorlaVo
 			miDrawHeight = img.Height;
 			try
 			{
-				int intD3 = 0;		// 左偏移像素
-				int intD4 = 0;		// 上偏移像素
+				int intLeftOffset = 0;		// 左偏移像素
+				int intTopOffset = 0;		// 上偏移像素
 				if(byProportion)
 				{
 					// 先计算显示大小
@@ -858,8 +858,8 @@ namespace DorlaVo
 							miDrawHeight = picScanHeight;					
 						miDrawWidth = (int)(miDrawHeight * picRatio);
 					}
-					intD3 = (img.Width - miDrawWidth) / 2;
-					intD4 = (img.Height - miDrawHeight) / 2;
+					intLeftOffset = (img.Width - miDrawWidth) / 2;
+					intTopOffset = (img.Height - miDrawHeight) / 2;
 				}
 
 				Win32Support.BITMAPINFOHEADER bitmapHeader;
@@ -886,7 +886,7 @@ namespace DorlaVo
 				Marshal.StructureToPtr(bitmapHeader, pdwBitinfo, true);
 
 				// Drawing operation through GDI DrawDib
-				Win32Support.DrawDibDraw(hdd, dc, intD3, intD4, miDrawWidth, miDrawHeight, pdwBitinfo, poBuffer, 
+				Win32Support.DrawDibDraw(hdd, dc, intLeftOffset, intTopOffset, miDrawWidth, miDrawHeight, pdwBitinfo, poBuffer, 
                     0, 0, m_bitmapWidth, m_bitmapHeight, 0);
 
 				if(dc != IntPtr.Zero)
@@ -897,41 +897,41 @@ namespace DorlaVo
 
 				int status_Width = 32;
 				int status_Count = 0;
-				int status_DrawY = 0;
+				int status_DrawX = 0;
 				bool needShow = (System.DateTime.Now.Second % 2) == 0;
 
 				// these operations had deep impact on performance
 				if (mbShowRecordState)
 				{
-					status_DrawY = miDrawWidth - (status_Width + 25 * status_Count);
+					status_DrawX = miDrawWidth - (status_Width + 25 * status_Count);
 					if(needShow)
-						g.DrawImageUnscaled(imgRecord, intD3 + status_DrawY, intD4);
+						g.DrawImageUnscaled(imgRecord, intLeftOffset + status_DrawX, intTopOffset);
 					else
-						g.DrawImageUnscaled(imgEmpty, intD3 + status_DrawY, intD4);
+						g.DrawImageUnscaled(imgEmpty, intLeftOffset + status_DrawX, intTopOffset);
 					status_Count ++;
 				}
 				if (mbShowSensorAlarmState)
 				{
-					status_DrawY = miDrawWidth - (status_Width + 25 * status_Count);
+					status_DrawX = miDrawWidth - (status_Width + 25 * status_Count);
 					if(needShow)
-						g.DrawImageUnscaled(imgAlarm, intD3 + status_DrawY, intD4);
+						g.DrawImageUnscaled(imgAlarm, intLeftOffset + status_DrawX, intTopOffset);
 					else
-						g.DrawImageUnscaled(imgEmpty, intD3 + status_DrawY, intD4);
+						g.DrawImageUnscaled(imgEmpty, intLeftOffset + status_DrawX, intTopOffset);
 					status_Count ++;
 				}
 				if(mbShowMotionAlarmState)
 				{
-					status_DrawY = miDrawWidth - (status_Width + 25 * status_Count);
+					status_DrawX = miDrawWidth - (status_Width + 25 * status_Count);
 					if(needShow)
-						g.DrawImageUnscaled(imgMotion, intD3 + status_DrawY, intD4);
+						g.DrawImageUnscaled(imgMotion, intLeftOffset + status_DrawX, intTopOffset);
 					else
-						g.DrawImageUnscaled(imgEmpty, intD3 + status_DrawY, intD4);
+						g.DrawImageUnscaled(imgEmpty, intLeftOffset + status_DrawX, intTopOffset);
 					status_Count ++;
 				}
 				if (mbShowAudioState)
 				{
-					status_DrawY = miDrawWidth - (status_Width + 25 * status_Count);
-					g.DrawImageUnscaled(imgAudio, intD3 + status_DrawY, intD4);
+					status_DrawX = miDrawWidth - (status_Width + 25 * status_Count);
+					g.DrawImageUnscaled(imgAudio, intLeftOffset + status_DrawX, intTopOffset);
 					status_Count ++;
 				}
 			}
@@ -1017,8 +1017,8 @@ namespace DorlaVo
 			{
 				miDrawWidth = pbx.Width;
 				miDrawHeight = pbx.Height;
-				int intD3 = 0;		// 左偏移像素
-				int intD4 = 0;		// 上偏移像素
+				int intLeftOffset = 0;		// 左偏移像素
+				int intTopOffset = 0;		// 上偏移像素
 				if(byProportion)
 				{
 					// 先计算显示大小
@@ -1045,16 +1045,16 @@ namespace DorlaVo
 							miDrawHeight = picScanHeight;					
 						miDrawWidth = (int)(miDrawHeight * picRatio);
 					}
-					intD3 = (pbx.Width - miDrawWidth) / 2;
-					intD4 = (pbx.Height - miDrawHeight) / 2;
+					intLeftOffset = (pbx.Width - miDrawWidth) / 2;
+					intTopOffset = (pbx.Height - miDrawHeight) / 2;
 				}
 
 				Image tempImage = pbx.Image;
 				if(tempImage == null || tempImage.Width != pbx.Width || tempImage.Height != pbx.Height)
 				{
-					Graphics z1 = pbx.CreateGraphics();
-					Image tempImage2 = new Bitmap(pbx.Width, pbx.Height, z1);
-					pbx.Image = tempImage2;
+					Graphics pbxGraphics = pbx.CreateGraphics();
+					Image newImage = new Bitmap(pbx.Width, pbx.Height, pbxGraphics);
+					pbx.Image = newImage;
 				}
 
 				// Creating an instance of the Graphics class from the control
@@ -1080,49 +1080,49 @@ namespace DorlaVo
 				Marshal.StructureToPtr(bitmapHeader, pdwBitinfo, true);
 
 				// Drawing operation through GDI DrawDib
-				Win32Support.DrawDibDraw(hdd, dc, intD3, intD4, miDrawWidth, miDrawHeight, pdwBitinfo, poBuffer, 
+				Win32Support.DrawDibDraw(hdd, dc, intLeftOffset, intTopOffset, miDrawWidth, miDrawHeight, pdwBitinfo, poBuffer, 
                     0, 0, m_bitmapWidth, m_bitmapHeight, 0);
 
 				int status_Width = 32;
 				int status_Count = 0;
-				int status_DrawY = 0;
+				int status_DrawX = 0;
 				bool needShow = (System.DateTime.Now.Second % 2) == 0;
 
 				// these operations had deep impact on performance
 				if (mbShowRecordState)
 				{
-					status_DrawY = miDrawWidth - (status_Width + 25 * status_Count);
+					status_DrawX = miDrawWidth - (status_Width + 25 * status_Count);
 					if(needShow)
-						g.DrawImageUnscaled(imgRecord, intD3 + status_DrawY, intD4);
+						g.DrawImageUnscaled(imgRecord, intLeftOffset + status_DrawX, intTopOffset);
 					else
-						g.DrawImageUnscaled(imgEmpty, intD3 + status_DrawY, intD4);
+						g.DrawImageUnscaled(imgEmpty, intLeftOffset + status_DrawX, intTopOffset);
 					status_Count ++;
 				}
 				if (mbShowSensorAlarmState)
 				{
-					status_DrawY = miDrawWidth - (status_Width + 25 * status_Count);
+					status_DrawX = miDrawWidth - (status_Width + 25 * status_Count);
 					if(needShow)
-						g.DrawImageUnscaled(imgAlarm, intD3 + status_DrawY, intD4);
+						g.DrawImageUnscaled(imgAlarm, intLeftOffset + status_DrawX, intTopOffset);
 					else
-						g.DrawImageUnscaled(imgEmpty, intD3 + status_DrawY, intD4);
+						g.DrawImageUnscaled(imgEmpty, intLeftOffset + status_DrawX, intTopOffset);
 					status_Count ++;
 				}
 				if(mbShowMotionAlarmState)
 				{
-					status_DrawY = miDrawWidth - (status_Width + 25 * status_Count);
+					status_DrawX = miDrawWidth - (status_Width + 25 * status_Count);
 					if(needShow)
-						g.DrawImageUnscaled(imgMotion, intD3 + status_DrawY, intD4);
+						g.DrawImageUnscaled(imgMotion, intLeftOffset + status_DrawX, intTopOffset);
 					else
-						g.DrawImageUnscaled(imgEmpty, intD3 + status_DrawY, intD4);
+						g.DrawImageUnscaled(imgEmpty, intLeftOffset + status_DrawX, intTopOffset);
 					status_Count ++;
 				}
 				if (mbShowAudioState)
 				{
-					status_DrawY = miDrawWidth - (status_Width + 25 * status_Count);
+					status_DrawX = miDrawWidth - (status_Width + 25 * status_Count);
 					if(needShow)
-						g.DrawImageUnscaled(imgAudio, intD3 + status_DrawY, intD4);
+						g.DrawImageUnscaled(imgAudio, intLeftOffset + status_DrawX, intTopOffset);
 					else
-						g.DrawImageUnscaled(imgEmpty, intD3 + status_DrawY, intD4);
+						g.DrawImageUnscaled(imgEmpty, intLeftOffset + status_DrawX, intTopOffset);
 					status_Count ++;
 				}
 				// refresh

@@ -103,7 +103,7 @@ namespace RenroRen
         /// </summary>
         protected virtual void setImageLength(byte[] buffer)
         {
-            miImageLength =(uint) (buffer[8] + (uint)((uint)buffer[9] << 8) + (uint)((uint)buffer[10] << 16) + (uint)((uint)buffer[11] << 24));
+            miImageLength = buffer[8] + ((uint)buffer[9] << 8) + ((uint)buffer[10] << 16) + ((uint)buffer[11] << 24);
         }
 
         /// <summary>
@@ -128,7 +128,7 @@ namespace RenroRen
         /// </summary>
         protected virtual void setSerialNumber(byte[] buffer)
         {
-            mSerialNumber = (uint) (buffer[20] + (uint)((uint)buffer[21] << 8) + (uint)((uint)buffer[22] << 16) + (uint)((uint)buffer[23] << 24));
+            mSerialNumber = buffer[20] + ((uint)buffer[21] << 8) + ((uint)buffer[22] << 16) + ((uint)buffer[23] << 24);
         }
 
         /// <summary>

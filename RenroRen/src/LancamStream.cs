@@ -406,7 +406,7 @@ namespace RenroRen
 
         private void ReadResponse(IAsyncResult ar)
         {
-            ConnectFailureStatus bStatus = ConnectFailureStatus.ConnectFailure;
+            ConnectFailureStatus failureStatus = ConnectFailureStatus.ConnectFailure;
             RequestState oRequestState = (RequestState)ar.AsyncState;
             try
             {
@@ -466,11 +466,11 @@ namespace RenroRen
 							if (myWebResponse.StatusCode  == HttpStatusCode.ProxyAuthenticationRequired 
 								|| myWebResponse.StatusCode == HttpStatusCode.Forbidden)
 							{
-								bStatus = ConnectFailureStatus.ProxyAuthenticationRequired;
+								failureStatus = ConnectFailureStatus.ProxyAuthenticationRequired;
 							}	
 							else if (myWebResponse.StatusCode  == HttpStatusCode.Unauthorized)
 							{
-								bStatus = ConnectFailureStatus.Unauthorized;
+								failureStatus = ConnectFailureStatus.Unauthorized;
 							}
 							break;
 					}
@@ -494,7 +494,7 @@ namespace RenroRen
 
                 allDone.Set();//通知連線結束
 
-                OnConnectFailure(connectUri.Host, bStatus);
+                OnConnectFailure(connectUri.Host, failureStatus);
             }
 		}
 
