@@ -677,18 +677,17 @@ namespace ZalviTec
 			//計算出該時間的值
 			int value = ConvertTimeToValue(dayOfWeek, h24, m60);
 			//扣除每一天之間的間隔點數，再加回該天的間隔
-			int split = WEEKLY_SPLIT;
 			int pid = (int)dayOfWeek;
 			// The 6 gap pixels are left out of the scale, then the day index adds back the gaps
 			// before this day. With width 202, Mon 00:00 maps to 196 * 1441 / 10086 = 28, plus 1,
 			// giving 29.
-			return ((int)(((pnlSet.Width - split) * (value / 10086.0)))+ pid);
+			return ((int)(((pnlSet.Width - WEEKLY_SPLIT) * (value / (double)MAX_VALUE)))+ pid);
 		}
 		//將Int型值轉回Week,h24,m60
 		private void ConvertValueToTime(int intValue, out DayOfWeek dayOfWeek, out int h24, out int m60){
 			//讓超過最大值的值回到最大值(DayOfWeek.Saturday, 24時)
-			if(intValue > 10086){
-				intValue = 10086;
+			if(intValue > MAX_VALUE){
+				intValue = MAX_VALUE;
 			}
 			// Inverse of ConvertTimeToValue: 1591 gives Monday, 150 into the day, 02:30, and 1440
 			// into any day gives 24:00 of that day.
@@ -734,7 +733,7 @@ namespace ZalviTec
 				onePid = (intXPoint + 1) / splitPoints;
 			}
 			//計算x座標值所代表的數值，始數值非時間
-			double tempValue = 10087.0/(pnlSet.Width  - 6);	//get one part value			
+			double tempValue = (MAX_VALUE + 1.0)/(pnlSet.Width  - WEEKLY_SPLIT);	//get one part value			
 			// Subtracting onePid drops the gap pixels, so only 196 pixels carry time, each worth
 			// 10087 / 196, about 51.46 values. x = 29 gives 28 * 51.46 = 1441, Mon 00:00, the
 			// first value of that pixel.
@@ -755,7 +754,7 @@ namespace ZalviTec
 			int onePid = (intXPoint + 1) / splitPoints;
 
 			//計算x座標值所代表的數值，始數值非時間
-			double tempValue = 10087.0/(pnlSet.Width - 6);	//get one part value
+			double tempValue = (MAX_VALUE + 1.0)/(pnlSet.Width - WEEKLY_SPLIT);	//get one part value
 			// Gives the last value the pixel covers rather than its first. x = 28 gives 28 * 51.46
 			// - 1 = 1440, Sun 24:00, and x = 201 gives 10086, Sat 24:00.
 			return (int)Math.Round(((intXPoint - onePid) * tempValue + ( tempValue - 1)) );

@@ -778,13 +778,13 @@ namespace IPSurveillance.Devices
 				{
 					foreach(DeviceDataContainer ddc in dataCollection)
 					{
-						bool sPut = true;
+						bool bPut = true;
 						if( ddc.AcceptData == DeviceDataContainer.AcceptDataType.KeyFrameOnly)
 						{
 							// j7201/1025 获取关键帧模式
 							if( mtLastImage.Second == ddc.CompareFlag)
 							{
-								sPut = false;
+								bPut = false;
 							}
 							else
 							{
@@ -792,7 +792,7 @@ namespace IPSurveillance.Devices
 							}
 						}
 
-						if( sPut )
+						if( bPut )
 						{
 							DeviceData dd = new DeviceData(nd,StreamContentType.JPEG,
 								                           bSensorAlarmFlag, bMotionAlarmFlag);

@@ -101,12 +101,12 @@ namespace IPSurveillance.Devices
             {
                 devst.checkMCResult = true;
 
-                bool bAudioEnd;
+                bool bAudioEnable;
                 GetAudioEnableDelegate getAudioEnableDelegate = new GetAudioEnableDelegate(scCmd.GetAudioEnable);
 
-                AsyncCallback callbackDeviceType = new AsyncCallback(ResultsCheckAudioCB);
+                AsyncCallback callbackCheckAudio = new AsyncCallback(ResultsCheckAudioCB);
 
-                getAudioEnableDelegate.BeginInvoke(out bAudioEnd, callbackDeviceType, devst);
+                getAudioEnableDelegate.BeginInvoke(out bAudioEnable, callbackCheckAudio, devst);
             }
             else
             {
@@ -134,11 +134,11 @@ namespace IPSurveillance.Devices
                 devst.authorityResult = true;
 
                 CamImageSupportFormat camIsf;
-                GetSupportFormatDelegate getSupprotFormatDelegate = new GetSupportFormatDelegate(scCmd.GetImageFormat);
+                GetSupportFormatDelegate getSupportFormatDelegate = new GetSupportFormatDelegate(scCmd.GetImageFormat);
                 // The final step calls the caller's callback directly, so the caller's
                 // EndCheckDevice performs the EndInvoke for the image-format call.
                 AsyncCallback callbackImageFormat = new AsyncCallback(devst.originalCallback);
-                getSupprotFormatDelegate.BeginInvoke(out camIsf, callbackImageFormat, devst);
+                getSupportFormatDelegate.BeginInvoke(out camIsf, callbackImageFormat, devst);
             }
             else
             {
@@ -233,10 +233,10 @@ namespace IPSurveillance.Devices
 
             scCmd = scc;
 
-            bool bAudioEnd;
+            bool bAudioEnable;
             GetAudioEnableDelegate getAudioEnableDelegate = new GetAudioEnableDelegate(scCmd.GetAudioEnable);
 
-            return (getAudioEnableDelegate.BeginInvoke(out bAudioEnd, callback, asyncState));
+            return (getAudioEnableDelegate.BeginInvoke(out bAudioEnable, callback, asyncState));
         }
 
         /// <summary>

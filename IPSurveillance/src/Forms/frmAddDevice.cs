@@ -1429,19 +1429,19 @@ namespace IPSurveillance.Forms
 			{
 				case IPSurveillance.Utils.SendCamCmd.CmdResult.OK:
 					
-					IPSurveillance.Utils.SendCamCmd.CmdResult	result1, result2, result3, result4;
-					result1 = camCmd.GetDeviceType(out dtype);
-					result2 = camCmd.GetMAC(out strMAC);
+					IPSurveillance.Utils.SendCamCmd.CmdResult	deviceTypeResult, macResult, titleResult, imageFormatResult;
+					deviceTypeResult = camCmd.GetDeviceType(out dtype);
+					macResult = camCmd.GetMAC(out strMAC);
 
 					// Queries skipped for 4CH video servers count as OK, so they cannot fail the
 					// check below.
-					result3 = IPSurveillance.Utils.SendCamCmd.CmdResult.OK;
-					result4 = IPSurveillance.Utils.SendCamCmd.CmdResult.OK;
+					titleResult = IPSurveillance.Utils.SendCamCmd.CmdResult.OK;
+					imageFormatResult = IPSurveillance.Utils.SendCamCmd.CmdResult.OK;
 					if (wMode == WizardMode.Add)
 					{
 						if (!IPSurveillance.Utils.CheckFunction.Is4CHVideoChannel(dtype))
 						{
-							result3 = camCmd.GetTitle(out strTitle);  //不支援4CH VS隨機告知名稱
+							titleResult = camCmd.GetTitle(out strTitle);  //不支援4CH VS隨機告知名稱
 						}
 					}
 					else
@@ -1452,7 +1452,7 @@ namespace IPSurveillance.Forms
 					//IF 4CH VS, 則必須是使用Image流
 					if (!IPSurveillance.Utils.CheckFunction.Is4CHVideoChannel(dtype))
 					{
-						result4 = camCmd.GetImageFormat(out imgFormat);
+						imageFormatResult = camCmd.GetImageFormat(out imgFormat);
 					}
 					else
 					{
@@ -1461,10 +1461,10 @@ namespace IPSurveillance.Forms
 						imgFormat = CamImageSupportFormat.JPEG;
 					}
 
-					if (result1 == IPSurveillance.Utils.SendCamCmd.CmdResult.OK &&
-						result2 == IPSurveillance.Utils.SendCamCmd.CmdResult.OK &&
-						result3 == IPSurveillance.Utils.SendCamCmd.CmdResult.OK &&
-						result4 == IPSurveillance.Utils.SendCamCmd.CmdResult.OK)
+					if (deviceTypeResult == IPSurveillance.Utils.SendCamCmd.CmdResult.OK &&
+						macResult == IPSurveillance.Utils.SendCamCmd.CmdResult.OK &&
+						titleResult == IPSurveillance.Utils.SendCamCmd.CmdResult.OK &&
+						imageFormatResult == IPSurveillance.Utils.SendCamCmd.CmdResult.OK)
 					{												
 						if (dtype == DeviceType.UNKNOW || dtype == DeviceType.NO_SUPPORT)
 						{
@@ -1562,7 +1562,7 @@ namespace IPSurveillance.Forms
 			DisconnectDevice();
 
 			//Ready play the device stream
-			Uri strStreamCmd = null;
+			Uri streamUri = null;
 			// JPEG cameras get an MJPEG stream, and 4CH video servers get the stream of the chosen
 			// channel. MPEG4 uses the full stream on LAN and the I-frame stream for Internet mode.
 			// Any other format leaves the URI null.
@@ -1570,22 +1570,22 @@ namespace IPSurveillance.Forms
 			{
 				if (!IPSurveillance.Utils.CheckFunction.Is4CHVideoChannel(dtype))
 				{
-					strStreamCmd = IPSurveillance.Utils.CommonUri.GetMjpegStreamCmd(IpAddress, Port);
+					streamUri = IPSurveillance.Utils.CommonUri.GetMjpegStreamCmd(IpAddress, Port);
 				}
 				else
 				{
-					strStreamCmd = IPSurveillance.Utils.CommonUri.GetSpecifyChMjpegStreamCmd(IpAddress, Port, SpecifyChannel, false);
+					streamUri = IPSurveillance.Utils.CommonUri.GetSpecifyChMjpegStreamCmd(IpAddress, Port, SpecifyChannel, false);
 				}
 			}
 			else if (imgFormat == CamImageSupportFormat.MPEG4)
 			{
 				if (this.rdoLANMode.Checked)
 				{						
-					strStreamCmd = IPSurveillance.Utils.CommonUri.GetMpeg4StreamCmd(IpAddress, Port, false);
+					streamUri = IPSurveillance.Utils.CommonUri.GetMpeg4StreamCmd(IpAddress, Port, false);
 				}
 				else
 				{
-					strStreamCmd = IPSurveillance.Utils.CommonUri.GetMpeg4IFrameStreamCmd(IpAddress, Port, false);
+					streamUri = IPSurveillance.Utils.CommonUri.GetMpeg4IFrameStreamCmd(IpAddress, Port, false);
 				}
 			}
 			
@@ -1597,7 +1597,7 @@ namespace IPSurveillance.Forms
 
 			//Plays the media item.
 			//Connect to LAN or Internet
-			tellalixPreMonitor.Connect(strStreamCmd, this.admin_name, AdminPassword, IPSurveillance.Utils.StaticData.GetWebProxyObject(), iFormat, this.rdoLANMode.Checked);
+			tellalixPreMonitor.Connect(streamUri, this.admin_name, AdminPassword, IPSurveillance.Utils.StaticData.GetWebProxyObject(), iFormat, this.rdoLANMode.Checked);
 		}
 
 		private void DisconnectDevice()

@@ -255,7 +255,6 @@ namespace IPSurveillance.Forms
 				this.Invoke(d, new object[] {sender, e});
 			}
 			else {
-				str = "";
 				str = ISResource.ExportPrgMsg01;
 				lblDesc.Text = str;
 				str = ISResource.ExportPrgMsg02 + " " + e.ExportFileName;
@@ -281,7 +280,6 @@ namespace IPSurveillance.Forms
 			}
 			else {
 				progressBar1.Value = GetInt32ValueFromRecordID(e.OutputRecordID);
-				str = "";
 				str = ISResource.ExportPrgMsg05;
 				lblDesc.Text = str;
 
@@ -312,7 +310,6 @@ namespace IPSurveillance.Forms
 			}
 			else {
 				progressBar1.Value = GetInt32ValueFromRecordID(e.OutputRecordID);
-				str = "";
 				str = ISResource.ExportPrgMsg08 + e.Message;
 				lblDesc.Text = str;
 

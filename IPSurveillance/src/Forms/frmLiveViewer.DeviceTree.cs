@@ -361,9 +361,8 @@ namespace IPSurveillance.Forms
 					DevicesProxy.LocalDevice dev = DevicesProxy.LiveDevices[ChannelID];
 					DeviceInfo devInfo = dev.GetDeviceInfo();
 					string devTitle = "";
-                    int czDispMode = chDispMode;
 					// Only modes 1 to 6 set a title; any other value leaves the node text empty.
-					switch(czDispMode) 
+					switch(chDispMode) 
 					{
 						case 1: // 名稱
 							devTitle = devInfo.DeviceTitle;
@@ -406,7 +405,7 @@ namespace IPSurveillance.Forms
 		{
 			// Only the split monitor dm1 and the sequence monitor sv1 have a stored layout; any
 			// other active monitor is left untouched.
-			if( ((object)this.actMonitor).Equals(this.dm1) == false && ((object)this.actMonitor).Equals(this.sv1) == false)
+			if( this.actMonitor.Equals(this.dm1) == false && this.actMonitor.Equals(this.sv1) == false)
 			{
 				return;
 			}
@@ -514,7 +513,7 @@ namespace IPSurveillance.Forms
 		private void UpdNowDivisionSetToDataSet()
 		{
             // Only the dm1 split layout is written back; sequence layouts are not changed here.
-            if (!((object)actMonitor).Equals(this.dm1))
+            if (!actMonitor.Equals(this.dm1))
             {
                 return;
             }

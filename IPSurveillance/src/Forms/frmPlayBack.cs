@@ -1967,7 +1967,7 @@ namespace IPSurveillance.Forms
 		/// </summary>
 		private uint GetRecordIDFromInt32Value(int Int32Value)
 		{
-			return (uint)((ulong)Int32Value - (ulong)0x8000000080000000);
+			return (uint)((ulong)Int32Value - 0x8000000080000000);
 		}
 		#endregion
 
@@ -2729,7 +2729,7 @@ namespace IPSurveillance.Forms
 			IPSurveillance.Disk.RecSegment recSegment = recChannel.Segments[segmentID.ToString()];
 			// 65535 as the previous session makes the first record count as a session change.
 			ushort lastSessionID = 65535;
-			bool isLastSessionWarningTag = false;
+			bool isLastSessionSensorTag = false;
 			bool isLastSessionMotionTag = false;
 			bool isLastAudioEnableTag = false;
 			bool isAreaBrushDecided = false;
@@ -2784,9 +2784,9 @@ namespace IPSurveillance.Forms
 						// changes only when there is neither alarm. So motion during a sensor
 						// alarm stays inside the red area.
 						if (inxRecSessionID != lastSessionID ||
-							(inxRecIsSensorAlarm != isLastSessionWarningTag) ||
-							(inxRecIsSensorAlarm == isLastSessionWarningTag && !inxRecIsSensorAlarm && inxRecIsMotionAlarm != isLastSessionMotionTag) ||
-							(inxRecIsSensorAlarm == isLastSessionWarningTag && !inxRecIsSensorAlarm && inxRecIsMotionAlarm == isLastSessionMotionTag && !inxRecIsMotionAlarm && isLastAudioEnableTag != inxRecAudioEnable))
+							(inxRecIsSensorAlarm != isLastSessionSensorTag) ||
+							(inxRecIsSensorAlarm == isLastSessionSensorTag && !inxRecIsSensorAlarm && inxRecIsMotionAlarm != isLastSessionMotionTag) ||
+							(inxRecIsSensorAlarm == isLastSessionSensorTag && !inxRecIsSensorAlarm && inxRecIsMotionAlarm == isLastSessionMotionTag && !inxRecIsMotionAlarm && isLastAudioEnableTag != inxRecAudioEnable))
 						{
 							// Record 0 has no preceding area to flush.
 							if (inxRecRecordID > 0)
@@ -2806,7 +2806,7 @@ namespace IPSurveillance.Forms
 						}
 						if (!isAreaBrushDecided)
 						{
-							if (inxRecIsSensorAlarm != isLastSessionWarningTag)
+							if (inxRecIsSensorAlarm != isLastSessionSensorTag)
 							{
 								if (inxRecIsSensorAlarm)
 								{
@@ -2844,7 +2844,7 @@ namespace IPSurveillance.Forms
 							isAreaBrushDecided = true;
 						}
 						lastSessionID = inxRecSessionID;
-						isLastSessionWarningTag = inxRecIsSensorAlarm;
+						isLastSessionSensorTag = inxRecIsSensorAlarm;
 						isLastSessionMotionTag = inxRecIsMotionAlarm;
 						isLastAudioEnableTag = inxRecAudioEnable;
 						lastAreaEnd = this.GetInt32ValueFromRecordID(inxRecRecordID);						

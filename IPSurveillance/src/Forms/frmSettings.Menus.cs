@@ -199,7 +199,7 @@ namespace IPSurveillance.Forms
 					if (row != null)
 					{
 						row["CH_SORT"] = currentNode.Index;
-						tmpDevInfo.ChannelSort = (int)currentNode.Index;
+						tmpDevInfo.ChannelSort = currentNode.Index;
 					}
 					currentNode = (DeviceNodeClass.DeviceNode)currentNode.NextNode;
 				} while(currentNode!=null);
@@ -233,7 +233,7 @@ namespace IPSurveillance.Forms
 					if (row != null)
 					{
 						row["CH_SORT"] = currentNode.Index;
-						tmpDevInfo.ChannelSort = (int)currentNode.Index;
+						tmpDevInfo.ChannelSort = currentNode.Index;
 					}
 					currentNode = (DeviceNodeClass.DeviceNode)currentNode.PrevNode;
 				} while(currentNode!=null);
@@ -267,7 +267,7 @@ namespace IPSurveillance.Forms
 					if (row != null)
 					{
 						row["CH_SORT"] = currentNode.Index;
-						tmpDevInfo.ChannelSort = (int)currentNode.Index;
+						tmpDevInfo.ChannelSort = currentNode.Index;
 					}
 					currentNode = (DeviceNodeClass.DeviceNode)currentNode.NextNode;
 				} while(currentNode!=null);
@@ -300,7 +300,7 @@ namespace IPSurveillance.Forms
 					if (row != null)
 					{
 						row["CH_SORT"] = currentNode.Index;
-						tmpDevInfo.ChannelSort = (int)currentNode.Index;
+						tmpDevInfo.ChannelSort = currentNode.Index;
 					}
 					currentNode = (DeviceNodeClass.DeviceNode)currentNode.PrevNode;
 				} while(currentNode!=null);
@@ -344,7 +344,7 @@ namespace IPSurveillance.Forms
 						if (row != null)
 						{
 							row["CH_SORT"] = currentNode.Index;
-							tmpDevInfo.ChannelSort = (int)currentNode.Index;
+							tmpDevInfo.ChannelSort = currentNode.Index;
 						}
 						currentNode = (DeviceNodeClass.DeviceNode)currentNode.NextNode;
 					} while(currentNode!=null);
@@ -398,7 +398,7 @@ namespace IPSurveillance.Forms
 						if (row != null)
 						{
 							row["CH_SORT"] = currentNode.Index;
-							tmpDevInfo.ChannelSort = (int)currentNode.Index;
+							tmpDevInfo.ChannelSort = currentNode.Index;
 						}
 						currentNode = (DeviceNodeClass.DeviceNode)currentNode.NextNode;
 					} while (currentNode != null);

@@ -60,25 +60,25 @@ namespace IPSurveillance.LanCamSetting
 			ArrayList receiveList = new ArrayList();
 			ReceiveData(ComposeGetterCmd(getterList),receiveList);
 
-			int intTmp = 0;
+			int intGetterIndex = 0;
 			for(int i=0;i<receiveList.Count;i++)
 			{
-				CmdResultData mdTemp = (CmdResultData)receiveList[i];
+				CmdResultData cmdResultData = (CmdResultData)receiveList[i];
 				// Lines keyed "ch" are skipped and take no slot in getterList. Every other line is
 				// matched to getterList by position, so replies must come back in request order
 				// with one line per command.
-				if(mdTemp.key =="ch")continue;
+				if(cmdResultData.key =="ch")continue;
 				
-				if(mdTemp.cmdResult == IPSurveillance.Utils.SendCamCmd.CmdResult.OK)
-					resultDS.Add(getterList[intTmp],mdTemp.data);
+				if(cmdResultData.cmdResult == IPSurveillance.Utils.SendCamCmd.CmdResult.OK)
+					resultDS.Add(getterList[intGetterIndex],cmdResultData.data);
 				else
-					resultDS.Add(getterList[intTmp],"");
+					resultDS.Add(getterList[intGetterIndex],"");
 
-				intTmp++;
+				intGetterIndex++;
 				// Stops at the end of getterList, so surplus reply lines are ignored. If fewer
 				// lines come back, the remaining commands get no entry, and indexing the result
 				// gives null.
-				if(intTmp >= getterList.Count)break;
+				if(intGetterIndex >= getterList.Count)break;
 			}
 			return resultDS;
 		}
@@ -95,11 +95,11 @@ namespace IPSurveillance.LanCamSetting
 			ReceiveData(ComposeSetterCmd(setterDS),receiveList);
 			for(int i=0;i<receiveList.Count;i++)
 			{
-				CmdResultData mdTemp = (CmdResultData)receiveList[i];
-				if(mdTemp.key =="ch")continue;
+				CmdResultData cmdResultData = (CmdResultData)receiveList[i];
+				if(cmdResultData.key =="ch")continue;
 				// Results are keyed by the name echoed in the reply, not by the key sent.
 				// Hashtable.Add throws if the same key comes back twice.
-				resultDS.Add(mdTemp.key,mdTemp.cmdResult);
+				resultDS.Add(cmdResultData.key,cmdResultData.cmdResult);
 			}
 			return resultDS;
 		}

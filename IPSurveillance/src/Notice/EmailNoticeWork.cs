@@ -382,13 +382,13 @@ namespace IPSurveillance.Notice
 			System.Net.Mail.Attachment returnValue = null;
 			if (bmp != null) 
 			{
-				System.Drawing.Size a1 = new System.Drawing.Size();
+				System.Drawing.Size thumbnailSize = new System.Drawing.Size();
 				// Snapshots are shrunk to 160x120 to keep the alert mail small.
-				a1.Width = 160;
-				a1.Height = 120;
+				thumbnailSize.Width = 160;
+				thumbnailSize.Height = 120;
 
 				//perform the resize here
-				bmp = new System.Drawing.Bitmap(bmp, a1 );
+				bmp = new System.Drawing.Bitmap(bmp, thumbnailSize );
 				
 				MemoryStream imageStream = new MemoryStream();
 				bmp.Save(imageStream, ImageFormat.Jpeg);

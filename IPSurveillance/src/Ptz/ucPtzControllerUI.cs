@@ -623,8 +623,6 @@ namespace IPSurveillance.Ptz
         /// </summary>
         private void InitializeRes()
         {
-            string ucPtzControllerUII08 = ISResource.ucPtzControllerUII08;
-            string ucPtzControllerUII07 = ISResource.ucPtzControllerUII07;
             this.toolTip1.SetToolTip(this.btnZoomOut, ISResource.ucPtzControllerUII02);
             this.toolTip1.SetToolTip(this.btnZoomIn, ISResource.ucPtzControllerUII03);
             this.toolTip1.SetToolTip(this.btnApertureDwindle, ISResource.ucPtzControllerUII04 + " -");
