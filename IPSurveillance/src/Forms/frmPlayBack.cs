@@ -1954,7 +1954,7 @@ namespace IPSurveillance.Forms
 		{
 			// The narrowing cast relies on unchecked conversion; under checked arithmetic it would
 			// overflow.
-			return (int)((ulong)recordID + (ulong)0x8000000080000000);
+			return (int)((ulong)recordID + 0x8000000080000000);
 		}
 		#endregion
 
