@@ -472,6 +472,7 @@ namespace RenroRen
 							{
 								failureStatus = ConnectFailureStatus.Unauthorized;
 							}
+							myWebResponse.Close();
 							break;
 					}
 				}
