@@ -253,5 +253,25 @@ namespace IPSurveillance.Tests
 			Assert.True(stop.Join(5000));
 			Assert.False(w.IsRecording);
 		}
+
+		[Fact]
+		public void AListFileThatCannotBeOpenedEndsEitherRecorderAndReleasesTheCamera()
+		{
+			Settings(true);
+			foreach (DeviceInfo.DeviceRecordMode mode in new DeviceInfo.DeviceRecordMode[] { DeviceInfo.DeviceRecordMode.Continuous, DeviceInfo.DeviceRecordMode.Event })
+			{
+				DevicesProxy.LocalDevice cam = Camera(9105, mode, 100);
+				object sync = null;
+				DevicesRecorder.NetRecWriter w = new DevicesRecorder.NetRecWriter(cam, ref sync);
+				// A folder where the list file belongs: it cannot be opened as a file
+				Directory.CreateDirectory(Path.Combine(root, "Rec9105", "9105.exl"));
+				ManualResetEvent stopped = new ManualResetEvent(false);
+				w.onRecStateChanged += delegate(object o, DevicesRecorder.NetRecWriter.RecStateEventArgs e) { if (!e.IsRecording) stopped.Set(); };
+				w.StartRecord();
+				Assert.True(stopped.WaitOne(5000), mode + " recorder never reported its stop");
+				WaitUntil(() => !w.IsRecording);
+				Assert.False(Containers(cam).GetEnumerator().MoveNext());
+			}
+		}
 	}
 }

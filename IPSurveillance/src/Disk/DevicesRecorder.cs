@@ -888,9 +888,8 @@ namespace IPSurveillance.Disk
             }
 
             /// <summary>
-            /// Signals the thread, then waits for endThreadEvent, which the thread sets only after
-            /// its final flush and file closes. If the thread leaves before reaching that point,
-            /// this wait does not return.
+            /// Signals the thread, then waits for endThreadEvent, which the thread sets after its
+            /// final flush and file closes, or after closing its files when it fails.
             /// </summary>
             private void WaitForStop()
             {
@@ -1008,6 +1007,7 @@ namespace IPSurveillance.Disk
             /// </summary>
             private void FullTimeRecThread()
             {
+                DeviceDataContainer dataContainer = null;
                 try
                 {
                     startStateEventHandle.Set();
@@ -1031,7 +1031,7 @@ namespace IPSurveillance.Disk
                     }
 
                     bool recSegmentOverflow = false;
-                    DeviceDataContainer dataContainer = dvs.CreateDeviceDataContainer(DeviceDataContainer.AcceptDataType.All);
+                    dataContainer = dvs.CreateDeviceDataContainer(DeviceDataContainer.AcceptDataType.All);
                     // Asks for complete frames rather than live-view data.
                     dataContainer.FullData = true; //used for recorder
 
@@ -1614,7 +1614,7 @@ namespace IPSurveillance.Disk
                 catch (Exception e)
                 {
                     eventLog1.WriteEntry("DevicesRecorder.cs Error (out):" + e.Message + "\n" + e.StackTrace, EventLogEntryType.Information, 100);
-                    throw new Exception("Error: " + e.Message);
+                    EndRecThreadOnError(ref dataContainer);
                 }
             }
             /// <summary>
@@ -1624,527 +1624,258 @@ namespace IPSurveillance.Disk
             /// </summary>
             private void AlarmTriggerRecThread()
             {
-                startStateEventHandle.Set();
-                //wait checking result supported image format
-                CamImageSupportFormat useDecoderType = CamImageSupportFormat.UNKNOW;
-                while (true)
-                {
-                    if (stopEvent.WaitOne(0, false))
-                    {
-                        endThreadEvent.Set();
-                        stopStateEventHandle.Set();
-                        return;
-                    }
-
-                    useDecoderType = dvs.GetCheckResult().supImageFormat;
-                    if (useDecoderType != CamImageSupportFormat.UNKNOW)
-                        break;
-                    else
-                        Thread.Sleep(200);
-                }
-
-                bool recSegmentOverflow = false;
-                DeviceDataContainer dataContainer = dvs.CreateDeviceDataContainer(DeviceDataContainer.AcceptDataType.All);
-                dataContainer.FullData = true; //used for recorder
-
-                //the file path of the select list file 
-                string selectList = Path.Combine(mRecordSubPath, mChannelID.ToString() + ".exl");
-                //declare file path string for indexfile/recordfile
-                string recordIndex = null, recordMedia = null, recordAudio = null;//real file path string
-                //the segment varible
-                UInt16 activeSegment = 0;
-                UInt16 activeSession = 0;
-
-                UInt32 recordID = 0;
-                // Holds DeviceData objects, video and audio, for the pre-alarm window.
-                Queue recBufferQueue = new Queue();
-                bool isFirstEntryPoint = true;
-
-                FileMode fmode = FileMode.OpenOrCreate;
-
-                #region //prepare list file
+                DeviceDataContainer dataContainer = null;
                 try
                 {
-                    if (!File.Exists(selectList))
+                    startStateEventHandle.Set();
+                    //wait checking result supported image format
+                    CamImageSupportFormat useDecoderType = CamImageSupportFormat.UNKNOW;
+                    while (true)
                     {
-                        fList = new FileStream(selectList, FileMode.Create, FileAccess.ReadWrite, FileShare.Read);
-                        WriteListFileHeader(ref fList, dvs.GetDeviceInfo());
+                        if (stopEvent.WaitOne(0, false))
+                        {
+                            endThreadEvent.Set();
+                            stopStateEventHandle.Set();
+                            return;
+                        }
+
+                        useDecoderType = dvs.GetCheckResult().supImageFormat;
+                        if (useDecoderType != CamImageSupportFormat.UNKNOW)
+                            break;
+                        else
+                            Thread.Sleep(200);
+                    }
+
+                    bool recSegmentOverflow = false;
+                    dataContainer = dvs.CreateDeviceDataContainer(DeviceDataContainer.AcceptDataType.All);
+                    dataContainer.FullData = true; //used for recorder
+
+                    //the file path of the select list file 
+                    string selectList = Path.Combine(mRecordSubPath, mChannelID.ToString() + ".exl");
+                    //declare file path string for indexfile/recordfile
+                    string recordIndex = null, recordMedia = null, recordAudio = null;//real file path string
+                    //the segment varible
+                    UInt16 activeSegment = 0;
+                    UInt16 activeSession = 0;
+
+                    UInt32 recordID = 0;
+                    // Holds DeviceData objects, video and audio, for the pre-alarm window.
+                    Queue recBufferQueue = new Queue();
+                    bool isFirstEntryPoint = true;
+
+                    FileMode fmode = FileMode.OpenOrCreate;
+
+                    #region //prepare list file
+                    try
+                    {
+                        if (!File.Exists(selectList))
+                        {
+                            fList = new FileStream(selectList, FileMode.Create, FileAccess.ReadWrite, FileShare.Read);
+                            WriteListFileHeader(ref fList, dvs.GetDeviceInfo());
+                            fmode = FileMode.Create;
+                        }
+                        else
+                        {
+                            if (fList == null)
+                                fList = new FileStream(selectList, FileMode.Open, FileAccess.ReadWrite, FileShare.Read);
+                            WriteListFileHeader(ref fList, dvs.GetDeviceInfo());
+                            if (fList.Length >= 80)
+                            {
+                                fList.Seek(-LIST_FILE_RECORD_LENGTH, SeekOrigin.End);
+                                activeSegment = (UInt16)(fList.ReadByte() + (fList.ReadByte() << 8));
+                                activeSession = (UInt16)(fList.ReadByte() + (fList.ReadByte() << 8) + 1);
+                                fmode = FileMode.OpenOrCreate;
+                            }
+                            else
+                                fmode = FileMode.Create;
+                        }
+                    }
+                    catch (Exception ex)
+                    {
+                        throw new Exception("Error: " + ex.Message);
+                    }
+                    #endregion
+
+                    #region //if is to rec startup
+                    //Control the state in this place.
+
+                    if (RecDiskInfo.GetDirectoryFilesSize(mRecordSubPath) >= GetMaxRecSize() ||
+                        m_dSpace.GetDiskFreeSpace() <= mSafeDiskSize)//check folder size before open first seg file
+                    {
+                        if (mbOverWrite)
+                        {
+                            int iSegment = GetFirstSegment(ref fList);
+                            if (iSegment >= 0)
+                            {
+                                UInt16 delSegment = (ushort)iSegment;
+                                OnRecFileDeleting(delSegment);
+
+                                if (Monitor.TryEnter(syncOverWrite, 1000))
+                                {
+                                    pauseOverwriteFileEvent.WaitOne();
+
+                                    RemoveListFileRecord(ref fList, delSegment);//trim one line of record
+                                    DelSegmentRefFiles(delSegment);//delete ref files of the segment
+                                    if (activeSegment == delSegment)
+                                    {
+                                        activeSession = 0;
+                                    }
+                                    Monitor.Exit(syncOverWrite);
+                                }
+                                OnRecFileDeleted(delSegment);
+                            }
+                        }
+                        else
+                        {
+                            //stop recorder usually for no overwrite case
+                            stopEvent.Set();
+                            recSegmentOverflow = true;
+                        }
+                    }
+                    else if (RecDiskInfo.GetSegmentTotalSize(mRecordSubPath, mChannelID, activeSegment) >= mMaxSegmentSize)
+                    //check seg file size before open first seg file
+                    {
+                        activeSegment = activeSegment >= UInt16.MaxValue ? (ushort)0 : (ushort)(activeSegment + 1);//next
+                        activeSession = 0;
                         fmode = FileMode.Create;
                     }
-                    else
+
+                    //firstly to open index, rec and audio files
+                    recordIndex = Path.Combine(mRecordSubPath, mChannelID.ToString() + "-" + activeSegment.ToString() + ".inx");
+                    recordMedia = Path.Combine(mRecordSubPath, mChannelID.ToString() + "-" + activeSegment.ToString() + ".rec");
+                    recordAudio = Path.Combine(mRecordSubPath, mChannelID.ToString() + "-" + activeSegment.ToString() + ".awv");
+                    fIndex = new FileStream(recordIndex, fmode, FileAccess.ReadWrite, FileShare.Read);
+                    fRec = new FileStream(recordMedia, fmode, FileAccess.Write, FileShare.Read);
+                    fAudio = new FileStream(recordAudio, fmode, FileAccess.Write, FileShare.Read);
+
+                    if (!stopEvent.WaitOne(0, false))
                     {
-                        if (fList == null)
-                            fList = new FileStream(selectList, FileMode.Open, FileAccess.ReadWrite, FileShare.Read);
-                        WriteListFileHeader(ref fList, dvs.GetDeviceInfo());
-                        if (fList.Length >= 80)
+                        if (fIndex.Length >= IDX_FILE_RECORD_LENGTH)
                         {
-                            fList.Seek(-LIST_FILE_RECORD_LENGTH, SeekOrigin.End);
-                            activeSegment = (UInt16)(fList.ReadByte() + (fList.ReadByte() << 8));
-                            activeSession = (UInt16)(fList.ReadByte() + (fList.ReadByte() << 8) + 1);
-                            fmode = FileMode.OpenOrCreate;
+                            fIndex.Seek(-IDX_FILE_RECORD_LENGTH, SeekOrigin.End);
+                            recordID = (UInt32)(fIndex.ReadByte() + (fIndex.ReadByte() << 8) + (fIndex.ReadByte() << 16) + (fIndex.ReadByte() << 24) + 1);
                         }
-                        else
-                            fmode = FileMode.Create;
+
+                        fList.Seek(0, SeekOrigin.End);
+                        fIndex.Seek(0, SeekOrigin.End);
+                        fRec.Seek(0, SeekOrigin.End);
+                        fAudio.Seek(0, SeekOrigin.End);
                     }
-                }
-                catch (Exception ex)
-                {
-                    throw new Exception("Error: " + ex.Message);
-                }
-                #endregion
+                    #endregion
 
-                #region //if is to rec startup
-                //Control the state in this place.
-
-                if (RecDiskInfo.GetDirectoryFilesSize(mRecordSubPath) >= GetMaxRecSize() ||
-                    m_dSpace.GetDiskFreeSpace() <= mSafeDiskSize)//check folder size before open first seg file
-                {
-                    if (mbOverWrite)
+                    #region //after op begin mouding, that playing
+                    long lastSizeCheckTicks = DateTime.Now.Ticks;
+                    byte sessionFormat = 0;
+                    byte[] mpeg4HeaderBuffer = null;
+                    // True once a live alarm frame has been written. It is reset by the next non-alarm
+                    // frame, which also ends the session.
+                    bool isRealSended = false;
+                    int actImage_width = -1;
+                    int actImage_height = -1;
+                    bool audioEnable = dvs.GetCheckResult().bAudioEnable && dvs.GetDeviceInfo().Connect_Mode == DeviceInfo.ConnectMode.LAN;
+                    DateTime recLastWrittenTime = DateTime.MinValue;
+                    RecBufferWriter bufferWriter = new RecBufferWriter();
+                    long recPosition = fRec.Position;
+                    long adoPosition = fAudio.Position;
+                    while (true)
                     {
-                        int iSegment = GetFirstSegment(ref fList);
-                        if (iSegment >= 0)
+                        if (stopEvent.WaitOne(0, false)) break;
+
+                        DeviceData dvsData = dataContainer.GetData(this.miTimedOutSeconds * 1000);
+                        if (dvsData != null)
                         {
-                            UInt16 delSegment = (ushort)iSegment;
-                            OnRecFileDeleting(delSegment);
+                            StreamContentType streamContentType = dvsData.GetDataType();
 
-                            if (Monitor.TryEnter(syncOverWrite, 1000))
-                            {
-                                pauseOverwriteFileEvent.WaitOne();
-
-                                RemoveListFileRecord(ref fList, delSegment);//trim one line of record
-                                DelSegmentRefFiles(delSegment);//delete ref files of the segment
-                                if (activeSegment == delSegment)
-                                {
-                                    activeSession = 0;
-                                }
-                                Monitor.Exit(syncOverWrite);
-                            }
-                            OnRecFileDeleted(delSegment);
-                        }
-                    }
-                    else
-                    {
-                        //stop recorder usually for no overwrite case
-                        stopEvent.Set();
-                        recSegmentOverflow = true;
-                    }
-                }
-                else if (RecDiskInfo.GetSegmentTotalSize(mRecordSubPath, mChannelID, activeSegment) >= mMaxSegmentSize)
-                //check seg file size before open first seg file
-                {
-                    activeSegment = activeSegment >= UInt16.MaxValue ? (ushort)0 : (ushort)(activeSegment + 1);//next
-                    activeSession = 0;
-                    fmode = FileMode.Create;
-                }
-
-                //firstly to open index, rec and audio files
-                recordIndex = Path.Combine(mRecordSubPath, mChannelID.ToString() + "-" + activeSegment.ToString() + ".inx");
-                recordMedia = Path.Combine(mRecordSubPath, mChannelID.ToString() + "-" + activeSegment.ToString() + ".rec");
-                recordAudio = Path.Combine(mRecordSubPath, mChannelID.ToString() + "-" + activeSegment.ToString() + ".awv");
-                fIndex = new FileStream(recordIndex, fmode, FileAccess.ReadWrite, FileShare.Read);
-                fRec = new FileStream(recordMedia, fmode, FileAccess.Write, FileShare.Read);
-                fAudio = new FileStream(recordAudio, fmode, FileAccess.Write, FileShare.Read);
-
-                if (!stopEvent.WaitOne(0, false))
-                {
-                    if (fIndex.Length >= IDX_FILE_RECORD_LENGTH)
-                    {
-                        fIndex.Seek(-IDX_FILE_RECORD_LENGTH, SeekOrigin.End);
-                        recordID = (UInt32)(fIndex.ReadByte() + (fIndex.ReadByte() << 8) + (fIndex.ReadByte() << 16) + (fIndex.ReadByte() << 24) + 1);
-                    }
-
-                    fList.Seek(0, SeekOrigin.End);
-                    fIndex.Seek(0, SeekOrigin.End);
-                    fRec.Seek(0, SeekOrigin.End);
-                    fAudio.Seek(0, SeekOrigin.End);
-                }
-                #endregion
-
-                #region //after op begin mouding, that playing
-                long lastSizeCheckTicks = DateTime.Now.Ticks;
-                byte sessionFormat = 0;
-                byte[] mpeg4HeaderBuffer = null;
-                // True once a live alarm frame has been written. It is reset by the next non-alarm
-                // frame, which also ends the session.
-                bool isRealSended = false;
-                int actImage_width = -1;
-                int actImage_height = -1;
-                bool audioEnable = dvs.GetCheckResult().bAudioEnable && dvs.GetDeviceInfo().Connect_Mode == DeviceInfo.ConnectMode.LAN;
-                DateTime recLastWrittenTime = DateTime.MinValue;
-                RecBufferWriter bufferWriter = new RecBufferWriter();
-                long recPosition = fRec.Position;
-                long adoPosition = fAudio.Position;
-                while (true)
-                {
-                    if (stopEvent.WaitOne(0, false)) break;
-
-                    DeviceData dvsData = dataContainer.GetData(this.miTimedOutSeconds * 1000);
-                    if (dvsData != null)
-                    {
-                        StreamContentType streamContentType = dvsData.GetDataType();
-
-                        bool isAnyAlarm = false;
+                            bool isAnyAlarm = false;
                         
-                        // Only the alarm types enabled for this device count. With neither
-                        // enabled, nothing is recorded.
-                        if (streamContentType != StreamContentType.Audio)
-                        {
-                            if (IncludeMotionAlarmRec && IncludeSensorAlarmRec)
-                                isAnyAlarm = dvsData.IsAlarm();
-                            else if (IncludeMotionAlarmRec)
-                                isAnyAlarm = dvsData.IsMotionAlarm();
-                            else if (IncludeSensorAlarmRec)
-                                isAnyAlarm = dvsData.IsSensorAlarm();
-                        }
-                        else
-                        {
-                            // Audio follows the video: it is written while an alarm frame was last
-                            // written and queued otherwise.
-                            isAnyAlarm = isRealSended;
-                        }
-                            
-                        #region //media queue task
-                        if (streamContentType == StreamContentType.MPEG4)
-                        {
-                            // On switching from MJPEG to MPEG-4, the queued JPEG frames are
-                            // dropped because they belong to the other format.
-                            if (sessionFormat == 2 && recBufferQueue.Count > 0)
+                            // Only the alarm types enabled for this device count. With neither
+                            // enabled, nothing is recorded.
+                            if (streamContentType != StreamContentType.Audio)
                             {
-                                recBufferQueue.Clear();
-                                actImage_width = -1;
-                                actImage_height = -1;
+                                if (IncludeMotionAlarmRec && IncludeSensorAlarmRec)
+                                    isAnyAlarm = dvsData.IsAlarm();
+                                else if (IncludeMotionAlarmRec)
+                                    isAnyAlarm = dvsData.IsMotionAlarm();
+                                else if (IncludeSensorAlarmRec)
+                                    isAnyAlarm = dvsData.IsSensorAlarm();
                             }
-                            sessionFormat = 1;
-
-                            MPEG4NetData mp4Data = (MPEG4NetData)dvsData.GetNetData();
-                            if (mp4Data.GetFrameType() == MPEG4FrameType.MPEG4_I)
+                            else
                             {
-                                //store mpeg4 header for combining I-frame data
-                                if (isAnyAlarm == false)
+                                // Audio follows the video: it is written while an alarm frame was last
+                                // written and queued otherwise.
+                                isAnyAlarm = isRealSended;
+                            }
+                            
+                            #region //media queue task
+                            if (streamContentType == StreamContentType.MPEG4)
+                            {
+                                // On switching from MJPEG to MPEG-4, the queued JPEG frames are
+                                // dropped because they belong to the other format.
+                                if (sessionFormat == 2 && recBufferQueue.Count > 0)
                                 {
                                     recBufferQueue.Clear();
+                                    actImage_width = -1;
+                                    actImage_height = -1;
                                 }
-                                else if (mpeg4HeaderBuffer != null)
-                                {
-                                    activeSession += 1; //change exec sequence in surveillance
-                                    isFirstEntryPoint = true;
-                                }
-                                mpeg4HeaderBuffer = new byte[VOL_LENGTH];
-                                Array.Copy(mp4Data.GetNetBuffer(), mpeg4HeaderBuffer, mpeg4HeaderBuffer.Length);
-                            }
-                        }
-                        else if (streamContentType == StreamContentType.MJPEG)
-                        {
-                            if (sessionFormat == 1)
-                                recBufferQueue.Clear();
-                            sessionFormat = 2;
+                                sessionFormat = 1;
 
-                            MJPEGNetData jpegData = (MJPEGNetData)dvsData.GetNetData();
-                            int image_width = jpegData.JpegHeaderInfo.ImageWidth;
-                            int image_height = jpegData.JpegHeaderInfo.ImageHeight;
-                            if (!isFirstEntryPoint)
-                            {
-                                if (image_width != actImage_width || image_height != actImage_height)
+                                MPEG4NetData mp4Data = (MPEG4NetData)dvsData.GetNetData();
+                                if (mp4Data.GetFrameType() == MPEG4FrameType.MPEG4_I)
                                 {
-                                    // A resolution change outside an alarm drops the queue; during
-                                    // an alarm it starts a new session.
-                                    if (!isAnyAlarm)
+                                    //store mpeg4 header for combining I-frame data
+                                    if (isAnyAlarm == false)
                                     {
                                         recBufferQueue.Clear();
                                     }
-                                    else
+                                    else if (mpeg4HeaderBuffer != null)
                                     {
                                         activeSession += 1; //change exec sequence in surveillance
                                         isFirstEntryPoint = true;
                                     }
+                                    mpeg4HeaderBuffer = new byte[VOL_LENGTH];
+                                    Array.Copy(mp4Data.GetNetBuffer(), mpeg4HeaderBuffer, mpeg4HeaderBuffer.Length);
                                 }
                             }
-                            actImage_width = image_width;
-                            actImage_height = image_height;
-                            jpegData = null;
-                        }
-                        #endregion
-
-                        if (!isAnyAlarm)
-                        {
-                            #region //keep the data before alarm in queue
-                            // First non-alarm frame after an alarm: flush what was recorded and
-                            // move to a new session so the next alarm gets its own list record.
-                            if (isRealSended)
+                            else if (streamContentType == StreamContentType.MJPEG)
                             {
-                                //write and empty left buffer 
-                                if (syncWriter == null)
-                                {
-                                    bufferWriter.WriteToFile(ref fIndex, ref fRec, ref fAudio);
-                                }
-                                else if (Monitor.TryEnter(syncWriter, 1000))
-                                {
-                                    bufferWriter.WriteToFile(ref fIndex, ref fRec, ref fAudio);
-                                    Monitor.Exit(syncWriter);
-                                }
-                                recPosition = fRec.Position;
-                                adoPosition = fAudio.Position;
-                                recLastWrittenTime = dvsData.ImageDateTime;
+                                if (sessionFormat == 1)
+                                    recBufferQueue.Clear();
+                                sessionFormat = 2;
 
-                                activeSession += 1; //change exec sequence in surveillance
-                                isFirstEntryPoint = true;
-                            }
-
-                            //drop the queued data older than the seconds to record before alarm
-                            while (recBufferQueue.Count > 0 &&
-                                (dvsData.ImageDateTime.Ticks - ((DeviceData)recBufferQueue.Peek()).ImageDateTime.Ticks) / (float)TimeSpan.TicksPerSecond + 1 > miBeferRecSeconds)
-                            {
-                                recBufferQueue.Dequeue();
-                            }
-                            recBufferQueue.Enqueue(dvsData);
-                            isRealSended = false;
-                            #endregion
-                        }
-                        else
-                        {
-                            // An alarm just began: the queue is replayed first, oldest first, so
-                            // the pre-alarm seconds come before the live frame.
-                            if (isFirstEntryPoint)
-                            {
-                                //both jpeg and mpeg4 must be handled beginning from here
-                                while (recBufferQueue.Count > 0)
+                                MJPEGNetData jpegData = (MJPEGNetData)dvsData.GetNetData();
+                                int image_width = jpegData.JpegHeaderInfo.ImageWidth;
+                                int image_height = jpegData.JpegHeaderInfo.ImageHeight;
+                                if (!isFirstEntryPoint)
                                 {
-                                    DeviceData qdvsData = (DeviceData)recBufferQueue.Dequeue();
-                                    StreamContentType qstreamContentType = qdvsData.GetDataType();
-                                    if (qstreamContentType == StreamContentType.MJPEG || qstreamContentType == StreamContentType.MPEG4)
+                                    if (image_width != actImage_width || image_height != actImage_height)
                                     {
-                                        #region //media task
-                                        if (recLastWrittenTime == DateTime.MinValue)
-                                            recLastWrittenTime = qdvsData.ImageDateTime;
-
-                                        DateTime imageDateTime = qdvsData.ImageDateTime;
-                                        int contLength = 0;
-                                        byte mp4FrameType = 3;
-                                        int image_width = 0;
-                                        int image_height = 0;
-
-                                        if (qstreamContentType == StreamContentType.MPEG4)
+                                        // A resolution change outside an alarm drops the queue; during
+                                        // an alarm it starts a new session.
+                                        if (!isAnyAlarm)
                                         {
-                                            MPEG4NetData mp4Data = (MPEG4NetData)qdvsData.GetNetData();
-                                            if (isFirstEntryPoint)
-                                            {
-                                                if (mp4Data.GetFrameType() == MPEG4FrameType.MPEG4_P)
-                                                {
-                                                    // continue moves to the next queued item. Leading
-                                                    // P-frames are dropped until an I-frame opens the
-                                                    // session.
-                                                    continue;
-                                                }
-                                                else if (mp4Data.GetFrameType() == MPEG4FrameType.MPEG4_I_NoHeader)
-                                                {
-                                                    byte[] tmpBuffer = qdvsData.GetNetData().GetNetBuffer();
-                                                    byte[] newTmpBuffer = new byte[VOL_LENGTH + tmpBuffer.Length];
-                                                    //copy MPEG4 Header From 'mpeg4HeaderBuffer' to newTmpBuffer
-                                                    Array.Copy(mpeg4HeaderBuffer, newTmpBuffer, VOL_LENGTH);
-                                                    Array.Copy(tmpBuffer, 0, newTmpBuffer, VOL_LENGTH, tmpBuffer.Length);
-
-                                                    mp4Data.SetNetBuffer(newTmpBuffer, MPEG4FrameType.MPEG4_I);
-                                                    
-                                                    tmpBuffer = null;
-                                                    newTmpBuffer = null;
-                                                }
-
-                                            }
-                                            sessionFormat = 1;
-                                            contLength = mp4Data.GetContentLength();
-                                            mp4FrameType = (byte)mp4Data.GetFrameType();
-                                            if (isFirstEntryPoint)
-                                            {
-                                                image_width = mp4Data.GetImageWidth();
-                                                image_height = mp4Data.GetImageHeight();
-                                            }
-                                            mp4Data = null;
+                                            recBufferQueue.Clear();
                                         }
                                         else
                                         {
-                                            sessionFormat = 2;
-                                            MJPEGNetData jpegData = (MJPEGNetData)qdvsData.GetNetData();
-                                            contLength = jpegData.GetContentLength();
-                                            mp4FrameType = 3; //fixed to 3
-
-                                            if (isFirstEntryPoint)
-                                            {
-                                                image_width = jpegData.JpegHeaderInfo.ImageWidth;
-                                                image_height = jpegData.JpegHeaderInfo.ImageHeight;
-                                            }
-                                            jpegData = null;
+                                            activeSession += 1; //change exec sequence in surveillance
+                                            isFirstEntryPoint = true;
                                         }
-
-                                        #region 
-                                        if (bufferWriter.inxBufferTotLength + bufferWriter.recBufferTotLength + bufferWriter.adoBufferTotLength > 3 * 1024 * 1024
-                                            || imageDateTime.Ticks - recLastWrittenTime.Ticks >= 5 * TimeSpan.TicksPerSecond)
-                                        {
-                                            if (syncWriter == null)
-                                            {
-                                                bufferWriter.WriteToFile(ref fIndex, ref fRec, ref fAudio);
-                                            }
-                                            else if (Monitor.TryEnter(syncWriter, 1000))
-                                            {
-                                                bufferWriter.WriteToFile(ref fIndex, ref fRec, ref fAudio);
-                                                Monitor.Exit(syncWriter);
-                                            }
-                                            recPosition = fRec.Position;
-                                            adoPosition = fAudio.Position;
-                                            recLastWrittenTime = imageDateTime;
-                                        }
-                                        #endregion
-
-                                        #region//if the first entry point then write record to list file and sync timestamp
-                                        if (isFirstEntryPoint)
-                                        {
-                                            WriteListFileRec(ref fList, activeSegment, activeSession, sessionFormat,
-                                                recordID, imageDateTime, image_width, image_height);
-                                            fList.Flush();//flush it become visible to other thread
-                                            isFirstEntryPoint = false;  //set first entry point flag 
-                                        }
-                                        #endregion
-
-                                        if (audioEnable && qdvsData.NoSoundCount > 45)
-                                        {
-                                            audioEnable = false;
-                                        }
-                                        #region//write index file and record file
-                                        byte[] idxBuffer = TransferIndexRecBuffer(recordID, activeSession, mp4FrameType,
-                                            imageDateTime, recPosition, contLength,
-                                            qdvsData.IsMotionAlarm(), qdvsData.IsSensorAlarm(), audioEnable);
-
-
-                                        bufferWriter.AddIndexBuffer(idxBuffer);
-                                        idxBuffer = null;
-                                        bufferWriter.AddRecBuffer(qdvsData.GetNetData().GetNetBuffer());
-                                        recPosition += contLength;
-                                        #endregion
-
-                                        recordID += 1;
-                                        #endregion
                                     }
-                                    else if (qstreamContentType == StreamContentType.Audio)
-                                    {
-                                        #region audio wave data writing task
-                                        // Queued audio from before the first written video frame
-                                        // is dropped, since it has no index record to attach to.
-                                        if (isFirstEntryPoint)
-                                            continue;
-
-                                        if (!audioEnable)
-                                            audioEnable = true;
-
-                                        AudioNetData audioData = (AudioNetData)qdvsData.GetNetData();
-                                        byte[] audioBuffer = null;
-                                        if (qdvsData.IsHeaderMULaw())
-                                        {// Remove the RIFF header from file buffer
-                                            audioBuffer = FilterMULawHeader(audioData.GetNetBuffer());
-                                        }
-                                        else // Only Raw Data
-                                        {
-                                            audioBuffer = audioData.GetNetBuffer();
-                                        }
-
-                                        byte[] tmpAdoIndexBuffer = new byte[9];
-                                        byte[] lastIdxInxBuf = bufferWriter.GetLastBufferIndex();
-                                        if (lastIdxInxBuf != null)
-                                        {
-                                            if (lastIdxInxBuf[24] == 0)
-                                            {
-                                                tmpAdoIndexBuffer[0] = 1; //format == 1
-                                                Array.Copy(ConvertFunction.ConvertNumToLEHex((int)adoPosition, 4), 0, tmpAdoIndexBuffer, 1, 4); //position
-                                                Array.Copy(ConvertFunction.ConvertNumToLEHex(audioBuffer.Length, 4), 0, tmpAdoIndexBuffer, 5, 4); //length
-                                            }
-                                            else
-                                            {
-                                                tmpAdoIndexBuffer[0] = lastIdxInxBuf[24]; //copy last format
-                                                Array.Copy(lastIdxInxBuf, 25, tmpAdoIndexBuffer, 1, 4); //copy last position
-                                                byte[] lastAudioLengthBytes = new byte[4];
-                                                Array.Copy(lastIdxInxBuf, 29, lastAudioLengthBytes, 0, 4);
-                                                Array.Copy(ConvertFunction.ConvertNumToLEHex(audioBuffer.Length + ConvertFunction.ToFourCC(lastAudioLengthBytes), 4), 0, tmpAdoIndexBuffer, 5, 4); //length
-                                            }
-                                        }
-
-                                        bufferWriter.AddIndexAudioBuffer(tmpAdoIndexBuffer);
-                                        bufferWriter.AddAudioBuffer(audioBuffer);
-                                        adoPosition += audioBuffer.Length;
-                                        
-                                        audioData = null;
-                                        tmpAdoIndexBuffer = null;
-                                        #endregion
-                                    }
-                                }//while(recBufferQueue.Count > 0)
+                                }
+                                actImage_width = image_width;
+                                actImage_height = image_height;
+                                jpegData = null;
                             }
+                            #endregion
 
-                            #region//regular media task
-                            if (streamContentType == StreamContentType.MJPEG || streamContentType == StreamContentType.MPEG4)
+                            if (!isAnyAlarm)
                             {
-                                if (recLastWrittenTime == DateTime.MinValue)
-                                    recLastWrittenTime = dvsData.ImageDateTime;
-
-                                DateTime imageDateTime = dvsData.ImageDateTime;
-                                int contLength = 0;
-                                byte mp4FrameType = 3;
-                                bool isGopEnd = true;
-                                int image_width = 0;
-                                int image_height = 0;
-
-                                if (streamContentType == StreamContentType.MPEG4)
+                                #region //keep the data before alarm in queue
+                                // First non-alarm frame after an alarm: flush what was recorded and
+                                // move to a new session so the next alarm gets its own list record.
+                                if (isRealSended)
                                 {
-                                    MPEG4NetData mp4Data = (MPEG4NetData)dvsData.GetNetData();
-                                    if (isFirstEntryPoint)
-                                    {
-                                        if (mp4Data.GetFrameType() == MPEG4FrameType.MPEG4_P)
-                                        {
-                                            // This continue restarts the outer loop, so the live
-                                            // P-frame is dropped without setting isRealSended.
-                                            continue;
-                                        }
-                                        else if (mp4Data.GetFrameType() == MPEG4FrameType.MPEG4_I_NoHeader)
-                                        {
-                                            byte[] tmpBuffer = dvsData.GetNetData().GetNetBuffer();
-                                            byte[] newTmpBuffer = new byte[VOL_LENGTH + tmpBuffer.Length];
-                                            //copy MPEG4 Header From 'mpeg4HeaderBuffer' to newTmpBuffer
-                                            Array.Copy(mpeg4HeaderBuffer, newTmpBuffer, VOL_LENGTH);
-                                            Array.Copy(tmpBuffer, 0, newTmpBuffer, VOL_LENGTH, tmpBuffer.Length);
-
-                                            mp4Data.SetNetBuffer(newTmpBuffer, MPEG4FrameType.MPEG4_I);
-
-                                            tmpBuffer = null;
-                                            newTmpBuffer = null;
-                                        }
-                                    }
-
-                                    sessionFormat = 1;
-                                    contLength = mp4Data.GetContentLength();
-                                    mp4FrameType = (byte)mp4Data.GetFrameType();
-                                    isGopEnd = ((mp4Data.GopIndex == (mp4Data.GetFrameRate() - 1)) ? true : false);
-                                    if (isFirstEntryPoint)
-                                    {
-                                        image_width = mp4Data.GetImageWidth();
-                                        image_height = mp4Data.GetImageHeight();
-                                    }
-                                    mp4Data = null;
-                                }
-                                else
-                                {
-                                    sessionFormat = 2;
-                                    MJPEGNetData jpegData = (MJPEGNetData)dvsData.GetNetData();
-                                    contLength = jpegData.GetContentLength();
-                                    mp4FrameType = 3; //fixed to 3
-
-                                    if (isFirstEntryPoint)
-                                    {
-                                        image_width = jpegData.JpegHeaderInfo.ImageWidth;
-                                        image_height = jpegData.JpegHeaderInfo.ImageHeight;
-                                    }
-                                    jpegData = null;
-                                }
-
-                                #region 
-                                if (bufferWriter.inxBufferTotLength + bufferWriter.recBufferTotLength + bufferWriter.adoBufferTotLength > 3 * 1024 * 1024
-                                    || imageDateTime.Ticks - recLastWrittenTime.Ticks >= 5 * TimeSpan.TicksPerSecond)
-                                {
+                                    //write and empty left buffer 
                                     if (syncWriter == null)
                                     {
                                         bufferWriter.WriteToFile(ref fIndex, ref fRec, ref fAudio);
@@ -2156,213 +1887,527 @@ namespace IPSurveillance.Disk
                                     }
                                     recPosition = fRec.Position;
                                     adoPosition = fAudio.Position;
-                                    recLastWrittenTime = imageDateTime;
-                                }
-                                #endregion
+                                    recLastWrittenTime = dvsData.ImageDateTime;
 
-                                #region//if the first entry point then write record to list file and sync timestamp
+                                    activeSession += 1; //change exec sequence in surveillance
+                                    isFirstEntryPoint = true;
+                                }
+
+                                //drop the queued data older than the seconds to record before alarm
+                                while (recBufferQueue.Count > 0 &&
+                                    (dvsData.ImageDateTime.Ticks - ((DeviceData)recBufferQueue.Peek()).ImageDateTime.Ticks) / (float)TimeSpan.TicksPerSecond + 1 > miBeferRecSeconds)
+                                {
+                                    recBufferQueue.Dequeue();
+                                }
+                                recBufferQueue.Enqueue(dvsData);
+                                isRealSended = false;
+                                #endregion
+                            }
+                            else
+                            {
+                                // An alarm just began: the queue is replayed first, oldest first, so
+                                // the pre-alarm seconds come before the live frame.
                                 if (isFirstEntryPoint)
                                 {
-                                    WriteListFileRec(ref fList, activeSegment, activeSession, sessionFormat,
-                                        recordID, imageDateTime, image_width, image_height);
-                                    fList.Flush();//flush it become visible to other thread
-                                    isFirstEntryPoint = false;  //set first entry point flag 
-                                }
-                                #endregion
-
-                                if (audioEnable && dvsData.NoSoundCount > 45)
-                                {
-                                    audioEnable = false;
-                                }
-                                #region//write index file and record file
-                                byte[] idxBuffer = TransferIndexRecBuffer(recordID, activeSession, mp4FrameType,
-                                    imageDateTime, recPosition, contLength,
-                                    dvsData.IsMotionAlarm(), dvsData.IsSensorAlarm(), audioEnable);
-                                bufferWriter.AddIndexBuffer(idxBuffer);
-                                idxBuffer = null;
-                                bufferWriter.AddRecBuffer(dvsData.GetNetData().GetNetBuffer());
-                                recPosition += contLength;
-                                #endregion
-
-                                recordID += 1;
-
-                                #region//judge if to close and create new segment file
-                                if (lastSizeCheckTicks + 5 * System.TimeSpan.TicksPerSecond <= System.DateTime.Now.Ticks)
-                                {
-                                    if (isGopEnd)
+                                    //both jpeg and mpeg4 must be handled beginning from here
+                                    while (recBufferQueue.Count > 0)
                                     {
-                                        if (RecDiskInfo.GetDirectoryFilesSize(mRecordSubPath) >= GetMaxRecSize() ||
-                                            m_dSpace.GetDiskFreeSpace() <= mSafeDiskSize)
+                                        DeviceData qdvsData = (DeviceData)recBufferQueue.Dequeue();
+                                        StreamContentType qstreamContentType = qdvsData.GetDataType();
+                                        if (qstreamContentType == StreamContentType.MJPEG || qstreamContentType == StreamContentType.MPEG4)
                                         {
-                                            if (syncWriter == null)
-                                            {
-                                                bufferWriter.WriteToFile(ref fIndex, ref fRec, ref fAudio);
-                                            }
-                                            else if (Monitor.TryEnter(syncWriter, 1000))
-                                            {
-                                                bufferWriter.WriteToFile(ref fIndex, ref fRec, ref fAudio);
-                                                Monitor.Exit(syncWriter);
-                                            }
+                                            #region //media task
+                                            if (recLastWrittenTime == DateTime.MinValue)
+                                                recLastWrittenTime = qdvsData.ImageDateTime;
 
-                                            if (mbOverWrite)
+                                            DateTime imageDateTime = qdvsData.ImageDateTime;
+                                            int contLength = 0;
+                                            byte mp4FrameType = 3;
+                                            int image_width = 0;
+                                            int image_height = 0;
+
+                                            if (qstreamContentType == StreamContentType.MPEG4)
                                             {
-                                                int iSegment = GetFirstSegment(ref fList);
-                                                if (iSegment >= 0)
+                                                MPEG4NetData mp4Data = (MPEG4NetData)qdvsData.GetNetData();
+                                                if (isFirstEntryPoint)
                                                 {
-                                                    UInt16 delSegment = (ushort)iSegment;
-                                                    OnRecFileDeleting(delSegment);
-                                                    if (Monitor.TryEnter(syncOverWrite, 1000))
+                                                    if (mp4Data.GetFrameType() == MPEG4FrameType.MPEG4_P)
                                                     {
-                                                        pauseOverwriteFileEvent.WaitOne();
-                                                        RemoveListFileRecord(ref fList, delSegment);//trim one line of record
-
-                                                        if (activeSegment == iSegment)
-                                                        {
-                                                            fIndex.Close();
-                                                            fRec.Close();
-                                                            fAudio.Close();
-                                                            fIndex.Dispose();
-                                                            fRec.Dispose();
-                                                            fAudio.Dispose();
-                                                            fIndex = null;
-                                                            fRec = null;
-                                                            fAudio = null;
-
-                                                            DelSegmentRefFiles(delSegment);//delete ref files of the segment
-
-                                                            activeSession = 0;
-                                                            recordID = 0;
-                                                            isFirstEntryPoint = true;
-
-                                                            fIndex = new FileStream(recordIndex, FileMode.Create, FileAccess.ReadWrite, FileShare.Read);
-                                                            fRec = new FileStream(recordMedia, FileMode.Create, FileAccess.Write, FileShare.Read);
-                                                            fAudio = new FileStream(recordAudio, FileMode.Create, FileAccess.Write, FileShare.Read);
-                                                            recPosition = fRec.Position;
-                                                            adoPosition = fAudio.Position;
-                                                            recLastWrittenTime = DateTime.MinValue;
-                                                        }
-                                                        else
-                                                        {
-                                                            DelSegmentRefFiles(delSegment);//delete ref files of the segment
-                                                        }
-                                                        Monitor.Exit(syncOverWrite);
-                                                        OnRecFileDeleted(delSegment);
+                                                        // continue moves to the next queued item. Leading
+                                                        // P-frames are dropped until an I-frame opens the
+                                                        // session.
+                                                        continue;
                                                     }
+                                                    else if (mp4Data.GetFrameType() == MPEG4FrameType.MPEG4_I_NoHeader)
+                                                    {
+                                                        byte[] tmpBuffer = qdvsData.GetNetData().GetNetBuffer();
+                                                        byte[] newTmpBuffer = new byte[VOL_LENGTH + tmpBuffer.Length];
+                                                        //copy MPEG4 Header From 'mpeg4HeaderBuffer' to newTmpBuffer
+                                                        Array.Copy(mpeg4HeaderBuffer, newTmpBuffer, VOL_LENGTH);
+                                                        Array.Copy(tmpBuffer, 0, newTmpBuffer, VOL_LENGTH, tmpBuffer.Length);
+
+                                                        mp4Data.SetNetBuffer(newTmpBuffer, MPEG4FrameType.MPEG4_I);
+                                                    
+                                                        tmpBuffer = null;
+                                                        newTmpBuffer = null;
+                                                    }
+
                                                 }
+                                                sessionFormat = 1;
+                                                contLength = mp4Data.GetContentLength();
+                                                mp4FrameType = (byte)mp4Data.GetFrameType();
+                                                if (isFirstEntryPoint)
+                                                {
+                                                    image_width = mp4Data.GetImageWidth();
+                                                    image_height = mp4Data.GetImageHeight();
+                                                }
+                                                mp4Data = null;
                                             }
                                             else
                                             {
-                                                //stop recorder usually for no overwrite case
-                                                stopEvent.Set();
-                                                recSegmentOverflow = true;
+                                                sessionFormat = 2;
+                                                MJPEGNetData jpegData = (MJPEGNetData)qdvsData.GetNetData();
+                                                contLength = jpegData.GetContentLength();
+                                                mp4FrameType = 3; //fixed to 3
+
+                                                if (isFirstEntryPoint)
+                                                {
+                                                    image_width = jpegData.JpegHeaderInfo.ImageWidth;
+                                                    image_height = jpegData.JpegHeaderInfo.ImageHeight;
+                                                }
+                                                jpegData = null;
                                             }
+
+                                            #region 
+                                            if (bufferWriter.inxBufferTotLength + bufferWriter.recBufferTotLength + bufferWriter.adoBufferTotLength > 3 * 1024 * 1024
+                                                || imageDateTime.Ticks - recLastWrittenTime.Ticks >= 5 * TimeSpan.TicksPerSecond)
+                                            {
+                                                if (syncWriter == null)
+                                                {
+                                                    bufferWriter.WriteToFile(ref fIndex, ref fRec, ref fAudio);
+                                                }
+                                                else if (Monitor.TryEnter(syncWriter, 1000))
+                                                {
+                                                    bufferWriter.WriteToFile(ref fIndex, ref fRec, ref fAudio);
+                                                    Monitor.Exit(syncWriter);
+                                                }
+                                                recPosition = fRec.Position;
+                                                adoPosition = fAudio.Position;
+                                                recLastWrittenTime = imageDateTime;
+                                            }
+                                            #endregion
+
+                                            #region//if the first entry point then write record to list file and sync timestamp
+                                            if (isFirstEntryPoint)
+                                            {
+                                                WriteListFileRec(ref fList, activeSegment, activeSession, sessionFormat,
+                                                    recordID, imageDateTime, image_width, image_height);
+                                                fList.Flush();//flush it become visible to other thread
+                                                isFirstEntryPoint = false;  //set first entry point flag 
+                                            }
+                                            #endregion
+
+                                            if (audioEnable && qdvsData.NoSoundCount > 45)
+                                            {
+                                                audioEnable = false;
+                                            }
+                                            #region//write index file and record file
+                                            byte[] idxBuffer = TransferIndexRecBuffer(recordID, activeSession, mp4FrameType,
+                                                imageDateTime, recPosition, contLength,
+                                                qdvsData.IsMotionAlarm(), qdvsData.IsSensorAlarm(), audioEnable);
+
+
+                                            bufferWriter.AddIndexBuffer(idxBuffer);
+                                            idxBuffer = null;
+                                            bufferWriter.AddRecBuffer(qdvsData.GetNetData().GetNetBuffer());
+                                            recPosition += contLength;
+                                            #endregion
+
+                                            recordID += 1;
+                                            #endregion
                                         }
-                                        else if (fRec.Length + fAudio.Length + fIndex.Length >= mMaxSegmentSize)
+                                        else if (qstreamContentType == StreamContentType.Audio)
                                         {
-                                            if (syncWriter == null)
-                                            {
-                                                bufferWriter.WriteToFile(ref fIndex, ref fRec, ref fAudio);
+                                            #region audio wave data writing task
+                                            // Queued audio from before the first written video frame
+                                            // is dropped, since it has no index record to attach to.
+                                            if (isFirstEntryPoint)
+                                                continue;
+
+                                            if (!audioEnable)
+                                                audioEnable = true;
+
+                                            AudioNetData audioData = (AudioNetData)qdvsData.GetNetData();
+                                            byte[] audioBuffer = null;
+                                            if (qdvsData.IsHeaderMULaw())
+                                            {// Remove the RIFF header from file buffer
+                                                audioBuffer = FilterMULawHeader(audioData.GetNetBuffer());
                                             }
-                                            else if (Monitor.TryEnter(syncWriter, 1000))
+                                            else // Only Raw Data
                                             {
-                                                bufferWriter.WriteToFile(ref fIndex, ref fRec, ref fAudio);
-                                                Monitor.Exit(syncWriter);
+                                                audioBuffer = audioData.GetNetBuffer();
                                             }
 
-                                            fIndex.Close();
-                                            fRec.Close();
-                                            fAudio.Close();
+                                            byte[] tmpAdoIndexBuffer = new byte[9];
+                                            byte[] lastIdxInxBuf = bufferWriter.GetLastBufferIndex();
+                                            if (lastIdxInxBuf != null)
+                                            {
+                                                if (lastIdxInxBuf[24] == 0)
+                                                {
+                                                    tmpAdoIndexBuffer[0] = 1; //format == 1
+                                                    Array.Copy(ConvertFunction.ConvertNumToLEHex((int)adoPosition, 4), 0, tmpAdoIndexBuffer, 1, 4); //position
+                                                    Array.Copy(ConvertFunction.ConvertNumToLEHex(audioBuffer.Length, 4), 0, tmpAdoIndexBuffer, 5, 4); //length
+                                                }
+                                                else
+                                                {
+                                                    tmpAdoIndexBuffer[0] = lastIdxInxBuf[24]; //copy last format
+                                                    Array.Copy(lastIdxInxBuf, 25, tmpAdoIndexBuffer, 1, 4); //copy last position
+                                                    byte[] lastAudioLengthBytes = new byte[4];
+                                                    Array.Copy(lastIdxInxBuf, 29, lastAudioLengthBytes, 0, 4);
+                                                    Array.Copy(ConvertFunction.ConvertNumToLEHex(audioBuffer.Length + ConvertFunction.ToFourCC(lastAudioLengthBytes), 4), 0, tmpAdoIndexBuffer, 5, 4); //length
+                                                }
+                                            }
 
-                                            activeSegment = activeSegment >= UInt16.MaxValue ? (ushort)0 : (ushort)(activeSegment + 1);
-                                            activeSession = 0;
-                                            recordID = 0;
-                                            isFirstEntryPoint = true;
-
-                                            recordIndex = Path.Combine(mRecordSubPath, mChannelID.ToString() + "-" + activeSegment.ToString() + ".inx");
-                                            recordMedia = Path.Combine(mRecordSubPath, mChannelID.ToString() + "-" + activeSegment.ToString() + ".rec");
-                                            recordAudio = Path.Combine(mRecordSubPath, mChannelID.ToString() + "-" + activeSegment.ToString() + ".awv");
-
-                                            fIndex = new FileStream(recordIndex, FileMode.Create, FileAccess.ReadWrite, FileShare.Read);
-                                            fRec = new FileStream(recordMedia, FileMode.Create, FileAccess.Write, FileShare.Read);
-                                            fAudio = new FileStream(recordAudio, FileMode.Create, FileAccess.Write, FileShare.Read);
-                                            recPosition = fRec.Position;
-                                            adoPosition = fAudio.Position;
-                                            recLastWrittenTime = DateTime.MinValue;
+                                            bufferWriter.AddIndexAudioBuffer(tmpAdoIndexBuffer);
+                                            bufferWriter.AddAudioBuffer(audioBuffer);
+                                            adoPosition += audioBuffer.Length;
+                                        
+                                            audioData = null;
+                                            tmpAdoIndexBuffer = null;
+                                            #endregion
                                         }
-                                        lastSizeCheckTicks = System.DateTime.Now.Ticks;
-                                    }
-                                }
-                                #endregion
-                                // Marks that a live alarm frame was written, so the next non-alarm
-                                // frame closes the session.
-                                isRealSended = true;
-                            }
-                            else if (streamContentType == StreamContentType.Audio)
-                            {
-                                #region audio wave data writing task
-                                if (!audioEnable)
-                                    audioEnable = true;
-
-                                AudioNetData audioData = (AudioNetData)dvsData.GetNetData();
-                                byte[] audioBuffer = null;
-                                if (dvsData.IsHeaderMULaw())
-                                {// Remove the RIFF header from file buffer
-                                    audioBuffer = FilterMULawHeader(audioData.GetNetBuffer());
-                                }
-                                else // Only Raw Data
-                                {
-                                    audioBuffer = audioData.GetNetBuffer();
+                                    }//while(recBufferQueue.Count > 0)
                                 }
 
-                                byte[] tmpAdoIndexBuffer = new byte[9];
-                                byte[] lastIdxInxBuf = bufferWriter.GetLastBufferIndex();
-                                if (lastIdxInxBuf != null)
+                                #region//regular media task
+                                if (streamContentType == StreamContentType.MJPEG || streamContentType == StreamContentType.MPEG4)
                                 {
-                                    if (lastIdxInxBuf[24] == 0)
+                                    if (recLastWrittenTime == DateTime.MinValue)
+                                        recLastWrittenTime = dvsData.ImageDateTime;
+
+                                    DateTime imageDateTime = dvsData.ImageDateTime;
+                                    int contLength = 0;
+                                    byte mp4FrameType = 3;
+                                    bool isGopEnd = true;
+                                    int image_width = 0;
+                                    int image_height = 0;
+
+                                    if (streamContentType == StreamContentType.MPEG4)
                                     {
-                                        tmpAdoIndexBuffer[0] = 1; //format == 1
-                                        Array.Copy(ConvertFunction.ConvertNumToLEHex((int)adoPosition, 4), 0, tmpAdoIndexBuffer, 1, 4); //position
-                                        Array.Copy(ConvertFunction.ConvertNumToLEHex(audioBuffer.Length, 4), 0, tmpAdoIndexBuffer, 5, 4); //length
+                                        MPEG4NetData mp4Data = (MPEG4NetData)dvsData.GetNetData();
+                                        if (isFirstEntryPoint)
+                                        {
+                                            if (mp4Data.GetFrameType() == MPEG4FrameType.MPEG4_P)
+                                            {
+                                                // This continue restarts the outer loop, so the live
+                                                // P-frame is dropped without setting isRealSended.
+                                                continue;
+                                            }
+                                            else if (mp4Data.GetFrameType() == MPEG4FrameType.MPEG4_I_NoHeader)
+                                            {
+                                                byte[] tmpBuffer = dvsData.GetNetData().GetNetBuffer();
+                                                byte[] newTmpBuffer = new byte[VOL_LENGTH + tmpBuffer.Length];
+                                                //copy MPEG4 Header From 'mpeg4HeaderBuffer' to newTmpBuffer
+                                                Array.Copy(mpeg4HeaderBuffer, newTmpBuffer, VOL_LENGTH);
+                                                Array.Copy(tmpBuffer, 0, newTmpBuffer, VOL_LENGTH, tmpBuffer.Length);
+
+                                                mp4Data.SetNetBuffer(newTmpBuffer, MPEG4FrameType.MPEG4_I);
+
+                                                tmpBuffer = null;
+                                                newTmpBuffer = null;
+                                            }
+                                        }
+
+                                        sessionFormat = 1;
+                                        contLength = mp4Data.GetContentLength();
+                                        mp4FrameType = (byte)mp4Data.GetFrameType();
+                                        isGopEnd = ((mp4Data.GopIndex == (mp4Data.GetFrameRate() - 1)) ? true : false);
+                                        if (isFirstEntryPoint)
+                                        {
+                                            image_width = mp4Data.GetImageWidth();
+                                            image_height = mp4Data.GetImageHeight();
+                                        }
+                                        mp4Data = null;
                                     }
                                     else
                                     {
-                                        tmpAdoIndexBuffer[0] = lastIdxInxBuf[24]; //copy last format
-                                        Array.Copy(lastIdxInxBuf, 25, tmpAdoIndexBuffer, 1, 4); //copy last position
-                                        byte[] lastAudioLengthBytes = new byte[4];
-                                        Array.Copy(lastIdxInxBuf, 29, lastAudioLengthBytes, 0, 4);
-                                        Array.Copy(ConvertFunction.ConvertNumToLEHex(audioBuffer.Length + ConvertFunction.ToFourCC(lastAudioLengthBytes), 4), 0, tmpAdoIndexBuffer, 5, 4); //length
+                                        sessionFormat = 2;
+                                        MJPEGNetData jpegData = (MJPEGNetData)dvsData.GetNetData();
+                                        contLength = jpegData.GetContentLength();
+                                        mp4FrameType = 3; //fixed to 3
+
+                                        if (isFirstEntryPoint)
+                                        {
+                                            image_width = jpegData.JpegHeaderInfo.ImageWidth;
+                                            image_height = jpegData.JpegHeaderInfo.ImageHeight;
+                                        }
+                                        jpegData = null;
                                     }
+
+                                    #region 
+                                    if (bufferWriter.inxBufferTotLength + bufferWriter.recBufferTotLength + bufferWriter.adoBufferTotLength > 3 * 1024 * 1024
+                                        || imageDateTime.Ticks - recLastWrittenTime.Ticks >= 5 * TimeSpan.TicksPerSecond)
+                                    {
+                                        if (syncWriter == null)
+                                        {
+                                            bufferWriter.WriteToFile(ref fIndex, ref fRec, ref fAudio);
+                                        }
+                                        else if (Monitor.TryEnter(syncWriter, 1000))
+                                        {
+                                            bufferWriter.WriteToFile(ref fIndex, ref fRec, ref fAudio);
+                                            Monitor.Exit(syncWriter);
+                                        }
+                                        recPosition = fRec.Position;
+                                        adoPosition = fAudio.Position;
+                                        recLastWrittenTime = imageDateTime;
+                                    }
+                                    #endregion
+
+                                    #region//if the first entry point then write record to list file and sync timestamp
+                                    if (isFirstEntryPoint)
+                                    {
+                                        WriteListFileRec(ref fList, activeSegment, activeSession, sessionFormat,
+                                            recordID, imageDateTime, image_width, image_height);
+                                        fList.Flush();//flush it become visible to other thread
+                                        isFirstEntryPoint = false;  //set first entry point flag 
+                                    }
+                                    #endregion
+
+                                    if (audioEnable && dvsData.NoSoundCount > 45)
+                                    {
+                                        audioEnable = false;
+                                    }
+                                    #region//write index file and record file
+                                    byte[] idxBuffer = TransferIndexRecBuffer(recordID, activeSession, mp4FrameType,
+                                        imageDateTime, recPosition, contLength,
+                                        dvsData.IsMotionAlarm(), dvsData.IsSensorAlarm(), audioEnable);
+                                    bufferWriter.AddIndexBuffer(idxBuffer);
+                                    idxBuffer = null;
+                                    bufferWriter.AddRecBuffer(dvsData.GetNetData().GetNetBuffer());
+                                    recPosition += contLength;
+                                    #endregion
+
+                                    recordID += 1;
+
+                                    #region//judge if to close and create new segment file
+                                    if (lastSizeCheckTicks + 5 * System.TimeSpan.TicksPerSecond <= System.DateTime.Now.Ticks)
+                                    {
+                                        if (isGopEnd)
+                                        {
+                                            if (RecDiskInfo.GetDirectoryFilesSize(mRecordSubPath) >= GetMaxRecSize() ||
+                                                m_dSpace.GetDiskFreeSpace() <= mSafeDiskSize)
+                                            {
+                                                if (syncWriter == null)
+                                                {
+                                                    bufferWriter.WriteToFile(ref fIndex, ref fRec, ref fAudio);
+                                                }
+                                                else if (Monitor.TryEnter(syncWriter, 1000))
+                                                {
+                                                    bufferWriter.WriteToFile(ref fIndex, ref fRec, ref fAudio);
+                                                    Monitor.Exit(syncWriter);
+                                                }
+
+                                                if (mbOverWrite)
+                                                {
+                                                    int iSegment = GetFirstSegment(ref fList);
+                                                    if (iSegment >= 0)
+                                                    {
+                                                        UInt16 delSegment = (ushort)iSegment;
+                                                        OnRecFileDeleting(delSegment);
+                                                        if (Monitor.TryEnter(syncOverWrite, 1000))
+                                                        {
+                                                            pauseOverwriteFileEvent.WaitOne();
+                                                            RemoveListFileRecord(ref fList, delSegment);//trim one line of record
+
+                                                            if (activeSegment == iSegment)
+                                                            {
+                                                                fIndex.Close();
+                                                                fRec.Close();
+                                                                fAudio.Close();
+                                                                fIndex.Dispose();
+                                                                fRec.Dispose();
+                                                                fAudio.Dispose();
+                                                                fIndex = null;
+                                                                fRec = null;
+                                                                fAudio = null;
+
+                                                                DelSegmentRefFiles(delSegment);//delete ref files of the segment
+
+                                                                activeSession = 0;
+                                                                recordID = 0;
+                                                                isFirstEntryPoint = true;
+
+                                                                fIndex = new FileStream(recordIndex, FileMode.Create, FileAccess.ReadWrite, FileShare.Read);
+                                                                fRec = new FileStream(recordMedia, FileMode.Create, FileAccess.Write, FileShare.Read);
+                                                                fAudio = new FileStream(recordAudio, FileMode.Create, FileAccess.Write, FileShare.Read);
+                                                                recPosition = fRec.Position;
+                                                                adoPosition = fAudio.Position;
+                                                                recLastWrittenTime = DateTime.MinValue;
+                                                            }
+                                                            else
+                                                            {
+                                                                DelSegmentRefFiles(delSegment);//delete ref files of the segment
+                                                            }
+                                                            Monitor.Exit(syncOverWrite);
+                                                            OnRecFileDeleted(delSegment);
+                                                        }
+                                                    }
+                                                }
+                                                else
+                                                {
+                                                    //stop recorder usually for no overwrite case
+                                                    stopEvent.Set();
+                                                    recSegmentOverflow = true;
+                                                }
+                                            }
+                                            else if (fRec.Length + fAudio.Length + fIndex.Length >= mMaxSegmentSize)
+                                            {
+                                                if (syncWriter == null)
+                                                {
+                                                    bufferWriter.WriteToFile(ref fIndex, ref fRec, ref fAudio);
+                                                }
+                                                else if (Monitor.TryEnter(syncWriter, 1000))
+                                                {
+                                                    bufferWriter.WriteToFile(ref fIndex, ref fRec, ref fAudio);
+                                                    Monitor.Exit(syncWriter);
+                                                }
+
+                                                fIndex.Close();
+                                                fRec.Close();
+                                                fAudio.Close();
+
+                                                activeSegment = activeSegment >= UInt16.MaxValue ? (ushort)0 : (ushort)(activeSegment + 1);
+                                                activeSession = 0;
+                                                recordID = 0;
+                                                isFirstEntryPoint = true;
+
+                                                recordIndex = Path.Combine(mRecordSubPath, mChannelID.ToString() + "-" + activeSegment.ToString() + ".inx");
+                                                recordMedia = Path.Combine(mRecordSubPath, mChannelID.ToString() + "-" + activeSegment.ToString() + ".rec");
+                                                recordAudio = Path.Combine(mRecordSubPath, mChannelID.ToString() + "-" + activeSegment.ToString() + ".awv");
+
+                                                fIndex = new FileStream(recordIndex, FileMode.Create, FileAccess.ReadWrite, FileShare.Read);
+                                                fRec = new FileStream(recordMedia, FileMode.Create, FileAccess.Write, FileShare.Read);
+                                                fAudio = new FileStream(recordAudio, FileMode.Create, FileAccess.Write, FileShare.Read);
+                                                recPosition = fRec.Position;
+                                                adoPosition = fAudio.Position;
+                                                recLastWrittenTime = DateTime.MinValue;
+                                            }
+                                            lastSizeCheckTicks = System.DateTime.Now.Ticks;
+                                        }
+                                    }
+                                    #endregion
+                                    // Marks that a live alarm frame was written, so the next non-alarm
+                                    // frame closes the session.
+                                    isRealSended = true;
                                 }
+                                else if (streamContentType == StreamContentType.Audio)
+                                {
+                                    #region audio wave data writing task
+                                    if (!audioEnable)
+                                        audioEnable = true;
 
-                                bufferWriter.AddIndexAudioBuffer(tmpAdoIndexBuffer);
-                                bufferWriter.AddAudioBuffer(audioBuffer);
-                                adoPosition += audioBuffer.Length;
+                                    AudioNetData audioData = (AudioNetData)dvsData.GetNetData();
+                                    byte[] audioBuffer = null;
+                                    if (dvsData.IsHeaderMULaw())
+                                    {// Remove the RIFF header from file buffer
+                                        audioBuffer = FilterMULawHeader(audioData.GetNetBuffer());
+                                    }
+                                    else // Only Raw Data
+                                    {
+                                        audioBuffer = audioData.GetNetBuffer();
+                                    }
+
+                                    byte[] tmpAdoIndexBuffer = new byte[9];
+                                    byte[] lastIdxInxBuf = bufferWriter.GetLastBufferIndex();
+                                    if (lastIdxInxBuf != null)
+                                    {
+                                        if (lastIdxInxBuf[24] == 0)
+                                        {
+                                            tmpAdoIndexBuffer[0] = 1; //format == 1
+                                            Array.Copy(ConvertFunction.ConvertNumToLEHex((int)adoPosition, 4), 0, tmpAdoIndexBuffer, 1, 4); //position
+                                            Array.Copy(ConvertFunction.ConvertNumToLEHex(audioBuffer.Length, 4), 0, tmpAdoIndexBuffer, 5, 4); //length
+                                        }
+                                        else
+                                        {
+                                            tmpAdoIndexBuffer[0] = lastIdxInxBuf[24]; //copy last format
+                                            Array.Copy(lastIdxInxBuf, 25, tmpAdoIndexBuffer, 1, 4); //copy last position
+                                            byte[] lastAudioLengthBytes = new byte[4];
+                                            Array.Copy(lastIdxInxBuf, 29, lastAudioLengthBytes, 0, 4);
+                                            Array.Copy(ConvertFunction.ConvertNumToLEHex(audioBuffer.Length + ConvertFunction.ToFourCC(lastAudioLengthBytes), 4), 0, tmpAdoIndexBuffer, 5, 4); //length
+                                        }
+                                    }
+
+                                    bufferWriter.AddIndexAudioBuffer(tmpAdoIndexBuffer);
+                                    bufferWriter.AddAudioBuffer(audioBuffer);
+                                    adoPosition += audioBuffer.Length;
                                 
-                                audioData = null;
-                                tmpAdoIndexBuffer = null;
+                                    audioData = null;
+                                    tmpAdoIndexBuffer = null;
+                                    #endregion
+                                }
                                 #endregion
+                                Thread.Sleep(0);
                             }
-                            #endregion
-                            Thread.Sleep(0);
                         }
+                    }//while(true)
+                    #endregion
+
+                    #region //write last data
+                    if (syncWriter == null)
+                    {
+                        bufferWriter.WriteToFile(ref fIndex, ref fRec, ref fAudio);
                     }
-                }//while(true)
-                #endregion
+                    else if (Monitor.TryEnter(syncWriter, 1000))
+                    {
+                        bufferWriter.WriteToFile(ref fIndex, ref fRec, ref fAudio);
+                        Monitor.Exit(syncWriter);
+                    }
+                    #endregion
 
-                #region //write last data
-                if (syncWriter == null)
-                {
-                    bufferWriter.WriteToFile(ref fIndex, ref fRec, ref fAudio);
+                    fList.Close();
+                    fList = null; 
+                    if (fIndex != null)
+                    {
+                        fIndex.Close();
+                        fIndex = null;
+                    }
+                    if (fRec != null)
+                    {
+                        fRec.Close();
+                        fRec = null;
+                    }
+                    if (fAudio != null)
+                    {
+                        fAudio.Close();
+                        fAudio = null;
+                    }
+                    dvs.ReleaseDeviceDataContainer(ref dataContainer);
+                    endThreadEvent.Set();
+                    m_dSpace.Dispose();
+                    stopStateEventHandle.Set();
+                    if (recSegmentOverflow)
+                    {
+                        fullDiskEventHandle.Set();
+                    }
                 }
-                else if (Monitor.TryEnter(syncWriter, 1000))
+                catch (Exception e)
                 {
-                    bufferWriter.WriteToFile(ref fIndex, ref fRec, ref fAudio);
-                    Monitor.Exit(syncWriter);
+                    eventLog1.WriteEntry("DevicesRecorder.cs Error (out):" + e.Message + "\n" + e.StackTrace, EventLogEntryType.Information, 100);
+                    EndRecThreadOnError(ref dataContainer);
                 }
-                #endregion
-
-                fList.Close();
-                fList = null; 
+            }
+            /// <summary>
+            /// Ends a recording thread that failed as its normal end does: the files it opened are
+            /// closed, its container is released so the device's stream is not held up by a full
+            /// buffer, and endThreadEvent and the stop notification are set.
+            /// </summary>
+            private void EndRecThreadOnError(ref DeviceDataContainer dataContainer)
+            {
+                if (fList != null)
+                {
+                    fList.Close();
+                    fList = null;
+                }
                 if (fIndex != null)
                 {
                     fIndex.Close();
@@ -2378,14 +2423,11 @@ namespace IPSurveillance.Disk
                     fAudio.Close();
                     fAudio = null;
                 }
-                dvs.ReleaseDeviceDataContainer(ref dataContainer);
-                endThreadEvent.Set();
+                if (dataContainer != null)
+                    dvs.ReleaseDeviceDataContainer(ref dataContainer);
                 m_dSpace.Dispose();
+                endThreadEvent.Set();
                 stopStateEventHandle.Set();
-                if (recSegmentOverflow)
-                {
-                    fullDiskEventHandle.Set();
-                }
             }
             /// <summary>
             /// 傳回list file明細中最老的segment
