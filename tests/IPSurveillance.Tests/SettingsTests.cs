@@ -157,6 +157,12 @@ namespace IPSurveillance.Tests
 						Click(s, "btnOK_Click");
 					});
 					Assert.Equal(sim.Port.ToString(), Field<TextBox>(w, "txtPort").Text);
+					// A port past the 16 bits the camera's port is kept in is refused on this step
+					Field<TextBox>(w, "txtPort").Text = "40000";
+					bool refused = false;
+					WithModal(w, "bntNext1_Click", box => { refused = true; box.DialogResult = DialogResult.OK; });
+					Assert.True(refused);
+					Field<TextBox>(w, "txtPort").Text = sim.Port.ToString();
 					Click(w, "bntNext1_Click");
 					Field<TextBox>(w, "txtPassword").Text = CameraSimHost.Password;
 					Click(w, "btnNext2_Click");

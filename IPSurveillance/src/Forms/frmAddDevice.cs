@@ -1390,7 +1390,7 @@ namespace IPSurveillance.Forms
 				}
 			}
 
-			if (!IPSurveillance.Utils.CheckFunction.IsHttpPort(strPort))
+			if (!IPSurveillance.Utils.CheckFunction.IsHttpPort(strPort) || int.Parse(strPort) > short.MaxValue)
 			{
 				System.Windows.Forms.MessageBox.Show(ISResource.frmAddDeviceU06, ISResource.commonWord_Error, System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
 				this.txtPort.Focus();
