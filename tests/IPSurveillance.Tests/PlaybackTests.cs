@@ -466,6 +466,26 @@ namespace IPSurveillance.Tests
 				string rec = Path.Combine(root, "Rec" + Ch, Ch + "-" + segment.SegmentID);
 				Assert.False(File.Exists(rec + ".inx") || File.Exists(rec + ".rec") || File.Exists(rec + ".awv"));
 				Assert.Equal(0, new ListReader(root).Channels[Ch.ToString()].Segments.Count);
+
+				// The camera's records go too with its writer attached, and the writer can start again
+				DevicesRecorder.NetRecWriterCollection.Add(Ch, writers[0]);
+				try
+				{
+					tv.SelectedNode = tv.Nodes[0].Nodes[0];
+					t.GetMethod("SelectedNodeProcess", BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { typeof(System.Windows.Forms.TreeNode) }, null).Invoke(f, new object[] { tv.SelectedNode });
+					ok.Start();
+					((System.Windows.Forms.ToolStripMenuItem)field("miDelCameraRec")).PerformClick();
+					ok.Stop();
+					Assert.False(Directory.Exists(Path.Combine(root, "Rec" + Ch)));
+					Thread start = new Thread(() => { writers[0].LockStart(); writers[0].UnlockStart(); });
+					start.IsBackground = true;
+					start.Start();
+					Assert.True(start.Join(5000), "the start lock is still held");
+				}
+				finally
+				{
+					DevicesRecorder.NetRecWriterCollection.Remove(Ch);
+				}
 				f.Close();
 			}
 		}

@@ -2313,11 +2313,11 @@ namespace IPSurveillance.Forms
 							MessageBox.Show(ISResource.commonWord_Error+" :"+ex.Message,ISResource.commonWord_Error,MessageBoxButtons.OK,MessageBoxIcon.Error);
 						}
 					}
-					this.RefreshListProcess();
 					if (this.nrw != null)
 					{
 						this.nrw.UnlockStart();
 					}
+					this.RefreshListProcess();
 				}
 			}
 		}
