@@ -595,6 +595,10 @@ namespace RenroRen
                                         MPEG4NetData myMPEG4NetData = (MPEG4NetData)objNetData;
 
                                         MPEG4FrameType myType = myMPEG4NetData.GetFrameType();
+                                        // A P/B frame before the first key frame has no frame to take its time and size
+                                        // from, so it is skipped.
+                                        if (myType == MPEG4FrameType.PBFrame && m_LastMpeg4Data == null)
+                                            myType = MPEG4FrameType.Unknow;
                                         if (myType == MPEG4FrameType.PBFrame)
                                         {
                                             myMPEG4NetData.SetImageDateTime(m_LastMpeg4Data.GetImageDateTime());
@@ -618,7 +622,7 @@ namespace RenroRen
 
                                         }
 
-                                        if (myMPEG4NetData.GetFrameType() != MPEG4FrameType.Unknow)
+                                        if (myType != MPEG4FrameType.Unknow)
                                         {
                                             m_LastMpeg4Data = myMPEG4NetData;
                                             OnReceiveData(objNetData);
@@ -687,6 +691,10 @@ namespace RenroRen
                             MPEG4NetData myMPEG4NetData = (MPEG4NetData)objNetData;
 
                             MPEG4FrameType myType = myMPEG4NetData.GetFrameType();
+                            // A P/B frame before the first key frame has no frame to take its time and size
+                            // from, so it is skipped.
+                            if (myType == MPEG4FrameType.PBFrame && m_LastMpeg4Data == null)
+                                myType = MPEG4FrameType.Unknow;
                             if (myType == MPEG4FrameType.PBFrame)
                             {
                                 myMPEG4NetData.SetImageDateTime(m_LastMpeg4Data.GetImageDateTime());
@@ -710,7 +718,7 @@ namespace RenroRen
 
                             }
 
-                            if (myMPEG4NetData.GetFrameType() != MPEG4FrameType.Unknow)
+                            if (myType != MPEG4FrameType.Unknow)
                             {
                                 m_LastMpeg4Data = myMPEG4NetData;
                                 OnReceiveData(objNetData);

@@ -1,5 +1,8 @@
 using System;
 using System.Collections.Concurrent;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
 using RenroRen;
 using Xunit;
 
@@ -89,6 +92,57 @@ namespace IPSurveillance.Tests
 			finally
 			{
 				ls.Disconnect();
+			}
+		}
+
+		// One multipart part as the camera sends it: Content-Type first, then the MPEG-4 packet
+		static byte[] Part(byte[] packet)
+		{
+			byte[] head = Encoding.ASCII.GetBytes("--b\r\nContent-Type: image/mpeg4\r\nContent-Length: " + packet.Length + "\r\nX-Tag: 7\r\nX-Framerate: 5\r\n\r\n");
+			byte[] part = new byte[head.Length + packet.Length + 2];
+			head.CopyTo(part, 0);
+			packet.CopyTo(part, head.Length);
+			part[part.Length - 2] = 13;
+			part[part.Length - 1] = 10;
+			return part;
+		}
+
+		[Fact]
+		public void Mpeg4PFramesBeforeTheFirstKeyFrameAreSkipped()
+		{
+			// A P frame that arrives in the same read as its header, and one that spans reads
+			foreach (int size in new int[] { 16, 1000 })
+			{
+				TcpListener server = new TcpListener(IPAddress.Loopback, 0);
+				server.Start();
+				BlockingCollection<MPEG4NetData> frames = new BlockingCollection<MPEG4NetData>();
+				LancamStream ls = Open(new Uri("http://127.0.0.1:" + ((IPEndPoint)server.LocalEndpoint).Port + "/melralin-cgi/mpeg4.cgi"), CameraSimHost.Password, frames);
+				ls.Connect();
+				try
+				{
+					using (TcpClient client = server.AcceptTcpClient())
+					{
+						NetworkStream ns = client.GetStream();
+						string request = "";
+						while (!request.EndsWith("\r\n\r\n"))
+							request += (char)ns.ReadByte();
+						byte[] head = Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Type: multipart/x-mixed-replace; boundary=--b\r\n\r\n");
+						ns.Write(head, 0, head.Length);
+						byte[] p = new byte[size], vol = new byte[24];
+						new byte[] { 0, 0, 1, 0xB6, 0x40 }.CopyTo(p, 0);
+						new byte[] { 0, 0, 1, 1 }.CopyTo(vol, 0);
+						foreach (byte[] part in new byte[][] { Part(p), Part(vol) })
+							ns.Write(part, 0, part.Length);
+						MPEG4NetData first = Take(frames);
+						Assert.Equal(MPEG4FrameType.VOL, first.GetFrameType());
+						Assert.Equal(7u, first.GetSerialNumber());
+					}
+				}
+				finally
+				{
+					ls.Disconnect();
+					server.Stop();
+				}
 			}
 		}
 
